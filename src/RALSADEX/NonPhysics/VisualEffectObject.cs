@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace RALSADEX.NonPhysics
+{
+	/// <summary>
+	/// Tracks an effect by its Transform; removal destroys the whole GameObject.
+	/// </summary>
+	public class VisualEffectObject : NonPhysicsObject<VisualEffectObject, Transform>
+	{
+	}
+}

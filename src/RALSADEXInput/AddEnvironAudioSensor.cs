@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace RALSADEXInput
+{
+    public class AddEnvironAudioSensor : AddAudioSensorCommand<EnvironAudioSensor> { }
+}

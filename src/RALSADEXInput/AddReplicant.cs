@@ -1,0 +1,14 @@
+using RALSADEX;
+using UnityEngine;
+
+namespace RALSADEXInput
+{
+    /// <summary>
+    /// Replicant with no changes after creation.
+    /// </summary>
+    public class AddReplicant : AddHumanoidCommand<CachedReplicant>
+    {
+        protected override void EndHumanoid(GameObject obj)
+        { }
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace RALSADEXInput
+{
+    public abstract class AvatarRigidbodyCommand : AvatarCommand
+    {
+        public sealed override void Do()
+        {
+            DoRigidbody(Avatar.GetComponent<Rigidbody>());
+            isDone = true;
+        }
+
+        protected abstract void DoRigidbody(Rigidbody rigidbody);
+    }
+}

@@ -1,0 +1,12 @@
+using RALSADEX;
+
+namespace RALSADEXInput
+{
+    /// <summary>
+    /// Base command for Obi commands.
+    /// </summary>
+    public abstract class ObiCommand : Command
+    {
+
+    }
+}
