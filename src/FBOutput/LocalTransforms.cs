@@ -1,0 +1,38 @@
+namespace FBOutput
+{
+
+using global::Google.FlatBuffers;
+
+public struct LocalTransforms : IFlatbufferObject
+{
+  private Table __p;
+  public ByteBuffer ByteBuffer { get { return __p.bb; } }
+  public static bool LocalTransformsBufferHasIdentifier(ByteBuffer _bb) { return Table.__has_identifier(_bb, "ltra"); }
+  public void __init(int _i, ByteBuffer _bb) { __p = new Table(_i, _bb); }
+  public LocalTransforms __assign(int _i, ByteBuffer _bb) { __init(_i, _bb); return this; }
+
+  public static Offset<LocalTransforms> CreateLocalTransforms(FlatBufferBuilder builder,
+      VectorOffset idsOffset = default(VectorOffset),
+      VectorOffset positionsOffset = default(VectorOffset),
+      VectorOffset rotationsOffset = default(VectorOffset),
+      VectorOffset forwardsOffset = default(VectorOffset),
+      VectorOffset eulerAnglesOffset = default(VectorOffset)) {
+    builder.StartTable(5);
+    builder.AddOffset(4, eulerAnglesOffset.Value, 0);
+    builder.AddOffset(3, forwardsOffset.Value, 0);
+    builder.AddOffset(2, rotationsOffset.Value, 0);
+    builder.AddOffset(1, positionsOffset.Value, 0);
+    builder.AddOffset(0, idsOffset.Value, 0);
+    return new Offset<LocalTransforms>(builder.EndTable());
+  }
+
+  public static VectorOffset CreateEulerAnglesVectorBlock(FlatBufferBuilder builder, float[] data) { builder.StartVector(4, data.Length, 4); builder.Add(data); return builder.EndVector(); }
+  public static VectorOffset CreateForwardsVectorBlock(FlatBufferBuilder builder, float[] data) { builder.StartVector(4, data.Length, 4); builder.Add(data); return builder.EndVector(); }
+  public static VectorOffset CreateIdsVectorBlock(FlatBufferBuilder builder, int[] data) { builder.StartVector(4, data.Length, 4); builder.Add(data); return builder.EndVector(); }
+  public static VectorOffset CreatePositionsVectorBlock(FlatBufferBuilder builder, float[] data) { builder.StartVector(4, data.Length, 4); builder.Add(data); return builder.EndVector(); }
+  public static VectorOffset CreateRotationsVectorBlock(FlatBufferBuilder builder, float[] data) { builder.StartVector(4, data.Length, 4); builder.Add(data); return builder.EndVector(); }
+  public static void FinishLocalTransformsBuffer(FlatBufferBuilder builder, Offset<LocalTransforms> offset) { builder.Finish(offset.Value, "ltra"); }
+}
+
+
+}

@@ -1,0 +1,34 @@
+// Stands in for the host program: it builds what the first scene holds and runs the frame loop.
+using System;
+using System.Linq;
+using UnityEngine;
+
+public static class Program
+{
+    /// <summary>The first scene: each object with its components, by type name.</summary>
+    private static readonly string[][] scene =
+    {
+        new[] { "RALSADEX.SimulationManager", "UnityEngine.Rendering.PostProcessing.PostProcessVolume" },
+        new[] { "NetworkManager", "RALSADEXInput.SendLogMessagesInitializer" },
+        new[] { "RALSADEX.ProcGenSceneRoot" },
+    };
+
+    public static int Main(string[] args)
+    {
+        var assemblies = new[] { typeof(NetworkManager).Assembly, typeof(GameObject).Assembly };
+        var first = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
+        first.name = "RALSADEXBase";
+        foreach (var names in scene)
+        {
+            var go = new GameObject(names[0]);
+            foreach (var name in names)
+            {
+                Type type = Array.ConvertAll(assemblies, a => a.GetType(name)).FirstOrDefault(t => t != null);
+                if (type != null)
+                    go.AddComponent(type);
+            }
+        }
+        FrameLoop.Run();
+        return Environment.ExitCode;
+    }
+}

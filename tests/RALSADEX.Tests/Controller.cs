@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Google.FlatBuffers;
+using NetMQ;
+using NetMQ.Sockets;
+
+namespace RALSADEX.Tests
+{
+    /// <summary>
+    /// Acts as the controller: binds a reply socket on a loopback port, starts the player, sends
+    /// JSON commands and reads the output frames.
+    /// </summary>
+    public sealed class Controller : IDisposable
+    {
+        private readonly ResponseSocket socket = new ResponseSocket();
+        public readonly Process Player;
+        public readonly StringBuilder Log = new StringBuilder();
+
+        public Controller()
+        {
+            int port = socket.BindRandomPort("tcp://127.0.0.1");
+            var start = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Player.dll")}\" -address=127.0.0.1 -port={port}")
+            {
+                RedirectStandardError = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false
+            };
+            Player = Process.Start(start);
+            Player.ErrorDataReceived += (s, e) => { lock (Log) Log.AppendLine(e.Data); };
+            Player.BeginErrorReadLine();
+            Player.BeginOutputReadLine();
+            Receive();
+        }
+
+        /// <summary>Send a list of commands and return the output frames, without the frame number.</summary>
+        public List<byte[]> Send(string json)
+        {
+            socket.SendFrame("[" + json + "]");
+            return Receive();
+        }
+
+        /// <summary>Send a list of commands after which the player ends.</summary>
+        public void Post(string json) => socket.SendFrame("[" + json + "]");
+
+        /// <summary>The frame number of the last output.</summary>
+        public int Frame { get; private set; }
+
+        private List<byte[]> Receive()
+        {
+            var message = new NetMQMessage();
+            if (!socket.TryReceiveMultipartMessage(TimeSpan.FromSeconds(60), ref message))
+                throw new TimeoutException("No output from the player. " + Log);
+            var frames = message.Select(f => f.ToByteArray()).ToList();
+            Frame = BitConverter.ToInt32(frames[frames.Count - 1], 0);
+            frames.RemoveAt(frames.Count - 1);
+            return frames;
+        }
+
+        public bool Exited(out int exitCode)
+        {
+            bool exited = Player.WaitForExit(30000);
+            exitCode = exited ? Player.ExitCode : -1;
+            return exited;
+        }
+
+        public static string Id(byte[] frame) => Encoding.ASCII.GetString(frame, 4, 4);
+
+        public static List<byte[]> Of(List<byte[]> frames, string id) => frames.Where(f => Id(f) == id).ToList();
+
+        /// <summary>The root table of a FlatBuffer.</summary>
+        public static Table Root(byte[] frame)
+        {
+            var bb = new ByteBuffer(frame);
+            return new Table(bb.GetInt(0), bb);
+        }
+
+        public static int Offset(Table t, int slot) => t.__offset(4 + 2 * slot);
+        public static int Int(Table t, int slot) => Offset(t, slot) == 0 ? 0 : t.bb.GetInt(t.bb_pos + Offset(t, slot));
+        public static float Float(Table t, int slot) => Offset(t, slot) == 0 ? 0 : t.bb.GetFloat(t.bb_pos + Offset(t, slot));
+        public static byte Byte(Table t, int slot) => Offset(t, slot) == 0 ? (byte)0 : t.bb.Get(t.bb_pos + Offset(t, slot));
+        public static string String(Table t, int slot) => Offset(t, slot) == 0 ? null : t.__string(t.bb_pos + Offset(t, slot));
+        public static int Length(Table t, int slot) => Offset(t, slot) == 0 ? 0 : t.__vector_len(Offset(t, slot));
+
+        public void Dispose()
+        {
+            if (!Player.HasExited)
+            {
+                Player.Kill(true);
+                Player.WaitForExit(10000);
+            }
+            socket.Dispose();
+        }
+    }
+}
