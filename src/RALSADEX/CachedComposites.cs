@@ -69,9 +69,10 @@ namespace RALSADEX
         
         public CachedSingleBodyAvatar(AvatarBase obj, int id, string avatarID) : base(obj, id, avatarID)
         {
-            // The id is passed by ref, so SetSegmentationColor may replace it; the base
-            // constructor has already stored the value that was passed in.
+            // SetSegmentationColor may change id, so the adjusted value is written back over the
+            // ID stored by the base constructor.
             SimulationManager.Instance.sceneRoot.SetSegmentationColor(obj.gameObject, ref id, out color, CATEGORY);
+            this.id = id;
         }
 
 

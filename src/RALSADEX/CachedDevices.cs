@@ -661,6 +661,10 @@ namespace RALSADEX
             // object counts as sleeping.
             rigidbody = go.GetComponent<Rigidbody>();
         }
+        /// <summary>
+        /// The summed volume of the colliders' world bounds.
+        /// </summary>
+        public float GetVolume() => colliders.Sum(c => c.bounds.size.x * c.bounds.size.y * c.bounds.size.z);
     }
     /// <summary>
     /// A cached SMPL humanoid, which has morphable animations.
@@ -774,8 +778,7 @@ namespace RALSADEX
         protected override Vector3 GetInitialLookAtTargetPosition(Transform head)
         {
             // The target sits at head height, 0.3 units forward in the wheelchair's local space.
-            // Head height is a world-space y, but here it is used as a local y.
-            return go.transform.TransformPoint(new Vector3(0f, head.transform.position.y, 0.3f));
+            return go.transform.TransformPoint(new Vector3(0f, go.transform.InverseTransformPoint(head.transform.position).y, 0.3f));
         }
         /// <summary>
         /// Initialize the look-at target.

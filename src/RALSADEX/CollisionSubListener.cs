@@ -111,7 +111,8 @@ namespace RALSADEX
 
         private void OnEnable()
         {
-            // Clear unsubscribes on disable, so re-enabling subscribes again but send stays false.
+            // Clear unsubscribes on disable, so re-enabling subscribes and sends again.
+            send = true;
             NetworkManager.getOutputData += GetOutputData;
         }
 

@@ -108,9 +108,8 @@ namespace RALSADEX
 
         protected override int GetColliders()
         {
-            // The cube only uses radius, so the height along the axis is limited by this box, not
-            // by half_height.
-            int numBoxOverlaps = Physics.OverlapBoxNonAlloc(transform.position, new UnityEngine.Vector3(radius, radius, radius), boxOverlaps, transform.rotation);
+            // The box bounds the cylinder: radius across, half_height along its axis.
+            int numBoxOverlaps = Physics.OverlapBoxNonAlloc(transform.position, new UnityEngine.Vector3(radius, half_height, radius), boxOverlaps, transform.rotation);
             if (numBoxOverlaps == 0)
                 return 0;
 

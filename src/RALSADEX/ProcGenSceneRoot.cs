@@ -550,11 +550,11 @@ namespace RALSADEX
             magnebots.Clear();
         }
 
-        public void SendCategories(FlatBuffers.FlatBufferBuilder fbb)
+        public void SendCategories(Google.FlatBuffers.FlatBufferBuilder fbb)
         {
             // Sized from the category count; the loop fills every slot because it walks the same
             // dictionary.
-            var categories = new FlatBuffers.Offset<FBOutput.Category>[categoryColors.Count];
+            var categories = new Google.FlatBuffers.Offset<FBOutput.Category>[categoryColors.Count];
             var j = 0;
             foreach (var cat in categoryColors.Keys)
             {

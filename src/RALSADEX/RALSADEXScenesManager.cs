@@ -108,7 +108,7 @@ namespace RALSADEX
             onLoaded?.Invoke(scene);
         }
 
-        public void SendSceneData(FlatBuffers.FlatBufferBuilder fbb)
+        public void SendSceneData(Google.FlatBuffers.FlatBufferBuilder fbb)
         {
             var _name = fbb.CreateString(sceneData.name);
             var _url = fbb.CreateString(sceneData.url);

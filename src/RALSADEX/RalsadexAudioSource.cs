@@ -39,7 +39,7 @@ namespace RALSADEX
 
         private void GetOutputData(ref NetMQMessage message)
         {
-            FlatBuffers.FlatBufferBuilder fbb = new FlatBuffers.FlatBufferBuilder(1);
+            Google.FlatBuffers.FlatBufferBuilder fbb = new Google.FlatBuffers.FlatBufferBuilder(1);
             var id = FBOutput.AudioSourceDone.CreateAudioSourceDone(fbb, this.id);
             FBOutput.AudioSourceDone.FinishAudioSourceDoneBuffer(fbb, id);
             

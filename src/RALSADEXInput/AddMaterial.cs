@@ -59,7 +59,7 @@ namespace RALSADEXInput
         {
             yield return Utils.eof;
 
-            reporter.Add(MessageType.TEXT, "RenderQueue " + obj.renderQueue);
+            reporter.Add(MessageType.message, "RenderQueue " + obj.renderQueue);
 
             ReportProperty(obj, "_BumpScale");
             ReportProperty(obj, "_UVSec");
@@ -75,7 +75,7 @@ namespace RALSADEXInput
 
         private void ReportProperty(Material obj, string property)
         {
-            reporter.Add(MessageType.TEXT, property + " " + obj.GetFloat(property));
+            reporter.Add(MessageType.message, property + " " + obj.GetFloat(property));
         }
     }
 

@@ -87,7 +87,7 @@ namespace RALSADEXInput
 
         public sealed override void Do()
         {
-            SimulationManager.Instance.StartCoroutine(DownloadAssetBundle());
+            RALSADEX.SimulationManager.Instance.StartCoroutine(DownloadAssetBundle());
         }
 
         // Load asset bundle. 
@@ -123,7 +123,7 @@ namespace RALSADEXInput
                     bool isValid = false;
                     try
                     {
-                        Client.GetObjectMetadata(bucket.GetMetadataRequest(url));
+                        Client.GetObjectMetadataAsync(bucket.GetMetadataRequest(url)).GetAwaiter().GetResult();
                         isValid = true;
                     }
                     catch (AmazonS3Exception ex)
@@ -148,7 +148,7 @@ namespace RALSADEXInput
                     }
                     else
                     {
-                        using (GetObjectResponse response = Client.GetObject(bucket.GetRequest(url)))
+                        using (GetObjectResponse response = Client.GetObjectAsync(bucket.GetRequest(url)).GetAwaiter().GetResult())
                         {
                             if (response.HttpStatusCode != System.Net.HttpStatusCode.OK)
                             {
@@ -279,6 +279,7 @@ namespace RALSADEXInput
                 if (bundle == null)
                 {
                     SendLogMessages.LogError("Asset bundle is null: " + url, GetType());
+                    assetBundleMetaData.Remove(cacheKey);
                     End(null);
                     yield break;
                 }

@@ -44,12 +44,11 @@ namespace RALSADEXInput
 		public float fake_mass;
 
         /// <summary>
-        /// Adds a new ClatterObject on every call, so sending this twice to one joint leaves two
-        /// components on the same GameObject.
+        /// Reuses the joint's ClatterObject, so sending this twice to one joint updates it.
         /// </summary>
         protected override void DoArticulationBody(CachedArticulationBody cab)
         {
-            ClatterObject clatter_object = cab.go.AddComponent<ClatterObject>();
+            ClatterObject clatter_object = cab.go.GetOrAddComponent<ClatterObject>();
             clatter_object.impactMaterial = impact_material;
             // Auto sizing is turned off so that the size sent with the command is kept.
             clatter_object.autoSetSize = false;

@@ -60,7 +60,7 @@ namespace RALSADEXInput
                         // skipped.
                         if (!found)
                         {
-                            SendLogMessages.LogError("Could not find object in cache with ID: " + tether_positions[particle],
+                            SendLogMessages.LogError("Could not find object in cache with ID: " + tether_positions[particle].object_id,
                                 this.GetType());
                             return;
                         }

@@ -79,9 +79,8 @@ namespace RALSADEXInput
         /// </summary>
         void Stop()
         {
-            // The position is evaluated again at the end, so a target object that moved is still
-            // looked at.
-            co.lookAtIK.solver.target.position = GetPosition();
+            // The target ends at the position evaluated at the start of the action.
+            co.lookAtIK.solver.target.position = targetPosition;
             // The IK weight returns to zero, handing head control back to the animation.
             co.lookAtIK.solver.IKPositionWeight = 0;
             StepPhysics.onStep -= AdvanceAction;

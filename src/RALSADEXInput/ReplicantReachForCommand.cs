@@ -88,13 +88,13 @@ namespace RALSADEXInput
             }
             else if (offhand_follows)
             {
-                // With arm index 0, the right hand's position is used to measure the offset, and
-                // the offhand is the right arm.
-                Vector3 armOffset = position - co.bodyParts[(int)arm == 0 ? (int)RALSADEX.Replicant.ReplicantBodyPart.right_hand : (int)RALSADEX.Replicant.ReplicantBodyPart.left_hand].go.transform.position;
+                // With arm index 0 (left), the left hand's position is used to measure the offset,
+                // and the offhand is the right arm.
+                Vector3 armOffset = position - co.bodyParts[(int)arm == 0 ? (int)RALSADEX.Replicant.ReplicantBodyPart.hand_l : (int)RALSADEX.Replicant.ReplicantBodyPart.hand_r].go.transform.position;
                 Arm offhand = (int)arm == 0 ? Arm.right : Arm.left;
                 // The offhand target is its own hand position plus the same offset, so both hands
                 // move in parallel.
-                offhandPosition = co.bodyParts[(int)offhand == 0 ? (int)RALSADEX.Replicant.ReplicantBodyPart.right_hand : (int)RALSADEX.Replicant.ReplicantBodyPart.left_hand].go.transform.position + armOffset;
+                offhandPosition = co.bodyParts[(int)offhand == 0 ? (int)RALSADEX.Replicant.ReplicantBodyPart.hand_l : (int)RALSADEX.Replicant.ReplicantBodyPart.hand_r].go.transform.position + armOffset;
                 offhandEffector = offhand == Arm.left ? cr.fullBodyIK.solver.leftHandEffector : cr.fullBodyIK.solver.rightHandEffector;
                 Vector3 offhandEffectorPosition = offhandEffector.bone.position;
                 offhandEffector.target.position = offhandEffectorPosition;
@@ -117,13 +117,12 @@ namespace RALSADEXInput
             {
                 offhandEffector.target.position = Vector3.Lerp(offhandEffectorStartPosition, offhandPosition, t);
             }
-            // Success requires the target to end within arrived_at of the goal. On the last step
-            // it equals the goal, so this compares the target rather than the bone.
+            // Success requires the hand's bone to end within arrived_at of the goal.
             if (t >= 1)
             {
                 Stop();
                 if (set_status) {
-                    byte result = Vector3.Distance(effector.target.position, position) <= arrived_at ? RALSADEX.Replicant.Status.success : RALSADEX.Replicant.Status.failure_to_stop_within_arrived_at_distance;
+                    byte result = Vector3.Distance(effector.bone.position, position) <= arrived_at ? RALSADEX.Replicant.Status.success : RALSADEX.Replicant.Status.failure_to_stop_within_arrived_at_distance;
                     co.SetStatus(result);
                 }
             }

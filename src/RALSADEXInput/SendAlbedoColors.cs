@@ -26,7 +26,7 @@ namespace RALSADEXInput {
             }
         }
 
-        protected override void GetData(FlatBuffers.FlatBufferBuilder fbb)
+        protected override void GetData(Google.FlatBuffers.FlatBufferBuilder fbb)
         {
             FBOutput.AlbedoColors.FinishAlbedoColorsBuffer(fbb, FBOutput.AlbedoColors.CreateAlbedoColors(fbb, 
                 FBOutput.AlbedoColors.CreateIdsVectorBlock(fbb, objectIDs),

@@ -25,7 +25,7 @@ namespace RALSADEXInput
                         arr[i] = articulationBody.articulationBody.velocity[i];
                     // The vector must be created before StartJointVelocities, because no table can
                     // be open while it is built.
-                    var velocity = JointVelocities.CreateVelocityVectorBlock(fb, articulationBody.dof);
+                    var velocity = JointVelocities.CreateVelocityVectorBlock(fb, arr);
                     for (var i = 0; i < arr.Length; i++)
                         arr[i] = articulationBody.articulationBody.angularVelocity[i];
                     var angularVelocity = JointVelocities.CreateAngularVelocityVectorBlock(fb, arr);

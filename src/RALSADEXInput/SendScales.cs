@@ -1,6 +1,7 @@
 using FBOutput;
 using FlatBuffers;
 using UnityEngine;
+using Vector3 = UnityEngine.Vector3;
 namespace RALSADEXInput
 {
 	/// <summary>

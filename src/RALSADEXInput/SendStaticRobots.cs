@@ -7,6 +7,7 @@ using RALSADEX.Robotics;
 using UnityEngine;
 using Color = FBOutput.Color;
 using DriveAxis = RALSADEX.Robotics.DriveAxis;
+using JointDrive = FBOutput.JointDrive;
 
 namespace RALSADEXInput
 {
@@ -20,9 +21,9 @@ namespace RALSADEXInput
         private static readonly Dictionary<ArticulationJointType, JointType> JointTypes = new Dictionary<ArticulationJointType, JointType>()
         {
             {ArticulationJointType.FixedJoint, JointType.fixed_joint},
-            {ArticulationJointType.PrismaticJoint, JointType.prismatic_joint},
-            {ArticulationJointType.RevoluteJoint, JointType.revolute_joint},
-            {ArticulationJointType.SphericalJoint, JointType.spherical_joint}
+            {ArticulationJointType.PrismaticJoint, JointType.prismatic},
+            {ArticulationJointType.RevoluteJoint, JointType.revolute},
+            {ArticulationJointType.SphericalJoint, JointType.spherical}
         };
 
         protected sealed override void GetOutputData(ref NetMQMessage data)

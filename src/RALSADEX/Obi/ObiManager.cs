@@ -54,12 +54,12 @@ namespace RALSADEX.Obi
             };
 
             var solver = go.AddComponent<ObiSolver>();
-            // The Unity backend value maps to Obi's Burst backend; any other value selects the
+            // The burst backend value maps to Obi's Burst backend; any other value selects the
             // compute backend.
-            solver.backendType = backend == ObiBackend.Unity ? ObiSolver.BackendType.Burst : ObiSolver.BackendType.Compute;
+            solver.backendType = backend == ObiBackend.burst ? ObiSolver.BackendType.Burst : ObiSolver.BackendType.Compute;
 
             // add optimizations for the editor
-            if (backend == ObiBackend.Unity && optimizedUnityEditorBurst == false && Application.isEditor)
+            if (backend == ObiBackend.burst && optimizedUnityEditorBurst == false && Application.isEditor)
             {
                 optimizedUnityEditorBurst = true;
                 Unity.Collections.NativeLeakDetection.Mode = Unity.Collections.NativeLeakDetectionMode.Disabled;
@@ -241,9 +241,9 @@ namespace RALSADEX.Obi
                     }
                 }
 
-                // Every key is removed here, not only those belonging to this solver, so
-                // destroying one solver clears the metadata of actors on all solvers.
-                actors.Remove(key);
+                // Only the records of this solver's actors are removed.
+                if (actors.TryGetValue(key, out var actor) && actor.solverID == solverID)
+                    actors.Remove(key);
             }
 
             // destroy solver data
@@ -424,9 +424,8 @@ namespace RALSADEX.Obi
         /// <returns></returns>
         public float GetSolverScale(int solverID)
         {
-            // This returns the length of the scale vector, not the factor: a uniform factor of 1
-            // gives about 1.732, the factor times the square root of three.
-            return updaters[solverID].solvers[0].transform.localScale.magnitude;
+            // The solver is scaled uniformly, so any component of the scale is the factor.
+            return updaters[solverID].solvers[0].transform.localScale.x;
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using Fove.Unity;
 using UnityEngine;
 using Leap.Unity.Interaction;
 using FBOutput;
+using Vector3 = UnityEngine.Vector3;
 
 namespace RALSADEX.VR
 {
@@ -61,7 +62,7 @@ namespace RALSADEX.VR
         /// reset for each ray. hitPositions, objectIds and gaze_depth keep their last values on a
         /// miss, so read the flags first.
         /// </summary>
-        public void SendFove(FlatBuffers.FlatBufferBuilder fbb)
+        public void SendFove(Google.FlatBuffers.FlatBufferBuilder fbb)
         {
             Fove.Result<Ray> left_direction = foveInterface.GetGazeRay(Fove.Eye.Left);
             Fove.Result<Ray> right_direction = foveInterface.GetGazeRay(Fove.Eye.Right);

@@ -57,7 +57,7 @@ namespace RALSADEX.VR
 
             InputDevice device = Device;
             if (device != null) {
-                for (int i = 0; i < OculusTouchButtons.Length - 1; i++) {
+                for (int i = 0; i < OculusTouchButtons.Length; i++) {
                     bool value;
                     if (device.TryGetFeatureValue(XRHandControllerLink.GetCommonButton(OculusTouchButtons[i]), out value)) {
                         if (value) {
