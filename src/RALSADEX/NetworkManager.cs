@@ -77,6 +77,8 @@ public class NetworkManager : MonoBehaviour
     {
         while (!quit)
         {
+            // The output is sent at the end of the frame, after every Start, Update and render.
+            yield return new WaitForEndOfFrame();
             NetMQMessage output = new NetMQMessage();
             getOutputData?.Invoke(ref output);
             output.Append(BitConverter.GetBytes(frame));
@@ -117,7 +119,6 @@ public class NetworkManager : MonoBehaviour
                 onSimulatePhysics?.Invoke();
             }
             IncrementFrame();
-            yield return new WaitForEndOfFrame();
         }
     }
 

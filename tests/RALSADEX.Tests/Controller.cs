@@ -85,6 +85,25 @@ namespace RALSADEX.Tests
         public static string String(Table t, int slot) => Offset(t, slot) == 0 ? null : t.__string(t.bb_pos + Offset(t, slot));
         public static int Length(Table t, int slot) => Offset(t, slot) == 0 ? 0 : t.__vector_len(Offset(t, slot));
 
+        public static float[] Floats(Table t, int slot)
+        {
+            int o = Offset(t, slot), start = t.__vector(o);
+            return Enumerable.Range(0, Length(t, slot)).Select(i => t.bb.GetFloat(start + 4 * i)).ToArray();
+        }
+
+        public static int[] Ints(Table t, int slot)
+        {
+            int o = Offset(t, slot), start = t.__vector(o);
+            return Enumerable.Range(0, Length(t, slot)).Select(i => t.bb.GetInt(start + 4 * i)).ToArray();
+        }
+
+        /// <summary>The path of a test bundle, which serves as its URL.</summary>
+        public static string Bundle(string name) => Path.Combine(AppContext.BaseDirectory, "Bundles", name + ".json");
+
+        /// <summary>An add_object command for a test bundle.</summary>
+        public static string AddObject(string name, int id, float x, float y, float z) =>
+            $"{{\"$type\":\"add_object\",\"name\":\"{name}\",\"url\":\"{Bundle(name)}\",\"id\":{id},\"position\":{{\"x\":{x},\"y\":{y},\"z\":{z}}}}}";
+
         public void Dispose()
         {
             if (!Player.HasExited)

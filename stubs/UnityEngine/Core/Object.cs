@@ -136,25 +136,33 @@ namespace UnityEngine
             {
                 foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!engine && !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized || f.IsInitOnly && !engine) continue;
-                    f.SetValue(dst, CopyValue(f.GetValue(src), map));
+                    if (!engine && !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly && !engine) continue;
+                    f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
                 }
             }
         }
 
-        private static object CopyValue(object value, Dictionary<Object, Object> map)
+        /// <summary>Objects in the copied tree are remapped; arrays, lists and serializable classes are copied by value.</summary>
+        private static object CopyValue(object value, Dictionary<Object, Object> map, int depth)
         {
             switch (value)
             {
                 case Object o: return map.TryGetValue(o, out var m) ? m : o;
                 case Array a:
                     var arr = (Array)a.Clone();
-                    for (int i = 0; i < arr.Length; i++) arr.SetValue(CopyValue(arr.GetValue(i), map), i);
+                    for (int i = 0; i < arr.Length; i++) arr.SetValue(CopyValue(arr.GetValue(i), map, depth), i);
                     return arr;
                 case IList l when value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>):
                     var list = (IList)Activator.CreateInstance(value.GetType());
-                    foreach (var item in l) list.Add(CopyValue(item, map));
+                    foreach (var item in l) list.Add(CopyValue(item, map, depth));
                     return list;
+                case object v when depth < 10 && v.GetType().IsClass && v.GetType().IsSerializable && !(v is string) && !(v is Delegate)
+                    && v.GetType().Assembly != typeof(object).Assembly:
+                    var copy = NewInstance(v.GetType());
+                    for (var t = v.GetType(); t != null && t != typeof(object); t = t.BaseType)
+                        foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                            f.SetValue(copy, CopyValue(f.GetValue(v), map, depth + 1));
+                    return copy;
                 default: return value;
             }
         }

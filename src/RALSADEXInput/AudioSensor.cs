@@ -1,0 +1,11 @@
+using RALSADEX;
+using UnityEngine;
+
+namespace RALSADEXInput
+{
+    /// <summary>
+    /// Listens to the scene's audio from the avatar's sensor container.
+    /// </summary>
+    [RequireComponent(typeof(AudioListener))]
+    public class AudioSensor : SensorBase { }
+}
