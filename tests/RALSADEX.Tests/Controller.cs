@@ -36,15 +36,32 @@ namespace RALSADEX.Tests
             Receive();
         }
 
-        /// <summary>Send a list of commands and return the output frames, without the frame number.</summary>
+        /// <summary>
+        /// Send a list of commands and return the output frames, without the frame number. An
+        /// output with the frame number of the last one was sent again by the player on a new
+        /// socket, after its timeout, and the commands that answered it were lost: send them again.
+        /// </summary>
         public List<byte[]> Send(string json)
         {
-            socket.SendFrame("[" + json + "]");
-            return Receive();
+            int before = Frame;
+            List<byte[]> frames;
+            do
+            {
+                socket.SendFrame("[" + json + "]");
+                frames = Receive();
+            }
+            while (Frame == before);
+            return frames;
         }
 
         /// <summary>Send a list of commands after which the player ends.</summary>
-        public void Post(string json) => socket.SendFrame("[" + json + "]");
+        public void Post(string json)
+        {
+            var message = new NetMQMessage();
+            do
+                socket.SendFrame("[" + json + "]");
+            while (socket.TryReceiveMultipartMessage(TimeSpan.FromSeconds(3), ref message));
+        }
 
         /// <summary>The frame number of the last output.</summary>
         public int Frame { get; private set; }
