@@ -75,7 +75,8 @@ namespace UnityEngine
         {
             get
             {
-                if (sharedMesh != null && sharedMesh.owner != this)
+                if (sharedMesh == null) sharedMesh = new Mesh { owner = this };
+                else if (sharedMesh.owner != this)
                 {
                     var copy = (Mesh)sharedMesh.CloneObject();
                     copy.name = sharedMesh.name + " Instance";
