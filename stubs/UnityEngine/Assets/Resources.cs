@@ -1,6 +1,8 @@
-// Stands in for the engine: Resources, whose assets are not here (Load gives a blank placeholder named after its path), and ScriptableObject.
+// Stands in for the engine: Resources (Load reads Resources/<path>.json beside the player, in the asset bundle form, else gives a blank placeholder named after its path), and ScriptableObject.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -19,10 +21,13 @@ namespace UnityEngine
             return op;
         }
 
-        /// <summary>The same blank asset for the same path and type: a GameObject template, a material, a texture, ...</summary>
+        /// <summary>The same asset for the same path and type: the first of its type in the path's file, else a blank GameObject template, material, texture, ...</summary>
         private static Object Placeholder(Type type, string path)
         {
             if (placeholders.TryGetValue((type, path), out var found) && found) return found;
+            var file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+            found = File.Exists(file) ? AssetBundle.LoadFromFile(file)?.LoadAllAssetsAsync<Object>().allAssets.FirstOrDefault(type.IsInstanceOfType) : null;
+            if (found) return placeholders[(type, path)] = found;
             Object obj = type == typeof(GameObject) ? new GameObject("", true)
                 : type == typeof(Material) ? new Material(Shader.Find("Standard"))
                 : type == typeof(Texture2D) ? new Texture2D(2, 2)
