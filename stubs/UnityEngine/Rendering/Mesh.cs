@@ -75,7 +75,10 @@ namespace UnityEngine
         {
             get
             {
-                if (sharedMesh != null && sharedMesh.owner != this)
+                // As in the engine, a filter without a mesh gets a new, empty one.
+                if (sharedMesh == null)
+                    sharedMesh = new Mesh { owner = this };
+                else if (sharedMesh.owner != this)
                 {
                     var copy = (Mesh)sharedMesh.CloneObject();
                     copy.name = sharedMesh.name + " Instance";
