@@ -1,6 +1,7 @@
-// Stands in for the engine: Resources, whose assets are not here (Load gives a blank placeholder named after its path), and ScriptableObject.
+// Stands in for the engine: Resources, whose assets are not here (Load gives a blank placeholder named after its path, unless a JSON file under dataPath/Resources describes it), and ScriptableObject.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -23,13 +24,22 @@ namespace UnityEngine
         private static Object Placeholder(Type type, string path)
         {
             if (placeholders.TryGetValue((type, path), out var found) && found) return found;
-            Object obj = type == typeof(GameObject) ? new GameObject("", true)
+            Object obj = FromFile(type, path) ?? (type == typeof(GameObject) ? new GameObject("", true)
                 : type == typeof(Material) ? new Material(Shader.Find("Standard"))
                 : type == typeof(Texture2D) ? new Texture2D(2, 2)
                 : typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type)
-                : (Object)Object.NewInstance(type);
+                : (Object)Object.NewInstance(type));
             obj.name = path.Substring(path.LastIndexOf('/') + 1);
             return placeholders[(type, path)] = obj;
+        }
+
+        /// <summary>An asset of the build's Resources folder, if it is there: dataPath/Resources/path.json in the form of an asset bundle.</summary>
+        private static Object FromFile(Type type, string path)
+        {
+            var bundle = AssetBundle.LoadFromFile(System.IO.Path.Combine(Application.dataPath, "Resources", path + ".json"));
+            var asset = bundle?.LoadAllAssetsAsync<Object>().allAssets.FirstOrDefault(type.IsInstanceOfType);
+            bundle?.Unload(false);
+            return asset;
         }
     }
 
