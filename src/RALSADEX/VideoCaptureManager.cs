@@ -50,6 +50,7 @@ namespace RALSADEX
             catch (System.ComponentModel.Win32Exception e)
             {
                 SendLogMessages.LogError(e.Message, GetType());
+                process = null;
             }
 
         }
