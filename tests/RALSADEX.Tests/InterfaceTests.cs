@@ -1,0 +1,220 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Google.FlatBuffers;
+using Xunit;
+using static RALSADEX.Tests.Controller;
+
+namespace RALSADEX.Tests
+{
+    public class InterfaceTests
+    {
+        private const string Png = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR4nGP4z8DwHwAFAAH/iZk9HQAAAABJRU5ErkJggg==";
+        private const string Fove = "{'$type':'send_log_messages'},{'$type':'create_vr_rig','rig_type':'fove_leap_motion'}";
+
+        /// <summary>Commands written with single quotes.</summary>
+        private static string J(string json) => json.Replace('\'', '"');
+
+        /// <summary>The texts of the log messages, newest first.</summary>
+        private static List<string> Logs(List<byte[]> frames) => Of(Sized(frames), "logm").ConvertAll(f => String(Root(f), 2));
+
+        /// <summary>The frames that hold data (a command that wrote nothing appends an empty one).</summary>
+        private static List<byte[]> Sized(List<byte[]> frames) => frames.Where(f => f.Length >= 8).ToList();
+
+        private static byte[] Bytes(Table t, int slot)
+        {
+            int start = t.__vector(Offset(t, slot));
+            return Enumerable.Range(0, Length(t, slot)).Select(i => t.bb.Get(start + i)).ToArray();
+        }
+
+        /// <summary>A float of a struct field of a table.</summary>
+        private static float At(Table t, int slot, int index) => t.bb.GetFloat(t.bb_pos + Offset(t, slot) + 4 * index);
+
+        /// <summary>A player whose build holds the FOVE and Leap Motion rig (prefabs live under Resources/VR).</summary>
+        private static Controller FoveRigPlayer()
+        {
+            var path = Path.Combine(AppContext.BaseDirectory, "Resources", "VR", "FOVE_LeapMotion_Rig.json");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.Copy(Bundle("fove_rig"), path, true);
+            return new Controller();
+        }
+
+        private static string WaitForText(string file)
+        {
+            for (int i = 0; i < 100 && !(File.Exists(file) && File.ReadAllText(file) != ""); i++)
+                Thread.Sleep(100);
+            return File.Exists(file) ? File.ReadAllText(file) : null;
+        }
+
+        [Fact]
+        public void UiCanvasElementsAndTheirErrors()
+        {
+            using var c = new Controller();
+            var frames = c.Send(J("{'$type':'send_log_messages'},{'$type':'add_ui_canvas','canvas_id':0}," +
+                "{'$type':'add_ui_text','canvas_id':0,'id':0,'text':'hello','position':{'x':0,'y':50}}," +
+                $"{{'$type':'add_ui_image','canvas_id':0,'id':1,'image':'{Png}','size':{{'x':1,'y':1}}}}," +
+                $"{{'$type':'add_ui_cutout','canvas_id':0,'id':2,'base_id':1,'image':'{Png}','size':{{'x':1,'y':1}}}}," +
+                "{'$type':'set_ui_text','canvas_id':0,'id':0,'text':'bye'},{'$type':'set_ui_color','canvas_id':0,'id':1,'color':{'r':1,'g':0,'b':0,'a':1}}," +
+                "{'$type':'set_ui_element_size','canvas_id':0,'id':1,'size':{'x':8,'y':8}},{'$type':'set_ui_element_rotation','canvas_id':0,'id':1,'angle':30}," +
+                "{'$type':'destroy_ui_element','canvas_id':0,'id':2},{'$type':'set_ui_element_depth','canvas_id':0,'id':2,'depth':1}," +
+                "{'$type':'set_ui_text','canvas_id':0,'id':1,'text':'x'},{'$type':'add_ui_text','canvas_id':7,'id':0,'text':'x'}," +
+                $"{{'$type':'add_ui_cutout','canvas_id':0,'id':3,'base_id':0,'image':'{Png}','size':{{'x':1,'y':1}}}}," +
+                "{'$type':'attach_ui_canvas_to_avatar','canvas_id':0},{'$type':'create_avatar','id':'a'},{'$type':'attach_ui_canvas_to_avatar','canvas_id':0}," +
+                "{'$type':'destroy_all_ui_canvases'},{'$type':'set_ui_color','canvas_id':0,'id':1,'color':{'r':1,'g':0,'b':0,'a':1}}"));
+            Assert.Equal(new[] { "UI canvas 0 not found.", "Avatar a not found.", "Base rectTransform 0 is not an image.", "UI canvas 7 not found.",
+                "UI text element not found: 1", "UI element not found: 2" }, Logs(frames));
+        }
+
+        [Fact]
+        public void VrRigPoseFollowsTeleportAndRotation()
+        {
+            using var c = FoveRigPlayer();
+            var frames = c.Send(J("{'$type':'send_log_messages'},{'$type':'teleport_vr_rig','position':{'x':1,'y':0,'z':1}},{'$type':'send_vr_rig'}," +
+                "{'$type':'attach_ui_canvas_to_vr_rig'},{'$type':'create_vr_rig','rig_type':'oculus_touch_human_hands'}"));
+            Assert.Equal(new[] { "Initializing XR Failed. Check Editor or Player log for details.", "No VR rig in the scene.", "There's no VR rig in the scene!" }, Logs(frames));
+            Assert.Empty(Of(Sized(frames), "vrri"));
+            // The data command's error comes after this frame's log messages were sent.
+            Assert.Equal(new[] { "No VR rig found" }, Logs(c.Send(J(Fove + ",{'$type':'send_vr_rig','frequency':'always'}"))));
+            frames = c.Send(J("{'$type':'teleport_vr_rig','position':{'x':1,'y':0,'z':1}},{'$type':'rotate_vr_rig_by','angle':90}," +
+                "{'$type':'set_vr_loading_screen','show':true},{'$type':'set_vr_resolution_scale','resolution_scale_factor':3},{'$type':'add_ui_canvas'}," +
+                "{'$type':'attach_ui_canvas_to_vr_rig'},{'$type':'destroy_vr_rig'},{'$type':'create_vr_rig','rig_type':'fove_leap_motion'}"));
+            Assert.Empty(Logs(frames));
+            var rig = Root(Assert.Single(Of(frames, "vrri")));
+            Assert.Equal(new[] { 1f, 0f, 0f }, Enumerable.Range(0, 3).Select(i => (float)Math.Round(At(rig, 0, i), 3)));
+            Assert.Equal(new[] { 1f, 0f, 1f }, Enumerable.Range(0, 3).Select(i => At(rig, 1, i)));
+            Assert.Equal(new[] { 1f, 1.5f, 1f }, Enumerable.Range(0, 3).Select(i => (float)Math.Round(At(rig, 5, i), 3)));
+            Assert.Equal(new[] { 1.3f, 1f, 1.3f }, Enumerable.Range(0, 3).Select(i => (float)Math.Round(At(rig, 3, i), 3)));
+        }
+
+        [Fact]
+        public void OculusTouchDataNeedsATouchRig()
+        {
+            using var c = FoveRigPlayer();
+            var frames = c.Send(J("{'$type':'send_log_messages'},{'$type':'send_oculus_touch_buttons','frequency':'always'}"));
+            Assert.Equal(new[] { "VR Rig is null" }, Logs(frames));
+            frames = c.Send(J(Fove + ",{'$type':'send_oculus_touch_buttons','frequency':'always'},{'$type':'send_static_oculus_touch'}"));
+            Assert.Equal(Enumerable.Repeat("Invalid VR rig type: RALSADEX.VR.FoveLeapMotionRig. Expected: RALSADEX.VR.OculusTouchRig", 2), Logs(frames));
+            Assert.All(Sized(frames), f => Assert.Equal("logm", Id(f)));
+        }
+
+        [Fact]
+        public void LeapMotionHandsTouchGraspAndPressButtons()
+        {
+            using var c = FoveRigPlayer();
+            c.Send(J(Fove + ",") + AddObject("block", 1, -0.3f, 1, 0.37f) +
+                J(",{'$type':'send_vr_rig','frequency':'always'},{'$type':'send_leap_motion','frequency':'always','max_num_collisions_per_bone':3}"));
+            // The hands touch the block, but the rig grasps only the objects it knew at its creation or last refresh.
+            var frames = c.Send("");
+            Assert.Equal(0, Length(Root(Assert.Single(Of(frames, "vrri"))), 6));
+            var leap = Root(Assert.Single(Of(frames, "leap")));
+            Assert.Equal(96, Length(leap, 0));
+            Assert.Equal(50, Length(leap, 5));
+            // Each of the left hand's 16 bones touches the block, in its first of 3 slots; the right hand touches nothing.
+            Assert.Equal(Enumerable.Range(0, 96).Select(i => i < 48 && i % 3 == 0 ? 1 : 0), Ints(leap, 3).Zip(Bytes(leap, 4), (id, t) => t == 1 ? id : 0));
+            var buttons = new List<string> { string.Join("", Bytes(leap, 6)) };
+            frames = c.Send(J("{'$type':'refresh_leap_motion_rig'},{'$type':'show_leap_motion_hands','show':false}"));
+            Assert.Equal(new[] { 1 }, Ints(Root(Assert.Single(Of(frames, "vrri"))), 6));
+            buttons.Add(string.Join("", Bytes(Root(Assert.Single(Of(frames, "leap"))), 6)));
+            // The right hand rests on button 2, which is pressed after half a second of contact and reported once.
+            for (int i = 0; i < 40 && !buttons.Contains("0010"); i++)
+            {
+                Thread.Sleep(50);
+                buttons.Add(string.Join("", Bytes(Root(Assert.Single(Of(c.Send(""), "leap"))), 6)));
+            }
+            frames = c.Send(J("{'$type':'ignore_leap_motion_physics_helpers','id':1}"));
+            buttons.Add(string.Join("", Bytes(Root(Assert.Single(Of(frames, "leap"))), 6)));
+            Assert.Equal(new[] { "0010" }, buttons.Where(b => b != "0000"));
+            Assert.Equal(0, Length(Root(Assert.Single(Of(frames, "vrri"))), 6));
+        }
+
+        [Fact]
+        public void FoveGazeHitsAnObjectUntilTilted()
+        {
+            using var c = FoveRigPlayer();
+            c.Send(J(Fove + ",") + AddObject("block", 2, 0, 1.5f, 3));
+            var frames = c.Send(J("{'$type':'send_fove','frequency':'always'},{'$type':'allow_fove_headset_movement','allow':true},{'$type':'allow_fove_headset_rotation'}"));
+            Assert.Empty(Logs(frames));
+            var fove = Root(Assert.Single(Of(frames, "fove")));
+            Assert.Equal(new[] { 0f, 0f, 1f, 0f, 0f, 1f, 0f, 0f, 1f }, Floats(fove, 0));
+            Assert.Equal(new byte[] { 1, 1 }, Bytes(fove, 1));
+            Assert.Equal(new byte[] { 1, 1, 1 }, Bytes(fove, 2));
+            Assert.Equal(new byte[] { 1, 1, 1 }, Bytes(fove, 3));
+            Assert.Equal(new[] { 2, 2, 2 }, Ints(fove, 4));
+            Assert.Equal(2.85f, Floats(fove, 5)[8], 3);
+            Assert.Equal(2.85f, Float(fove, 6), 3);
+            Assert.Equal(0, Byte(fove, 7));
+            fove = Root(Assert.Single(Of(c.Send(J("{'$type':'start_fove_calibration','profile_name':'p1'},{'$type':'tilt_fove_rig_by','angle':20}")), "fove")));
+            Assert.Equal(new byte[] { 0, 0, 0 }, Bytes(fove, 2));
+            Assert.Equal(new byte[] { 0, 0, 0 }, Bytes(fove, 3));
+            Assert.Equal(1, Byte(fove, 7));
+        }
+
+        [Fact]
+        public void IdleKeyboardAndMouseSendNothingPressed()
+        {
+            using var c = new Controller();
+            var frames = c.Send(J("{'$type':'send_keyboard','frequency':'always'},{'$type':'send_keyboard','frequency':'always'}," +
+                "{'$type':'send_mouse','frequency':'always'},{'$type':'set_cursor','visible':false,'locked':true}"));
+            var keyboard = Root(Assert.Single(Of(frames, "keyb")));
+            Assert.Equal(new[] { 0, 0, 0 }, new[] { Length(keyboard, 0), Length(keyboard, 1), Length(keyboard, 2) });
+            var mouse = Assert.Single(Of(frames, "mous"));
+            Assert.Equal(new byte[19], mouse.Skip(8));
+            frames = c.Send(J("{'$type':'send_keyboard','frequency':'never'}"));
+            Assert.Empty(Of(frames, "keyb"));
+            Assert.Single(Of(frames, "mous"));
+        }
+
+        [Fact]
+        public void FirstPersonAvatarStaysStillWithoutInput()
+        {
+            using var c = new Controller();
+            c.Send(J("{'$type':'send_log_messages'},{'$type':'create_avatar','id':'a','type':'A_First_Person'},{'$type':'send_fast_avatars','frequency':'always'}"));
+            var before = Assert.Single(Of(c.Send(""), "fava"));
+            var frames = c.Send(J("{'$type':'step_physics','frames':5}"));
+            Assert.Empty(Logs(frames));
+            Assert.Equal(before.Skip(8), Assert.Single(Of(frames, "fava")).Skip(8));
+        }
+
+        [Fact]
+        public void VideoCaptureArgumentsAndErrors()
+        {
+            using var c = new Controller();
+            string dir = Path.Combine(Path.GetTempPath(), "video_" + Guid.NewGuid().ToString("N")), path = Path.Combine(dir, "v", "a.mp4");
+            var frames = c.Send(J("{'$type':'send_log_messages'},{'$type':'start_video_capture_windows','output_path':'" + path + "'}," +
+                "{'$type':'start_video_capture_linux','output_path':'" + path + "','ffmpeg':'" + dir + "/ffmpeg','audio':false,'log_args':true," +
+                "'display':1,'screen':2,'position':{'x':10,'y':20}}"));
+            var logs = Logs(frames);
+            Assert.Equal(3, logs.Count);
+            Assert.Contains(dir + "/ffmpeg", logs[0]);
+            Assert.Equal($"-video_size 256x256 -framerate 60 -f x11grab -i :1.2+10,20 -c:v h264 -qp 1 -preset ultrafast -y -pix_fmt yuv420p \"{path}\"", logs[1]);
+            Assert.Equal("Incorrect platform: LinuxPlayer", logs[2]);
+            Assert.True(Directory.Exists(Path.Combine(dir, "v")));
+            // A capture that failed to start doesn't hold back the next one.
+            frames = c.Send("{\"$type\":\"start_video_capture_linux\",\"output_path\":\"" + path + "\",\"ffmpeg\":\"/bin/sh\",\"override_args\":\"-c \\\"head -c 1 > " + dir + "/a.txt\\\"\"},{\"$type\":\"stop_video_capture\"}");
+            Assert.Empty(Logs(frames));
+            Assert.Equal("q", WaitForText(Path.Combine(dir, "a.txt")));
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void VideoCaptureProcessGetsQuitKeyOnReplaceStopAndQuit()
+        {
+            using var c = new Controller();
+            string dir = Path.Combine(Path.GetTempPath(), "video_" + Guid.NewGuid().ToString("N"));
+            string Start(string name) => "{\"$type\":\"start_video_capture_linux\",\"output_path\":\"" + dir + "/v.mp4\",\"ffmpeg\":\"/bin/sh\"," +
+                "\"override_args\":\"-c \\\"head -c 1 > " + dir + "/" + name + "\\\"\"}";
+            c.Send(Start("a") + "," + Start("b"));
+            Assert.Equal("q", WaitForText(Path.Combine(dir, "a")));
+            Thread.Sleep(300);
+            Assert.Equal("", File.ReadAllText(Path.Combine(dir, "b")));
+            c.Send("{\"$type\":\"stop_video_capture\"}," + Start("c"));
+            Assert.Equal("q", WaitForText(Path.Combine(dir, "b")));
+            c.Post("{\"$type\":\"terminate\"}");
+            Assert.True(c.Exited(out _));
+            Assert.Equal("q", WaitForText(Path.Combine(dir, "c")));
+            Directory.Delete(dir, true);
+        }
+    }
+}
