@@ -1,4 +1,4 @@
-// Stands in for the engine: Resources, whose assets are not here (Load gives a blank placeholder named after its path), and ScriptableObject.
+// Stands in for the engine: Resources, whose assets are not here (Load gives a blank placeholder named after its path; a trigger prefab, its collider), and ScriptableObject.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -29,7 +29,16 @@ namespace UnityEngine
                 : typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type)
                 : (Object)Object.NewInstance(type);
             obj.name = path.Substring(path.LastIndexOf('/') + 1);
+            if (obj is GameObject go && path.StartsWith("triggers/")) Trigger(go);
             return placeholders[(type, path)] = obj;
+        }
+
+        /// <summary>A trigger prefab (trigger_cube, trigger_sphere, trigger_cylinder) holds a trigger collider of its unit shape.</summary>
+        private static void Trigger(GameObject go)
+        {
+            Collider c = go.name.EndsWith("cube") ? go.AddComponent<BoxCollider>() : go.AddComponent<CapsuleCollider>();
+            if (c is CapsuleCollider capsule) capsule.height = go.name.EndsWith("cylinder") ? 2f : 1f;
+            c.isTrigger = true;
         }
     }
 
