@@ -22,7 +22,7 @@ namespace RALSADEX
         /// </summary>
         private int collisionTypes = 1;
         /// <summary>
-        /// Set to false for good by Clear, so a disabled listener stays silent even if re-enabled.
+        /// Set to false by Clear and to true again by OnEnable, so only an enabled listener sends.
         /// </summary>
         private bool send = true;
 
