@@ -32,15 +32,6 @@ namespace RALSADEX.Tests
         /// <summary>A float of a struct field of a table.</summary>
         private static float At(Table t, int slot, int index) => t.bb.GetFloat(t.bb_pos + Offset(t, slot) + 4 * index);
 
-        /// <summary>A player whose build holds the FOVE and Leap Motion rig (prefabs live under Resources/VR).</summary>
-        private static Controller FoveRigPlayer()
-        {
-            var path = Path.Combine(AppContext.BaseDirectory, "Resources", "VR", "FOVE_LeapMotion_Rig.json");
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.Copy(Bundle("fove_rig"), path, true);
-            return new Controller();
-        }
-
         private static string WaitForText(string file)
         {
             for (int i = 0; i < 100 && !(File.Exists(file) && File.ReadAllText(file) != ""); i++)
@@ -70,7 +61,7 @@ namespace RALSADEX.Tests
         [Fact]
         public void VrRigPoseFollowsTeleportAndRotation()
         {
-            using var c = FoveRigPlayer();
+            using var c = new Controller();
             var frames = c.Send(J("{'$type':'send_log_messages'},{'$type':'teleport_vr_rig','position':{'x':1,'y':0,'z':1}},{'$type':'send_vr_rig'}," +
                 "{'$type':'attach_ui_canvas_to_vr_rig'},{'$type':'create_vr_rig','rig_type':'oculus_touch_human_hands'}"));
             Assert.Equal(new[] { "Initializing XR Failed. Check Editor or Player log for details.", "No VR rig in the scene.", "There's no VR rig in the scene!" }, Logs(frames));
@@ -91,7 +82,7 @@ namespace RALSADEX.Tests
         [Fact]
         public void OculusTouchDataNeedsATouchRig()
         {
-            using var c = FoveRigPlayer();
+            using var c = new Controller();
             var frames = c.Send(J("{'$type':'send_log_messages'},{'$type':'send_oculus_touch_buttons','frequency':'always'}"));
             Assert.Equal(new[] { "VR Rig is null" }, Logs(frames));
             frames = c.Send(J(Fove + ",{'$type':'send_oculus_touch_buttons','frequency':'always'},{'$type':'send_static_oculus_touch'}"));
@@ -102,7 +93,7 @@ namespace RALSADEX.Tests
         [Fact]
         public void LeapMotionHandsTouchGraspAndPressButtons()
         {
-            using var c = FoveRigPlayer();
+            using var c = new Controller();
             c.Send(J(Fove + ",") + AddObject("block", 1, -0.3f, 1, 0.37f) +
                 J(",{'$type':'send_vr_rig','frequency':'always'},{'$type':'send_leap_motion','frequency':'always','max_num_collisions_per_bone':3}"));
             // The hands touch the block, but the rig grasps only the objects it knew at its creation or last refresh.
@@ -132,7 +123,7 @@ namespace RALSADEX.Tests
         [Fact]
         public void FoveGazeHitsAnObjectUntilTilted()
         {
-            using var c = FoveRigPlayer();
+            using var c = new Controller();
             c.Send(J(Fove + ",") + AddObject("block", 2, 0, 1.5f, 3));
             var frames = c.Send(J("{'$type':'send_fove','frequency':'always'},{'$type':'allow_fove_headset_movement','allow':true},{'$type':'allow_fove_headset_rotation'}"));
             Assert.Empty(Logs(frames));

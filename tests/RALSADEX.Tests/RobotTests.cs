@@ -128,9 +128,6 @@ namespace RALSADEX.Tests
         [Fact]
         public void Magnebots()
         {
-            var resource = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", "Robots");
-            System.IO.Directory.CreateDirectory(resource);
-            System.IO.File.Copy(Bundle("magnebot"), System.IO.Path.Combine(resource, "magnebot.json"), true);
             using var c = new Controller();
             c.Send(Q("{'$type':'send_log_messages'}," + Scene + ",{'$type':'add_magnebot','id':30},{'$type':'add_magnebot','id':31,'position':{'x':2,'y':0,'z':0}}," +
                 AddObject("chair", 1, -0.5f, 2.3f, 0)));
