@@ -1,4 +1,4 @@
-// Stands in for Clatter (impact and scrape sound synthesis): the materials and the per-object settings that the project sets.
+// Stands in for Clatter (impact and scrape sound synthesis): the materials, the per-object settings, and a plain impact sound at each collision.
 using Clatter.Core;
 using UnityEngine;
 
@@ -29,5 +29,29 @@ namespace Clatter.Unity
         public float resonance;
         public MassMode massMode;
         public float fakeMass;
+
+        private AudioSource source;
+
+        private void Awake()
+        {
+            source = gameObject.AddComponent<AudioSource>();
+        }
+
+        // A decaying tone: amp scales it, a larger size lowers it, resonance lengthens it.
+        private void OnCollisionEnter(Collision collision)
+        {
+            const int rate = 44100;
+            float speed = Mathf.Min(1f, collision.relativeVelocity.magnitude + 0.1f);
+            float pitch = 1200f / (1 + size), decay = 0.05f + resonance;
+            float[] data = new float[rate];
+            for (int i = 0; i < data.Length; i++)
+            {
+                float t = i / (float)rate;
+                data[i] = amp * speed * Mathf.Exp(-t / decay) * Mathf.Sin(2 * Mathf.PI * pitch * t);
+            }
+            source.clip = AudioClip.Create("impact", data.Length, 1, rate, false);
+            source.clip.SetData(data, 0);
+            source.Play();
+        }
     }
 }
