@@ -89,13 +89,13 @@ namespace RALSADEX.Tests
         public void ContainersReportTheObjectsInside()
         {
             using var c = new Controller();
-            var frames = c.Send(Logs + NoPhysics + AddObject("chair", 1, 0, 0, 0) + "," + AddObject("chair", 2, 0, 0, 0.4f) + "," +
+            var frames = c.Send(Logs + NoPhysics + AddObject("chair", 1, 0, 0, 0) + "," + AddObject("chair", 2, 0, 0, 0.4f) + "," + AddObject("chair", 3, 0, 1.2f, 0) + "," +
                 Cmd("add_sphere_container", "\"id\":1,\"container_id\":0,\"tag\":\"inside\",\"radius\":0.2") + "," +
                 Cmd("add_box_container", "\"id\":1,\"container_id\":1,\"tag\":\"on\",\"half_extents\":" + V(0.3f, 0.05f, 0.3f) + ",\"position\":" + V(0, 0, -1)) + "," +
-                Cmd("add_cylinder_container", "\"id\":1,\"container_id\":2,\"tag\":\"enclosed\",\"radius\":0.2") + "," +
+                Cmd("add_cylinder_container", "\"id\":1,\"container_id\":2,\"tag\":\"enclosed\",\"radius\":0.2,\"height\":3") + "," +
                 Cmd("add_box_container", "\"id\":99") + ",{\"$type\":\"send_containment\"}");
             var containment = Tables(frames, "cont");
-            Assert.Equal(new[] { "1 0 2 2", "1 2 4 2" }, containment.Select(t => string.Join(" ", Ints(t, 0)) + $" {Byte(t, 1)} " + string.Join(" ", Ints(t, 2))));
+            Assert.Equal(new[] { "1 0 2 2", "1 2 4 2 3" }, containment.Select(t => string.Join(" ", Ints(t, 0)) + $" {Byte(t, 1)} " + string.Join(" ", Ints(t, 2))));
             Assert.Contains("Could not find object in cache with ID: 99", Texts(frames));
         }
 
