@@ -1,4 +1,4 @@
-// Stands in for the engine: animation clips, the animator and playable graphs; a graph keeps its playables, and Evaluate advances their time.
+// Stands in for the engine: animation clips, the animator and playable graphs; a graph keeps its playables, and Evaluate advances their time and applies the clips' root motion.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Playables;
@@ -12,6 +12,8 @@ namespace UnityEngine
         public float frameRate { get; set; } = 60f;
         public float length { get; internal set; }
         public bool isLooping { get; internal set; }
+        // The root's motion per second in its own space; the stand-in's clips carry no other curves.
+        public Vector3 averageSpeed { get; internal set; }
     }
 
     public class RuntimeAnimatorController : Object { }
@@ -19,6 +21,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        public bool applyRootMotion { get; set; }
     }
 }
 
@@ -51,10 +54,14 @@ namespace UnityEngine.Playables
             return new PlayableHandle { node = new PlayableNode { graph = graph.data, inputs = new PlayableNode[inputCount], weights = new float[inputCount], content = content } };
         }
 
-        internal void Advance(double dt)
+        // Advances the time and returns the root motion of the clips below, weighted by the mixers.
+        internal Vector3 Advance(double dt)
         {
             time += dt * speed;
-            foreach (var input in inputs) input?.Advance(dt * speed);
+            var motion = content is AnimationClip clip ? clip.averageSpeed * (float)(dt * speed) : Vector3.zero;
+            for (int i = 0; i < inputs.Length; i++)
+                if (inputs[i] != null) motion += inputs[i].Advance(dt * speed) * weights[i];
+            return motion;
         }
     }
 
@@ -104,11 +111,15 @@ namespace UnityEngine.Playables
             return true;
         }
 
-        /// <summary>Advances every playable that an output plays by deltaTime times the speeds along the way.</summary>
+        /// <summary>Advances every playable that an output plays by deltaTime times the speeds along the way, and moves a root-motion animator's root.</summary>
         public void Evaluate(float deltaTime)
         {
             Check();
-            foreach (var output in data.outputs) output.source?.Advance(deltaTime);
+            foreach (var output in data.outputs)
+            {
+                var motion = output.source?.Advance(deltaTime) ?? Vector3.zero;
+                if (output.target is Animator a && a && a.applyRootMotion) a.transform.position += a.transform.TransformDirection(motion);
+            }
         }
 
         internal void Check()

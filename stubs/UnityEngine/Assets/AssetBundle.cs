@@ -23,6 +23,7 @@ using System.Reflection;
 using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
 {
@@ -196,9 +197,27 @@ namespace UnityEngine
 
         private JsonSerializer Serializer(List<GameObject> roots)
         {
-            var serializer = new JsonSerializer();
+            var serializer = new JsonSerializer { ContractResolver = new SerializedFields() };
             serializer.Converters.Add(new ReferenceConverter(this, roots));
             return serializer;
+        }
+
+        /// <summary>Reads private [SerializeField] fields of nested classes too, as the engine's serializer does.</summary>
+        private sealed class SerializedFields : DefaultContractResolver
+        {
+            protected override List<MemberInfo> GetSerializableMembers(Type type)
+            {
+                var members = base.GetSerializableMembers(type);
+                members.AddRange(type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.IsDefined(typeof(SerializeField)) && !members.Contains(f)));
+                return members;
+            }
+
+            protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+            {
+                var property = base.CreateProperty(member, memberSerialization);
+                if (member is FieldInfo f && f.IsDefined(typeof(SerializeField))) property.Writable = true;
+                return property;
+            }
         }
 
         internal static Type FindType(string name)

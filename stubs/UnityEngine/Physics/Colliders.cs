@@ -176,7 +176,8 @@ namespace UnityEngine
             if (body == null) return;
             var forward = transform.rotation * Quaternion.Euler(0f, steerAngle, 0f) * Vector3.forward;
             if (motorTorque != 0f) body.AddForceAtPosition(forward * (motorTorque / radius), transform.position, ForceMode.Force);
-            float speed = Vector3.Dot(body.velocity, forward);
+            // With the changes that other wheels made in this step, so that four brakes stop the body once.
+            float speed = Vector3.Dot(body.velocity + body.dv, forward);
             if (brakeTorque > 0f && speed != 0f)
             {
                 float dv = Mathf.Min(Mathf.Abs(speed), brakeTorque / radius / body.mass * dt);
