@@ -41,12 +41,13 @@ public class NetworkManager : MonoBehaviour
     });
 
     /// <summary>
-    /// Command types by the snake_case form of their class name, e.g. add_object for AddObject.
+    /// Command types by the snake_case form of their class name, e.g. add_object for AddObject;
+    /// the project's other classes likewise, for fields of an abstract type (e.g. disk_emitter).
     /// </summary>
     private class CommandBinder : DefaultSerializationBinder
     {
         private readonly ILookup<string, Type> types = typeof(Command).Assembly.GetTypes()
-            .Where(t => t.IsSubclassOf(typeof(Command)) && !t.IsAbstract)
+            .Where(t => t.IsClass && !t.IsAbstract).OrderBy(t => !t.IsSubclassOf(typeof(Command)))
             .ToLookup(t => string.Concat(t.Name.Select((c, i) => i > 0 && char.IsUpper(c) ? "_" + char.ToLower(c) : char.ToLower(c).ToString())));
 
         public override Type BindToType(string assemblyName, string typeName)

@@ -4,15 +4,20 @@ using UnityEngine;
 
 namespace Obi
 {
+    // The properties keep their values in serialized fields, so that a prefab's colliders keep them when instantiated.
     public abstract class ObiColliderBase : MonoBehaviour
     {
-        public ObiCollisionMaterial CollisionMaterial { get; set; }
+        [SerializeField] private ObiCollisionMaterial material;
+
+        public ObiCollisionMaterial CollisionMaterial { get => material; set => material = value; }
     }
 
     // Particles collide with the bounds of the source collider.
     public class ObiCollider : ObiColliderBase
     {
-        public Collider sourceCollider { get; set; }
+        [SerializeField] private Collider m_SourceCollider;
+
+        public Collider sourceCollider { get => m_SourceCollider; set => m_SourceCollider = value; }
     }
 
     public class ObiCollisionMaterial : ScriptableObject

@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Google.FlatBuffers;
+using Xunit;
+using static RALSADEX.Tests.Controller;
+
+namespace RALSADEX.Tests
+{
+    public class ParticleTests
+    {
+        private const string Logs = "{\"$type\":\"send_log_messages\"}", Obi = "{\"$type\":\"send_obi_particles\"}";
+
+        private static string Cmd(string type, string fields = "") => $"{{\"$type\":\"{type}\"{(fields == "" ? "" : "," + fields)}}}";
+
+        private static string V(float x, float y, float z) => $"{{\"x\":{x},\"y\":{y},\"z\":{z}}}";
+
+        private static string Sheet(int id, int solver, float x, string more = "") => Cmd("create_obi_cloth_sheet",
+            $"\"id\":{id},\"solver_id\":{solver},\"position\":{V(x, 2, 0)},\"sheet_type\":\"cloth\",\"cloth_material\":{{\"visual_material\":\"cotton\",\"mass_per_square_meter\":0.5}}" + more);
+
+        private static List<string> Texts(List<byte[]> frames) => Of(frames, "logm").Select(f => String(Root(f), 2)).ToList();
+
+        private static List<Table> Tables(Table t, int slot)
+        {
+            int start = t.__vector(Offset(t, slot));
+            return Enumerable.Range(0, Length(t, slot)).Select(i => new Table(t.__indirect(start + 4 * i), t.bb)).ToList();
+        }
+
+        /// <summary>The actors of an ObiParticles frame by object id, and the solvers by id.</summary>
+        private static (Dictionary<int, Table> actors, Dictionary<int, Table> solvers) Obis(List<byte[]> frames)
+        {
+            var root = Root(Assert.Single(Of(frames, "obip")));
+            return (Tables(root, 1).ToDictionary(a => Int(a, 0)), Tables(root, 0).ToDictionary(s => Int(s, 0)));
+        }
+
+        /// <summary>The x, y, z of an actor's active particles, from the positions (slot 1) or velocities (slot 2) of a solver.</summary>
+        private static float[][] Particles(Table actor, Table solver, int slot = 1)
+        {
+            var values = Floats(solver, slot);
+            return Ints(actor, 3).Take(Int(actor, 2)).Select(i => values.Skip(4 * i).Take(3).ToArray()).ToArray();
+        }
+
+        [Fact]
+        public void ObiSolversKeepTheirOwnActors()
+        {
+            using var c = new Controller();
+            c.Send(Logs + "," + Cmd("create_obi_solver") + "," + Cmd("create_obi_solver", "\"backend\":\"oni\"") + "," + Sheet(60, 0, 0) + "," + Sheet(61, 1, 3));
+            var frames = c.Send(Cmd("set_obi_solver_substeps", "\"solver_id\":1,\"substeps\":4") + "," + Cmd("set_obi_solver_substeps", "\"solver_id\":5") + "," +
+                Cmd("destroy_obi_solver", "\"solver_id\":9") + "," + Cmd("teleport_obi_actor", "\"id\":60,\"position\":" + V(0, 5, 0)) + "," +
+                Cmd("rotate_obi_actor_by", "\"id\":61,\"axis\":\"roll\",\"angle\":90") + "," + Obi);
+            Assert.Equal(new[] { "Invalid solver ID: 5" }, Texts(frames).Where(t => !t.StartsWith("Material")));
+            var (actors, solvers) = Obis(frames);
+            Assert.Equal(new[] { 0, 1 }, solvers.Keys.OrderBy(k => k));
+            Assert.Equal(new[] { 0, 1 }, new[] { Int(actors[60], 1), Int(actors[61], 1) });
+            Assert.Equal(121, Int(actors[60], 2));
+            Assert.All(Particles(actors[60], solvers[0]), p => Assert.InRange(p[1], 4.9f, 5.01f));
+            var ys = Particles(actors[61], solvers[1]).Select(p => p[1]).ToArray();
+            Assert.InRange(ys.Max() - ys.Min(), 0.95f, 1.05f);
+            (actors, solvers) = Obis(c.Send(Cmd("destroy_obi_solver", "\"solver_id\":0") + "," + Obi));
+            Assert.Equal(new[] { 0 }, solvers.Keys);
+            Assert.Equal(new[] { 61 }, actors.Keys);
+            Assert.Equal(121, Int(actors[61], 2));
+            Assert.All(Particles(actors[61], solvers[0]), p => Assert.InRange(p[0], 2.9f, 3.1f));
+        }
+
+        [Fact]
+        public void ObiClothHangsFromItsTetherAndTakesForces()
+        {
+            using var c = new Controller();
+            var frames = c.Send(Logs + "," + Cmd("add_material", $"\"name\":\"cotton\",\"url\":\"{Bundle("particle_box")}\"") + "," +
+                Cmd("create_obi_solver") + "," + Cmd("create_obi_solver") + "," + Cmd("set_obi_solver_scale", "\"solver_id\":1,\"scale_factor\":2") + "," +
+                Sheet(60, 0, 0, ",\"tether_positions\":{\"north_edge\":{\"object_id\":60,\"is_static\":true}}") + "," + Sheet(61, 1, 3) + "," +
+                Sheet(62, 0, 6, ",\"tether_positions\":{\"center\":{\"object_id\":99}}").Replace("cotton", "silk") + "," +
+                Cmd("create_obi_cloth_volume", "\"id\":63,\"solver_id\":1,\"volume_type\":\"sphere\",\"scale_factor\":" + V(0.5f, 0.5f, 0.5f) + ",\"cloth_material\":{\"visual_material\":\"cotton\"}"));
+            Assert.Equal(new[] { "Material hasn't been loaded: silk", "Could not find object in cache with ID: 99" }, Texts(frames));
+            c.Send(Cmd("step_physics", "\"frames\":10"));
+            var (actors, solvers) = Obis(c.Send(Cmd("apply_force_to_obi_cloth", "\"id\":61,\"force\":" + V(0, 0, 1)) + "," + Obi));
+            Assert.Equal(new[] { 60, 61, 62, 63 }, actors.Keys.OrderBy(k => k));
+            var hanging = Particles(actors[60], solvers[0]);
+            Assert.All(hanging[110..], p => Assert.Equal(2, p[1], 2));
+            Assert.All(hanging[..11], p => Assert.True(p[1] < 1.9f, p[1].ToString()));
+            // The mass is 0.5 kg/m² × 1 m² × the solver scale 2, so an impulse of 1 gives 1 m/s.
+            Assert.All(Particles(actors[61], solvers[1], 2), v => Assert.Equal(1, v[2], 2));
+        }
+
+        [Fact]
+        public void ObiFluidsEmitWhileTheyHaveSpeed()
+        {
+            using var c = new Controller();
+            c.Send(Logs + "," + Cmd("create_obi_solver") + "," + Cmd("send_obi_particles", "\"frequency\":\"always\"") + "," +
+                Cmd("create_obi_fluid", $"\"id\":70,\"position\":{V(0, 2, 0)},\"speed\":2,\"fluid\":{{\"$type\":\"fluid\",\"capacity\":1000,\"resolution\":1}},\"shape\":{{\"$type\":\"disk_emitter\",\"radius\":0.1}}") + "," +
+                Cmd("create_obi_fluid", $"\"id\":71,\"position\":{V(2, 2, 0)},\"speed\":2,\"fluid\":{{\"$type\":\"granular_fluid\",\"capacity\":1000,\"resolution\":1}},\"shape\":{{\"$type\":\"cube_emitter\",\"size\":{V(0.2f, 0.2f, 0.2f)}}}"));
+            int[] Counts(List<byte[]> frames) => new[] { 70, 71 }.Select(id => Int(Obis(frames).actors[id], 2)).ToArray();
+            var first = Counts(c.Send(Cmd("step_physics", "\"frames\":5")));
+            var grown = Counts(c.Send(Cmd("step_physics", "\"frames\":5")));
+            Assert.All(Enumerable.Range(0, 2), i => Assert.True(grown[i] > first[i] && first[i] > 0, $"{first[i]} {grown[i]}"));
+            var frames = c.Send(Cmd("set_obi_fluid_emission_speed", "\"id\":70,\"speed\":0") + "," + Cmd("set_obi_fluid_emission_speed", "\"id\":71,\"speed\":0") + "," +
+                Cmd("set_obi_fluid_vorticity", "\"id\":70,\"vorticity\":0.5") + "," + Cmd("set_obi_fluid_vorticity", "\"id\":71,\"vorticity\":0.5"));
+            Assert.Equal(new[] { "CachedObiFluid 71 is a granular fluid (expected a non-granular fluid)." }, Texts(frames));
+            Assert.Equal(grown, Counts(frames));
+            Assert.Equal(grown, Counts(c.Send(Cmd("step_physics", "\"frames\":5"))));
+        }
+
+        [Fact]
+        public void ObiClothRestsOnObiCollidersWithTheirFriction()
+        {
+            using var c = new Controller();
+            var frames = c.Send(Logs + "," + Cmd("add_scene", $"\"name\":\"obi_room\",\"url\":\"{Bundle("obi_robot")}\"") + "," + Cmd("create_obi_solver") + "," + AddObject("plate", 1, 0, 0, 0) + "," + Cmd("create_obi_colliders", "\"id\":1") + "," +
+                Cmd("create_obi_colliders", "\"id\":1") + "," + AddObject("obi_robot", 3, 5, 0, 0).Replace("add_object", "add_robot") + "," +
+                Sheet(60, 0, 0).Replace(V(0, 2, 0), V(0, 0.5f, 0)) + "," + Sheet(61, 0, 5).Replace(V(5, 2, 0), V(5, 0.5f, 0)) + "," +
+                Cmd("create_vr_obi_colliders") + "," + Cmd("set_vr_obi_collision_material") + "," + Cmd("set_robot_obi_collision_material", "\"id\":9"));
+            Assert.Equal(new[] { "Robot not found: 9", "There's no VR rig in the scene!", "There's no VR rig in the scene!" }, Texts(frames).Take(3));
+            c.Send(Cmd("step_physics", "\"frames\":30"));
+            string Push(int id) => Cmd("apply_force_to_obi_cloth", $"\"id\":{id},\"force\":{V(1, 0, 0)}");
+            var (actors, solvers) = Obis(c.Send(Cmd("set_robot_obi_collision_material", "\"id\":3,\"dynamic_friction\":0.8,\"stickiness\":0.2") + "," + Push(60) + "," + Push(61) + "," + Obi));
+            Assert.All(Particles(actors[60], solvers[0]).Concat(Particles(actors[61], solvers[0])), p => Assert.Equal(0.1f, p[1], 3));
+            Assert.All(Particles(actors[60], solvers[0], 2), v => Assert.Equal(2, v[0], 2));
+            Assert.All(Particles(actors[61], solvers[0], 2), v => Assert.InRange(v[0], 0, 0.5f));
+        }
+    }
+}
