@@ -18,6 +18,8 @@ namespace RALSADEX.Tests
         private static string Sheet(int id, int solver, float x, string more = "") => Cmd("create_obi_cloth_sheet",
             $"\"id\":{id},\"solver_id\":{solver},\"position\":{V(x, 2, 0)},\"sheet_type\":\"cloth\",\"cloth_material\":{{\"visual_material\":\"cotton\",\"mass_per_square_meter\":0.5}}" + more);
 
+        private static IEnumerable<float> R(float[] values) => values.Select(v => MathF.Round(v, 3));
+
         private static List<string> Texts(List<byte[]> frames) => Of(frames, "logm").Select(f => String(Root(f), 2)).ToList();
 
         private static List<Table> Tables(Table t, int slot)
@@ -38,6 +40,17 @@ namespace RALSADEX.Tests
         {
             var values = Floats(solver, slot);
             return Ints(actor, 3).Take(Int(actor, 2)).Select(i => values.Skip(4 * i).Take(3).ToArray()).ToArray();
+        }
+
+        /// <summary>The particles (x, y, z, inverse mass) and velocities (x, y, z) of each actor in a FlexParticles frame, by object id.</summary>
+        private static Dictionary<int, (float[][] particles, float[][] velocities)> Flex(List<byte[]> frames)
+        {
+            float[][] Read(Table t, int slot, int n)
+            {
+                int start = t.__vector(Offset(t, slot));
+                return Enumerable.Range(0, Length(t, slot) / 4 / n).Select(i => Enumerable.Range(0, n).Select(k => t.bb.GetFloat(start + 4 * (n * i + k))).ToArray()).ToArray();
+            }
+            return Tables(Root(Assert.Single(Of(frames, "flex"))), 0).ToDictionary(a => Int(a, 0), a => (Read(a, 1, 4), Read(a, 2, 3)));
         }
 
         [Fact]
@@ -116,6 +129,66 @@ namespace RALSADEX.Tests
             Assert.All(Particles(actors[60], solvers[0]).Concat(Particles(actors[61], solvers[0])), p => Assert.Equal(0.1f, p[1], 3));
             Assert.All(Particles(actors[60], solvers[0], 2), v => Assert.Equal(2, v[0], 2));
             Assert.All(Particles(actors[61], solvers[0], 2), v => Assert.InRange(v[0], 0, 0.5f));
+        }
+
+        [Fact]
+        public void FlexActorsSimulateInTheirContainer()
+        {
+            using var c = new Controller();
+            var frames = c.Send(Logs + "," + AddObject("particle_box", 1, 0, 1, 0) + "," + AddObject("particle_box", 2, 2, 1, 0) + "," +
+                Cmd("set_flex_solid_actor", "\"id\":1,\"particle_spacing\":0.1") + "," + Cmd("set_flex_soft_actor", "\"id\":2,\"particle_spacing\":0.1") + "," +
+                Cmd("create_flex_container", "\"container_id\":0") + "," + Cmd("assign_flex_container", "\"id\":1,\"container_id\":0") + "," +
+                Cmd("assign_flex_container", "\"id\":1,\"container_id\":9") + "," + Cmd("set_flex_solid_actor", "\"id\":1,\"particle_spacing\":0.1") + "," + Cmd("send_flex_particles"));
+            Assert.Equal(new[] { "Object particle_box is already cached.", "no container found with ID: 9" }, Texts(frames));
+            var flex = Flex(frames);
+            Assert.Equal(new[] { 1, 2 }, flex.Keys.OrderBy(k => k));
+            Assert.Equal(27, flex[1].particles.Length);
+            Assert.All(flex[1].velocities, v => Assert.Equal(-9.81f * 0.02f, v[1], 4));
+            Assert.All(flex[2].velocities, v => Assert.Equal(0, v[1]));
+        }
+
+        [Fact]
+        public void FlexForcesMassesAndFixedParticles()
+        {
+            using var c = new Controller();
+            var records = new float[] { 0, 0, 1, 0, 1, 0, 0, 1 };
+            var bytes = new byte[records.Length * 4];
+            Buffer.BlockCopy(records, 0, bytes, 0, bytes.Length);
+            var frames = c.Send(Logs + "," + AddObject("particle_box", 1, 0, 1, 0) + "," + AddObject("particle_box", 2, 2, 1, 0) + "," + AddObject("chair", 3, 4, 0, 0) + "," +
+                Cmd("set_flex_solid_actor", "\"id\":1,\"particle_spacing\":0.1") + "," + Cmd("set_flex_soft_actor", "\"id\":2,\"particle_spacing\":0.1") + "," +
+                Cmd("set_flex_object_mass", "\"id\":2,\"mass\":2.7") + "," + Cmd("apply_force_to_flex_object", "\"id\":2,\"force\":" + V(0, 5, 0)) + "," +
+                Cmd("apply_forces_to_flex_object_base64", $"\"id\":2,\"forces_and_ids_base64\":\"{Convert.ToBase64String(bytes)}\"") + "," +
+                Cmd("set_flex_particle_fixed", "\"id\":2,\"particle_id\":0,\"is_fixed\":true") + "," + Cmd("set_flex_particles_mass", "\"id\":2,\"mass\":0.5") + "," +
+                Cmd("apply_force_to_flex_object", "\"id\":3") + "," + Cmd("send_flex_particles"));
+            Assert.Equal(new[] { "No FlexActor component found for 3" }, Texts(frames));
+            var (particles, velocities) = Flex(frames)[2];
+            // A mass of 2.7 on 27 particles is 0.1 each: the whole impulse gives each 5 / 2.7 up, a particle's own 1 / 0.1.
+            Assert.Equal(R(new[] { 0, 5 / 2.7f, 10 }), R(velocities[0]));
+            Assert.Equal(R(new[] { 10, 5 / 2.7f, 0 }), R(velocities[1]));
+            Assert.Equal(R(new[] { 0, 5 / 2.7f, 0 }), R(velocities[2]));
+            Assert.Equal(new[] { 0f, 2, 2 }, particles.Take(3).Select(p => p[3]));
+            frames = c.Send(Cmd("destroy_flex_object", "\"id\":2") + "," + Cmd("send_flex_particles"));
+            Assert.Equal(new[] { 1 }, Flex(frames).Keys);
+            frames = c.Send(AddObject("particle_box", 4, 0, 3, 0) + "," + Cmd("set_flex_fluid_source_actor", "\"id\":4") + "," + Cmd("send_flex_particles"));
+            Assert.Equal(new[] { "Particle data has been disabled (probably because there is a Flex source actor in the scene.)" }, Texts(frames));
+            Assert.Empty(Of(frames, "flex"));
+        }
+
+        [Fact]
+        public void ObiAndFlexStepOnlyWithPhysics()
+        {
+            using var c = new Controller();
+            c.Send(Cmd("create_obi_solver") + "," + Sheet(60, 0, 0) + "," + AddObject("particle_box", 1, 3, 1, 0) + "," + Cmd("set_flex_solid_actor", "\"id\":1,\"particle_spacing\":0.1") + "," +
+                Cmd("create_flex_container", "\"container_id\":0") + "," + Cmd("assign_flex_container", "\"id\":1,\"container_id\":0"));
+            const string Always = "\"frequency\":\"always\"";
+            var still = c.Send(Cmd("simulate_physics", "\"value\":false") + "," + Cmd("send_obi_particles", Always) + "," + Cmd("send_flex_particles", Always));
+            var frames = c.Send(Cmd("step_physics", "\"frames\":5"));
+            Assert.Equal(Floats(Obis(still).solvers[0], 1), Floats(Obis(frames).solvers[0], 1));
+            Assert.Equal(Flex(still)[1].particles, Flex(frames)[1].particles);
+            // One step before physics was turned off, then five and the frame's own.
+            frames = c.Send(Cmd("simulate_physics", "\"value\":true") + "," + Cmd("step_physics", "\"frames\":5"));
+            var (actors, solvers) = Obis(frames);
+            Assert.All(Particles(actors[60], solvers[0], 2).Concat(Flex(frames)[1].velocities), v => Assert.Equal(-9.81f * 0.02f * 7, v[1], 3));
         }
     }
 }
