@@ -11,6 +11,11 @@ namespace RALSADEX.Tests
     {
         private const string Logs = "{\"$type\":\"send_log_messages\"}", Obi = "{\"$type\":\"send_obi_particles\"}";
 
+        // The scene that robots need, and a robot in it: a 2 m plate with an Obi collider.
+        private static readonly string Room = $"{{\"$type\":\"add_scene\",\"name\":\"obi_room\",\"url\":\"{Bundle("obi_robot")}\"}}";
+
+        private static string Robot(int id, float x) => AddObject("obi_robot", id, x, 0, 0).Replace("add_object", "add_robot");
+
         private static string Cmd(string type, string fields = "") => $"{{\"$type\":\"{type}\"{(fields == "" ? "" : "," + fields)}}}";
 
         private static string V(float x, float y, float z) => $"{{\"x\":{x},\"y\":{y},\"z\":{z}}}";
@@ -61,7 +66,7 @@ namespace RALSADEX.Tests
             var frames = c.Send(Cmd("set_obi_solver_substeps", "\"solver_id\":1,\"substeps\":4") + "," + Cmd("set_obi_solver_substeps", "\"solver_id\":5") + "," +
                 Cmd("destroy_obi_solver", "\"solver_id\":9") + "," + Cmd("teleport_obi_actor", "\"id\":60,\"position\":" + V(0, 5, 0)) + "," +
                 Cmd("rotate_obi_actor_by", "\"id\":61,\"axis\":\"roll\",\"angle\":90") + "," + Obi);
-            Assert.Equal(new[] { "Invalid solver ID: 5" }, Texts(frames).Where(t => !t.StartsWith("Material")));
+            Assert.Equal(new[] { "Invalid solver ID: 5" }, Texts(frames));
             var (actors, solvers) = Obis(frames);
             Assert.Equal(new[] { 0, 1 }, solvers.Keys.OrderBy(k => k));
             Assert.Equal(new[] { 0, 1 }, new[] { Int(actors[60], 1), Int(actors[61], 1) });
@@ -118,8 +123,8 @@ namespace RALSADEX.Tests
         public void ObiClothRestsOnObiCollidersWithTheirFriction()
         {
             using var c = new Controller();
-            var frames = c.Send(Logs + "," + Cmd("add_scene", $"\"name\":\"obi_room\",\"url\":\"{Bundle("obi_robot")}\"") + "," + Cmd("create_obi_solver") + "," + AddObject("plate", 1, 0, 0, 0) + "," + Cmd("create_obi_colliders", "\"id\":1") + "," +
-                Cmd("create_obi_colliders", "\"id\":1") + "," + AddObject("obi_robot", 3, 5, 0, 0).Replace("add_object", "add_robot") + "," +
+            var frames = c.Send(Logs + "," + Room + "," + Cmd("create_obi_solver") + "," + AddObject("plate", 1, 0, 0, 0) + "," + Cmd("create_obi_colliders", "\"id\":1") + "," +
+                Cmd("create_obi_colliders", "\"id\":1") + "," + Robot(3, 5) + "," +
                 Sheet(60, 0, 0).Replace(V(0, 2, 0), V(0, 0.5f, 0)) + "," + Sheet(61, 0, 5).Replace(V(5, 2, 0), V(5, 0.5f, 0)) + "," +
                 Cmd("create_vr_obi_colliders") + "," + Cmd("set_vr_obi_collision_material") + "," + Cmd("set_robot_obi_collision_material", "\"id\":9"));
             Assert.Equal(new[] { "Robot not found: 9", "There's no VR rig in the scene!", "There's no VR rig in the scene!" }, Texts(frames).Take(3));
@@ -189,6 +194,65 @@ namespace RALSADEX.Tests
             frames = c.Send(Cmd("simulate_physics", "\"value\":true") + "," + Cmd("step_physics", "\"frames\":5"));
             var (actors, solvers) = Obis(frames);
             Assert.All(Particles(actors[60], solvers[0], 2).Concat(Flex(frames)[1].velocities), v => Assert.Equal(-9.81f * 0.02f * 7, v[1], 3));
+        }
+
+        /// <summary>
+        /// After each list of commands, how much of box 5 is hidden from an avatar at the origin, 2 m behind it, which the first
+        /// list makes; and the log messages.
+        /// </summary>
+        private static (float[] hidden, List<string> texts) Hidden(Controller c, params string[] lists)
+        {
+            lists[0] = Logs + "," + Room + "," + Cmd("create_avatar") + "," + AddObject("particle_box", 5, 0, 0, 2) + "," + lists[0];
+            var frames = lists.Select(l => c.Send(l + ",{\"$type\":\"send_occlusion\",\"object_ids\":[5]}")).ToList();
+            return (frames.Select(f => MathF.Round(Floats(Root(Assert.Single(Of(f, "occl"))), 2)[0], 2)).ToArray(), frames.SelectMany(Texts).Where(t => !t.Contains("directional light")).ToList());
+        }
+
+        [Fact]
+        public void PositionMarkersAreKeyedByCount()
+        {
+            using var c = new Controller();
+            var (hidden, texts) = Hidden(c, Cmd("add_position_marker", $"\"position\":{V(0, 0, 1)},\"shape\":\"cube\",\"scale\":0.5") + "," +
+                Cmd("add_position_marker", $"\"position\":{V(5, 0, 1)},\"shape\":\"circle\",\"color\":{{\"r\":0,\"g\":0,\"b\":1}}"),
+                Cmd("remove_position_markers"), Cmd("add_position_marker", $"\"id\":1,\"position\":{V(0, 0, 1)},\"scale\":0.5"));
+            Assert.Equal(new[] { 1f, 0, 1 }, hidden);
+            Assert.Empty(texts);
+        }
+
+        [Fact]
+        public void TexturedQuadsMoveShowAndGo()
+        {
+            using var c = new Controller();
+            string Quad(string type, int id, string more = "") => Cmd(type, $"\"id\":{id}" + more);
+            var (hidden, texts) = Hidden(c, Robot(3, 5) + "," + Quad("create_textured_quad", 1, $",\"position\":{V(0, 0, 1)},\"size\":{{\"x\":1,\"y\":1}}") + "," + Quad("create_textured_quad", 2, $",\"position\":{V(5, 0, 1)},\"size\":{{\"x\":1,\"y\":1}}") + "," +
+                Quad("set_textured_quad", 1, ",\"dimensions\":{\"x\":1,\"y\":1},\"image\":\"iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4z8AAAAMBAQDJ/pLvAAAAAElFTkSuQmCC\"") + "," +
+                Quad("parent_textured_quad_to_object", 2, ",\"object_id\":3") + "," + Quad("parent_textured_quad_to_object", 1, ",\"object_id\":99"),
+                Quad("teleport_textured_quad", 1, $",\"position\":{V(-5, 0, 1)}"),
+                Cmd("teleport_robot", $"\"id\":3,\"position\":{V(0, 0, 0)}"),
+                Quad("scale_textured_quad", 2, $",\"scale_factor\":{V(0.05f, 0.05f, 1)}"),
+                Quad("rotate_textured_quad_by", 2, ",\"angle\":90") + "," + Quad("unparent_textured_quad", 2) + "," + Cmd("teleport_robot", $"\"id\":3,\"position\":{V(5, 0, 0)}"),
+                Quad("rotate_textured_quad_to", 2, ",\"rotation\":{\"x\":0,\"y\":0,\"z\":0,\"w\":1}"),
+                Quad("show_textured_quad", 2, ",\"show\":false"),
+                Quad("show_textured_quad", 2) + "," + Quad("destroy_textured_quad", 2) + "," + Quad("teleport_textured_quad", 9) + "," + Quad("destroy_textured_quad", 9));
+            Assert.Equal(new[] { 1, 0, 1, 0.25f, 0, 0.25f, 0, 0 }, hidden);
+            Assert.Equal(new[] { "Could not find parent object in cache with ID: 99", "No non-physics object found with ID: 9", "No quad found with ID: 9" }, texts);
+        }
+
+        [Fact]
+        public void VisualEffectsFollowTheirParent()
+        {
+            using var c = new Controller();
+            string Effect(string type, int id, string more = "") => Cmd(type, $"\"id\":{id}" + more);
+            string Add(int id, float x) => Effect("add_visual_effect", id, $",\"name\":\"smoke\",\"url\":\"{Bundle("smoke")}\",\"position\":{V(x, 0, 1)}");
+            var (hidden, texts) = Hidden(c, Robot(3, 5) + "," + Add(1, 0) + "," + Add(2, 5) + "," + Effect("parent_visual_effect_to_object", 2, ",\"object_id\":3") + "," +
+                Effect("parent_visual_effect_to_object", 1, ",\"object_id\":99") + "," + Effect("rotate_visual_effect_by", 9),
+                Effect("teleport_visual_effect", 1, $",\"position\":{V(-5, 0, 1)}"),
+                Cmd("teleport_robot", $"\"id\":3,\"position\":{V(0, 0, 0)}"),
+                Effect("scale_visual_effect", 2, $",\"scale_factor\":{V(0.05f, 0.05f, 1)}") + "," + Effect("unparent_visual_effect", 2) + "," + Cmd("teleport_robot", $"\"id\":3,\"position\":{V(5, 0, 0)}"),
+                Effect("rotate_visual_effect_by", 2, ",\"angle\":90"),
+                Effect("rotate_visual_effect_to", 2, ",\"rotation\":{\"x\":0,\"y\":0,\"z\":0,\"w\":1}"),
+                Effect("destroy_visual_effect", 2));
+            Assert.Equal(new[] { 1, 0, 1, 0.25f, 0, 0.25f, 0 }, hidden);
+            Assert.Equal(new[] { "No effect found with ID: 9", "Could not find parent object in cache with ID: 99" }, texts);
         }
     }
 }

@@ -34,9 +34,14 @@ namespace UnityEngine
             set => sharedMaterials = value;
         }
 
+        // A renderer without a material gets a new one of the default shader, as the engine gives.
         public Material material
         {
-            get => mats.Length > 0 ? mats[0] = Own(mats[0]) : null;
+            get
+            {
+                if (mats.Length == 0) mats = new Material[1];
+                return mats[0] = mats[0] == null ? new Material(Shader.Find("Standard")) { owner = this } : Own(mats[0]);
+            }
             set => sharedMaterial = value;
         }
 
