@@ -156,7 +156,7 @@ namespace UnityEngine
                     var list = (IList)Activator.CreateInstance(value.GetType());
                     foreach (var item in l) list.Add(CopyValue(item, map, depth));
                     return list;
-                case object v when depth < 10 && v.GetType().IsClass && v.GetType().IsSerializable && !(v is string) && !(v is Delegate)
+                case object v when depth < 10 && v.GetType().IsClass && v.GetType().IsDefined(typeof(SerializableAttribute), false) && !(v is string) && !(v is Delegate)
                     && v.GetType().Assembly != typeof(object).Assembly:
                     var copy = NewInstance(v.GetType());
                     for (var t = v.GetType(); t != null && t != typeof(object); t = t.BaseType)
