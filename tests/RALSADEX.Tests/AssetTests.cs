@@ -157,9 +157,6 @@ namespace RALSADEX.Tests
             $"{{\"$type\":\"send_raycast\",\"id\":{id},\"origin\":{{\"x\":8,\"y\":5,\"z\":8}},\"destination\":{{\"x\":8,\"y\":0,\"z\":8}}}}";
 
         /// <summary>The texts of the log messages among the frames, newest first.</summary>
-        private static string[] Texts(List<byte[]> frames) =>
-            frames.Where(f => f.Length >= 8 && Id(f) == "logm").Select(f => String(Root(f), 2)).ToArray();
-
         private static Table Element(Table t, int slot, int i) => new Table(t.__indirect(t.__vector(Offset(t, slot)) + 4 * i), t.bb);
 
         private static void AssertRotation(float x, float y, float z, Table light)

@@ -19,10 +19,7 @@ namespace RALSADEX.Tests
         private static string V(float x, float y, float z) => $"{{\"x\":{x},\"y\":{y},\"z\":{z}}}";
 
         /// <summary>The n floats (or ints) of a struct field.</summary>
-        private static float[] Vec(Table t, int slot, int n) => Enumerable.Range(0, n).Select(i => t.bb.GetFloat(t.bb_pos + Offset(t, slot) + 4 * i)).ToArray();
         private static int[] IntVec(Table t, int slot, int n) => Enumerable.Range(0, n).Select(i => t.bb.GetInt(t.bb_pos + Offset(t, slot) + 4 * i)).ToArray();
-
-        private static List<string> Texts(List<byte[]> frames) => Of(frames, "logm").Select(f => String(Root(f), 2)).ToList();
 
         private static string Clatterize(int id, float amp) =>
             Cmd("clatterize_object", $"\"id\":{id},\"impact_material\":\"wood\",\"size\":2,\"amp\":{amp},\"resonance\":0.4");

@@ -114,6 +114,26 @@ namespace RALSADEX.Tests
             return Enumerable.Range(0, Length(t, slot)).Select(i => t.bb.GetInt(start + 4 * i)).ToArray();
         }
 
+        /// <summary>A vector of bytes.</summary>
+        public static byte[] Bytes(Table t, int slot)
+        {
+            int start = t.__vector(Offset(t, slot));
+            return Enumerable.Range(0, Length(t, slot)).Select(i => t.bb.Get(start + i)).ToArray();
+        }
+
+        /// <summary>A vector of tables.</summary>
+        public static List<Table> Tables(Table t, int slot)
+        {
+            int start = t.__vector(Offset(t, slot));
+            return Enumerable.Range(0, Length(t, slot)).Select(i => new Table(t.__indirect(start + 4 * i), t.bb)).ToList();
+        }
+
+        /// <summary>A struct of n floats, such as a Vector3, in a table.</summary>
+        public static float[] Vec(Table t, int slot, int n = 3) => Enumerable.Range(0, n).Select(i => t.bb.GetFloat(t.bb_pos + Offset(t, slot) + 4 * i)).ToArray();
+
+        /// <summary>The texts of the log messages among the frames.</summary>
+        public static List<string> Texts(List<byte[]> frames) => Of(frames, "logm").ConvertAll(f => String(Root(f), 2));
+
         /// <summary>The path of a test bundle, which serves as its URL.</summary>
         public static string Bundle(string name) => Path.Combine(AppContext.BaseDirectory, "Bundles", name + ".json");
 

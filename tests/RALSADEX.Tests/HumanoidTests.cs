@@ -27,8 +27,6 @@ namespace RALSADEX.Tests
 
         private static Table Repl(List<byte[]> frames) => Root(Assert.Single(Of(frames, "repl")));
 
-        private static byte[] Bytes(Table t, int slot) => Enumerable.Range(0, Length(t, slot)).Select(i => t.bb.Get(t.__vector(Offset(t, slot)) + i)).ToArray();
-
         private static byte Status(List<byte[]> frames, int r = 0) => Bytes(Repl(frames), 8)[r];
 
         private static Vector3 At(float[] a, int i) => new Vector3(a[3 * i], a[3 * i + 1], a[3 * i + 2]);

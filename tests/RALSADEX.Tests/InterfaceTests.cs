@@ -23,12 +23,6 @@ namespace RALSADEX.Tests
         /// <summary>The frames that hold data (a command that wrote nothing appends an empty one).</summary>
         private static List<byte[]> Sized(List<byte[]> frames) => frames.Where(f => f.Length >= 8).ToList();
 
-        private static byte[] Bytes(Table t, int slot)
-        {
-            int start = t.__vector(Offset(t, slot));
-            return Enumerable.Range(0, Length(t, slot)).Select(i => t.bb.Get(start + i)).ToArray();
-        }
-
         /// <summary>A float of a struct field of a table.</summary>
         private static float At(Table t, int slot, int index) => t.bb.GetFloat(t.bb_pos + Offset(t, slot) + 4 * index);
 

@@ -20,22 +20,10 @@ namespace RALSADEX.Tests
             return category == null ? add : add.Substring(0, add.Length - 1) + ",\"category\":\"" + category + "\"}";
         }
 
-        private static Table[] Tables(Table t, int slot)
-        {
-            int start = t.__vector(Offset(t, slot));
-            return Enumerable.Range(0, Length(t, slot)).Select(i => new Table(t.__indirect(start + 4 * i), t.bb)).ToArray();
-        }
-
         private static string[] Strings(Table t, int slot)
         {
             int start = t.__vector(Offset(t, slot));
             return Enumerable.Range(0, Length(t, slot)).Select(i => t.__string(start + 4 * i)).ToArray();
-        }
-
-        private static byte[] Bytes(Table t, int slot)
-        {
-            int start = t.__vector(Offset(t, slot));
-            return Enumerable.Range(0, Length(t, slot)).Select(i => t.bb.Get(start + i)).ToArray();
         }
 
         private static string[] Logs(List<byte[]> frames) => Of(frames, "logm").Select(f => String(Root(f), 2)).ToArray();
@@ -174,7 +162,7 @@ namespace RALSADEX.Tests
             var objects = Tables(One(frames, "scom"), 0);
             Assert.Equal(new[] { 5, 6 }, objects.Select(o => Int(o, 0)));
             var hinges = Tables(objects[0], 3);
-            Assert.Equal(2, hinges.Length);
+            Assert.Equal(2, hinges.Count);
             Assert.Equal(90, Float(hinges[0], 4));
             Assert.Equal(1, Length(objects[1], 2));
             Assert.Equal(0, Length(objects[1], 1));

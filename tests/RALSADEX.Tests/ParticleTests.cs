@@ -25,14 +25,6 @@ namespace RALSADEX.Tests
 
         private static IEnumerable<float> R(float[] values) => values.Select(v => MathF.Round(v, 3));
 
-        private static List<string> Texts(List<byte[]> frames) => Of(frames, "logm").Select(f => String(Root(f), 2)).ToList();
-
-        private static List<Table> Tables(Table t, int slot)
-        {
-            int start = t.__vector(Offset(t, slot));
-            return Enumerable.Range(0, Length(t, slot)).Select(i => new Table(t.__indirect(start + 4 * i), t.bb)).ToList();
-        }
-
         /// <summary>The actors of an ObiParticles frame by object id, and the solvers by id.</summary>
         private static (Dictionary<int, Table> actors, Dictionary<int, Table> solvers) Obis(List<byte[]> frames)
         {

@@ -19,11 +19,7 @@ namespace RALSADEX.Tests
         private static string Cmd(string type, string fields) => $"{{\"$type\":\"{type}\",{fields}}}";
 
         /// <summary>A Vector3 struct field.</summary>
-        private static float[] Vec(Table t, int slot) => Enumerable.Range(0, 3).Select(i => t.bb.GetFloat(t.bb_pos + Offset(t, slot) + 4 * i)).ToArray();
-
         private static List<Table> Tables(List<byte[]> frames, string id) => Of(frames, id).Select(Root).ToList();
-
-        private static IEnumerable<string> Texts(List<byte[]> frames) => Tables(frames, "logm").Select(t => String(t, 2));
 
         [Fact]
         public void CollisionEnterOncePerPairFloorAndExit()

@@ -42,8 +42,6 @@ namespace RALSADEX.Tests
         }
 
         // A Vector3 struct field.
-        private static float[] Vec(Table t, int slot) => Enumerable.Range(0, 3).Select(i => t.bb.GetFloat(t.bb_pos + Offset(t, slot) + 4 * i)).ToArray();
-
         private static float[] Joints(List<byte[]> frames) => Floats(Root(Assert.Single(Of(frames, "drob"))), 2);
 
         [Fact]
