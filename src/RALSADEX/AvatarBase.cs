@@ -57,7 +57,7 @@ public abstract class AvatarBase : MonoBehaviour
     }
 
     /// <summary>
-    /// The avatar's pose; velocities and mass only if it has a rigidbody.
+    /// The avatar's pose. The avatars with a rigidbody override this to add its velocities and mass.
     /// </summary>
     public virtual byte[] GetOutputData()
     {
@@ -68,13 +68,6 @@ public abstract class AvatarBase : MonoBehaviour
         FBOutput.AvatarNonKinematic.AddPosition(fbb, FBOutput.Vector3.CreateVector3(fbb, transform.position.x, transform.position.y, transform.position.z));
         FBOutput.AvatarNonKinematic.AddForward(fbb, FBOutput.Vector3.CreateVector3(fbb, transform.forward.x, transform.forward.y, transform.forward.z));
         FBOutput.AvatarNonKinematic.AddRotation(fbb, FBOutput.Quaternion.CreateQuaternion(fbb, transform.rotation.x, transform.rotation.y, transform.rotation.z, transform.rotation.w));
-        if (Rigidbody != null)
-        {
-            FBOutput.AvatarNonKinematic.AddVelocity(fbb, FBOutput.Vector3.CreateVector3(fbb, Rigidbody.velocity.x, Rigidbody.velocity.y, Rigidbody.velocity.z));
-            FBOutput.AvatarNonKinematic.AddAngularVelocity(fbb, FBOutput.Vector3.CreateVector3(fbb, Rigidbody.angularVelocity.x, Rigidbody.angularVelocity.y, Rigidbody.angularVelocity.z));
-            FBOutput.AvatarNonKinematic.AddMass(fbb, Rigidbody.mass);
-            FBOutput.AvatarNonKinematic.AddSleeping(fbb, Rigidbody.IsSleeping());
-        }
         FBOutput.AvatarNonKinematic.AddId(fbb, idOffset);
         FBOutput.AvatarNonKinematic.FinishAvatarNonKinematicBuffer(fbb, FBOutput.AvatarNonKinematic.EndAvatarNonKinematic(fbb));
 
