@@ -81,7 +81,19 @@ public class NetworkManager : MonoBehaviour
             // The output is sent at the end of the frame, after every Start, Update and render.
             yield return new WaitForEndOfFrame();
             NetMQMessage output = new NetMQMessage();
-            getOutputData?.Invoke(ref output);
+            // An output that throws is logged as an error; the others are still sent.
+            if (getOutputData != null)
+                foreach (OutputDataHandler handler in getOutputData.GetInvocationList())
+                {
+                    try
+                    {
+                        handler(ref output);
+                    }
+                    catch (Exception e)
+                    {
+                        UnityEngine.Debug.LogException(e);
+                    }
+                }
             output.Append(BitConverter.GetBytes(frame));
             string json = Req.Request(output);
             if (json == null)

@@ -55,6 +55,17 @@ namespace RALSADEX.Tests
         }
 
         [Fact]
+        public void AnOutputThatThrowsIsLoggedAndTheFrameGoesOn()
+        {
+            using var c = new Controller();
+            c.Send("{\"$type\":\"send_log_messages\"}," + AddObject("chair", 1, 0, 0, 0));
+            var frames = c.Send("{\"$type\":\"send_scales\",\"ids\":[1,42],\"frequency\":\"always\"},{\"$type\":\"send_version\"}");
+            Assert.Single(Of(frames, "vers"));
+            Assert.Contains("Object with ID 42 not found.", Texts(frames));
+            Assert.Contains(Texts(c.Send("")), t => t.Contains("Object reference"));
+        }
+
+        [Fact]
         public void LogMessagesNewestFirst()
         {
             using var c = new Controller();
