@@ -6,7 +6,7 @@ namespace RALSADEX
 {
     /// <summary>
     /// Owns up to three sub-listener components, one per collision state; each is created on first
-    /// use and then only toggled.
+    /// use, then toggled and given the latest collision types.
     /// </summary>
     public class CollisionListener : MonoBehaviour
     {
@@ -22,8 +22,8 @@ namespace RALSADEX
 
         private void SetSubListener<T>(ref T listener, int id, bool listen, int collisionTypes) where T : CollisionSubListener
         {
-            // A listener that was never requested is not added; once added it is kept and only
-            // enabled or disabled on later calls.
+            // A listener that was never requested is not added; once added it is kept, and later
+            // calls set its collision types and enable or disable it.
             if (listener == null)
             {
                 if (!listen)
@@ -33,8 +33,8 @@ namespace RALSADEX
 
                 listener = gameObject.AddComponent<T>();
                 listener.SetID(id);
-                listener.SetCollisionTypes(collisionTypes);
             }
+            listener.SetCollisionTypes(collisionTypes);
             listener.enabled = listen;
         }
     }

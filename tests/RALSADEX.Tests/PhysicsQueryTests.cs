@@ -49,6 +49,16 @@ namespace RALSADEX.Tests
         }
 
         [Fact]
+        public void CollisionTypesChangeOnEachSendCollisions()
+        {
+            using var c = new Controller();
+            var frames = c.Send(Scene + AddObject("chair", 1, 0, 0.6f, 0) + "," + Cmd("send_collisions", "\"stay\":true") + "," + Cmd("step_physics", "\"frames\":3"));
+            Assert.Empty(Of(frames, "enco"));
+            frames = c.Send(Cmd("send_collisions", "\"stay\":true,\"collision_types\":[\"obj\",\"env\"]") + "," + Cmd("step_physics", "\"frames\":3"));
+            Assert.NotEmpty(Of(frames, "enco"));
+        }
+
+        [Fact]
         public void TriggerEnterAndExitWithTriggerId()
         {
             using var c = new Controller();
