@@ -96,11 +96,12 @@ namespace RALSADEXInput
 		/// <summary>
 		/// Cache the IDs of all humanoids and resize the data arrays.
 		/// </summary>
-		private void Resize()
+		/// <param name="destroyedID">The ID of a humanoid that is being destroyed, if any.</param>
+		private void Resize(int? destroyedID = null)
 		{
 			// Every call rebuilds the list from the scene root, so humanoids added after Subscribe
 			// appear only after the next destruction event.
-			cachedHumanoids = SimulationManager.Instance.sceneRoot.GetCachedObjects().Where(co => co is CachedHumanoid).Select(co => (CachedHumanoid)co).ToArray();
+			cachedHumanoids = SimulationManager.Instance.sceneRoot.GetCachedObjects().Where(co => co is CachedHumanoid && co.id != destroyedID).Select(co => (CachedHumanoid)co).ToArray();
 			humanoidIDs = cachedHumanoids.Select(co => co.id).ToArray();
 			// The array sizes 3, 4 and 3 must match the strides used in GetData.
 			positions = new float[cachedHumanoids.Length * 3];
@@ -114,9 +115,9 @@ namespace RALSADEXInput
 		/// <param name="id">The ID of the destroyed agent.</param>
 		private void Resize(GameObject go, int id)
 		{
-			// This overload only matches the onDestroyObject signature. The destroyed object and
-			// ID are ignored, and a full rebuild follows.
-			Resize();
+			// onDestroyObject fires while the destroyed object is still cached, so its ID is left
+			// out of the rebuild.
+			Resize(id);
 		}
 	}
 }

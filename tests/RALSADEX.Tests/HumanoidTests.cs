@@ -61,8 +61,8 @@ namespace RALSADEX.Tests
             var frames = S(c, Cmd("stop_humanoid_animation", 5), Cmd("stop_humanoid_animation", 6), Cmd("destroy_humanoid", 6));
             Assert.NotEmpty(Of(frames, "logm"));
             Assert.All(Of(frames, "logm"), f => Assert.Equal((byte)FBOutput.MessageType.warning, Byte(Root(f), 0)));
-            // The list is rebuilt at the destroy, while 6 is still cached, and again at the next subscribe.
-            t = Root(Assert.Single(Of(S(c, "{'$type':'step_physics','frames':5},{'$type':'send_humanoids'}"), "tran")));
+            Assert.Equal(new[] { 5 }, Ints(Root(Assert.Single(Of(frames, "tran"))), 0));
+            t = Root(Assert.Single(Of(S(c, "{'$type':'step_physics','frames':5}"), "tran")));
             Assert.Equal(new[] { 5 }, Ints(t, 0));
             Assert.Equal(31 / 60f, Floats(t, 1)[2], 3);
         }
