@@ -337,12 +337,12 @@ namespace RALSADEX
             // Cache the body parts.
             this.bodyParts = new CachedReplicantBodyPart[bodyParts.Count];
             // Seeding with the replicant ID gives each body part a repeatable framebuffer ID.
-            System.Random rng = new System.Random(id);
+            System.Random rng = new System.Random(this.id);
             for (int i = 0; i < bodyParts.Count; i++)
             {
                 // The first three parts in sorted order, meant to be the hands and head, don't
                 // listen for collisions.
-                this.bodyParts[i] = new CachedReplicantBodyPart(id, bodyParts[i], rng.Next(), i > 2);
+                this.bodyParts[i] = new CachedReplicantBodyPart(this.id, bodyParts[i], rng.Next(), i > 2);
             }
             // Initialize empty data arrays.
             positions = new float[45];
@@ -734,10 +734,10 @@ namespace RALSADEX
             rotations = new float[bodyPartsLength * 4];
             localRotations = new Quaternion[bodyPartsLength];
             // Cache the body parts.
-            System.Random rng = new System.Random(id);
+            System.Random rng = new System.Random(this.id);
             // Every wheelchair body part listens for collisions, unlike the humanoid replicant,
             // whose hands and head do not.
-            bodyParts = wheelchairReplicant.bodyParts.Select(b => new CachedReplicantBodyPart(id, b.gameObject, rng.Next(), true)).ToArray();
+            bodyParts = wheelchairReplicant.bodyParts.Select(b => new CachedReplicantBodyPart(this.id, b.gameObject, rng.Next(), true)).ToArray();
             solvers = new RootMotion.SolverManager[3];
             RootMotion.FinalIK.CCDIK[] ccdIk = go.GetComponentsInChildren<RootMotion.FinalIK.CCDIK>();
             // This assumes there are at least two CCDIK components. The first two found run before

@@ -88,6 +88,9 @@ namespace RALSADEX.Tests
             Assert.Equal(6, Length(colors, 1));
             frames = S(c, Add("add_replicant", "replicant", 10, 4), Cmd("add_replicant_rigidbody", 11, ",'is_kinematic':false,'use_gravity':true"), "{'$type':'step_physics','frames':9}");
             Assert.Contains("Object with ID 10 already exists in the cache. This object has been given a new ID: ", Logs(frames));
+            ids = Ints(Repl(S(c, Repls)), 1);
+            Assert.Equal(45, ids.Length);
+            Assert.Empty(ids.Skip(31).Intersect(ids.Take(30)));
             Assert.InRange(Floats(Repl(frames), 2)[46], -0.3f, -0.1f);
         }
 
@@ -227,6 +230,9 @@ namespace RALSADEX.Tests
             Near(new Vector3(-0.2f, 0.57f, 0), At(Floats(Repl(S(c, step)), 2), 5));
             Assert.Equal(5, Status(S(c, Cmd("wheelchair_replicant_reach_for_position", 20, ",'arm':'right','absolute':true," + Pos(5, 0, 0) + ",'duration':0.5"))));
             Assert.Contains("Object not found: 99", Logs(S(c, Cmd("wheelchair_replicant_reach_for_object", 20, ",'arm':'right','object_id':99,'duration':0.5"))));
+            // A wheelchair given a new ID owns body parts of its own.
+            var ids = Ints(Repl(S(c, Add("add_wheelchair_replicant", "wheelchair", 20, 3), Chairs)), 1);
+            Assert.Empty(ids.Skip(14).Intersect(ids.Take(13)));
         }
 
         [Fact]
