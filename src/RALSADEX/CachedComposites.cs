@@ -101,7 +101,7 @@ namespace RALSADEX
         {
             // Seeding with the parent ID keeps the sub-object IDs repeatable, as long as the
             // hierarchy order stays the same.
-            System.Random random = new System.Random(id);
+            System.Random random = new System.Random(this.id);
             foreach (Rigidbody r in go.GetComponentsInChildren<Rigidbody>())
             {
                 // Skips the root rigidbody, which this object already represents.

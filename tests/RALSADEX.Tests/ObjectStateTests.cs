@@ -175,6 +175,8 @@ namespace RALSADEX.Tests
             Assert.True(Floats(dynamic, 1)[2 * i] > 0);
             Assert.Equal(0, Floats(dynamic, 1)[2 * (1 - i)]);
             Assert.Equal(new byte[] { 1 }, Bytes(dynamic, 3));
+            // A cabinet given a new ID, for the chair's, is cached with its sub-objects.
+            Assert.Equal(3, Tables(One(c.Send(Add("cabinet", 7, 2, 0, 0) + "," + Cmd("send_static_composite_objects")), "scom"), 0).Count);
         }
     }
 }
