@@ -182,7 +182,7 @@ namespace RALSADEXInput
                 // Load an asset from the local drive.
                 else
                 {
-                    var path = url.Replace("file:///", "");
+                    var path = url.StartsWith("file:") ? new System.Uri(url).LocalPath : url;
                     yield return LoadAssetBundle(AssetBundle.LoadFromFile(path), recordName);
                 }
             }

@@ -29,6 +29,8 @@ namespace RALSADEX.Tests
             Assert.Single(requests);
             frames = c.Send("{\"$type\":\"unload_asset_bundles\",\"bundle_type\":\"models\"},{\"$type\":\"unload_unused_assets\"}," + Add("add_object", "chair", Missing, 3));
             Assert.Equal(new[] { "Tried to create null object.", "Asset bundle is null: " + Missing }, Texts(frames));
+            frames = c.Send(Add("add_object", "chair", new Uri(Bundle("chair")).AbsoluteUri, 4) + ",{\"$type\":\"send_transforms\"}");
+            Assert.Contains(4, Ints(Root(Assert.Single(Of(frames, "tran"))), 0));
         }
 
         [Fact]
