@@ -21,7 +21,8 @@ public class NetworkManager : MonoBehaviour
 
     /// <summary>Subscribers append their output data to the message.</summary>
     public static event OutputDataHandler getOutputData;
-    /// <summary>Invoked when a message from the controller has been received.</summary>
+    /// <summary>Invoked when a message from the controller has been handled: its commands have run and physics has
+    /// stepped, so what listeners record from the step lasts through the next message's commands.</summary>
     public static event Action onGotData;
     /// <summary>Invoked after each physics step of the frame loop.</summary>
     public static event Action onSimulatePhysics;
@@ -92,7 +93,6 @@ public class NetworkManager : MonoBehaviour
             }
             dt = stopwatch.Elapsed.TotalSeconds;
             stopwatch.Restart();
-            onGotData?.Invoke();
             foreach (JToken token in Parse(json))
             {
                 Command command;
@@ -119,6 +119,7 @@ public class NetworkManager : MonoBehaviour
                 Physics.Simulate(Time.fixedDeltaTime);
                 onSimulatePhysics?.Invoke();
             }
+            onGotData?.Invoke();
             IncrementFrame();
         }
     }

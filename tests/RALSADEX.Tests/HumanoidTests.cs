@@ -242,6 +242,11 @@ namespace RALSADEX.Tests
             Assert.DoesNotContain((byte)1, hits.Skip(140));
             r = Repl(S(c, "{'$type':'destroy_object','id':11}"));
             Assert.DoesNotContain((byte)1, Bytes(r, 7));
+            // Box 3, pressed into the right forearm, is left touching it; the next message pushes it by the forearm's diameter.
+            r = Repl(S(c, NoGravity, AddObject("box", 3, 0.26f, 1, 0), "{'$type':'send_transforms','frequency':'always','ids':[3]}"));
+            Assert.Equal((3, 1), (Ints(r, 6)[40], Bytes(r, 7)[40]));
+            var frames = S(c, Cmd("replicant_resolve_collider_intersections", 10, ",'direction':{'x':0,'y':0,'z':1}"));
+            Near(new Vector3(0.3f, 1, 0.1f), At(Floats(Root(Assert.Single(Of(frames, "tran"))), 1), 0), 0.001f);
         }
 
         [Fact]
