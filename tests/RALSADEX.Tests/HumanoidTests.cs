@@ -205,6 +205,9 @@ namespace RALSADEX.Tests
             Near(p, At(Floats(Repl(Until(c, step, 5).frames), 2), 0), 0.001f);
             S(c, Cmd("set_wheelchair_motor_torque", 20, ",'left':1,'right':-1"), step);
             Assert.True(At(Floats(Repl(Until(c, step, 10).frames), 4), 0).X > 0.05f);
+            // Chair 21, driven with its front wheels steered right, turns right.
+            S(c, Add("add_wheelchair_replicant", "wheelchair", 21, -3, 1), Cmd("set_wheelchair_motor_torque", 21, ",'left':1,'right':1"), Cmd("set_wheelchair_steer_angle", 21, ",'angle':15"), Chairs, Cmd("replicant_step", 21));
+            Assert.True(At(Floats(Repl(Until(c, Cmd("replicant_step", 21), 15, 1).frames), 4), 13).X > 0.1f);
             var frames = S(c, Cmd("set_wheelchair_motor_torque", 1, ",'left':1,'right':1"));
             Assert.Contains("Object 1 is of type RALSADEX.CachedModel, not CachedWheelchairReplicant", Logs(frames));
         }

@@ -169,13 +169,19 @@ namespace UnityEngine
             s = Vector3.one * (2f * radius);
         }
 
-        // Pushes the body along the wheel's heading, brakes it, and turns at the body's speed.
+        // Pushes the body along the wheel's heading, brakes it, keeps it from sliding across the
+        // wheel (so that steered wheels turn it), and turns at the body's speed.
         internal void Step(float dt)
         {
             var body = rb;
             if (body == null) return;
-            var forward = transform.rotation * Quaternion.Euler(0f, steerAngle, 0f) * Vector3.forward;
+            var heading = transform.rotation * Quaternion.Euler(0f, steerAngle, 0f);
+            var forward = heading * Vector3.forward;
             if (motorTorque != 0f) body.AddForceAtPosition(forward * (motorTorque / radius), transform.position, ForceMode.Force);
+            // Half the sideways speed of the body at the wheel goes each step: all of it would overshoot, as the push turns the body too.
+            var pointVelocity = body.velocity + body.dv + Vector3.Cross(body.angularVelocity + body.dw, transform.position - body.worldCenterOfMass);
+            float slip = Vector3.Dot(pointVelocity, heading * Vector3.right);
+            if (slip != 0f) body.AddForceAtPosition(heading * Vector3.left * (0.5f * slip), transform.position, ForceMode.VelocityChange);
             // With the changes that other wheels made in this step, so that four brakes stop the body once.
             float speed = Vector3.Dot(body.velocity + body.dv, forward);
             if (brakeTorque > 0f && speed != 0f)
