@@ -208,6 +208,9 @@ namespace RALSADEX.Tests
             Near(p, At(Floats(Repl(Until(c, step, 5).frames), 2), 0), 0.001f);
             S(c, Cmd("set_wheelchair_motor_torque", 20, ",'left':1,'right':-1"), step);
             Assert.True(At(Floats(Repl(Until(c, step, 10).frames), 4), 0).X > 0.05f);
+            // Chair 21, driven with its front wheels steered right, turns right.
+            S(c, Add("add_wheelchair_replicant", "wheelchair", 21, -3, 1), Cmd("set_wheelchair_motor_torque", 21, ",'left':1,'right':1"), Cmd("set_wheelchair_steer_angle", 21, ",'angle':15"), Chairs, Cmd("replicant_step", 21));
+            Assert.True(At(Floats(Repl(Until(c, Cmd("replicant_step", 21), 15, 1).frames), 4), 13).X > 0.1f);
             var frames = S(c, Cmd("set_wheelchair_motor_torque", 1, ",'left':1,'right':1"));
             Assert.Contains("Object 1 is of type RALSADEX.CachedModel, not CachedWheelchairReplicant", Logs(frames));
         }
@@ -248,6 +251,11 @@ namespace RALSADEX.Tests
             Assert.DoesNotContain((byte)1, hits.Skip(140));
             r = Repl(S(c, "{'$type':'destroy_object','id':11}"));
             Assert.DoesNotContain((byte)1, Bytes(r, 7));
+            // Box 3, pressed into the right forearm, is left touching it; the next message pushes it by the forearm's diameter.
+            r = Repl(S(c, NoGravity, AddObject("box", 3, 0.26f, 1, 0), "{'$type':'send_transforms','frequency':'always','ids':[3]}"));
+            Assert.Equal((3, 1), (Ints(r, 6)[40], Bytes(r, 7)[40]));
+            var frames = S(c, Cmd("replicant_resolve_collider_intersections", 10, ",'direction':{'x':0,'y':0,'z':1}"));
+            Near(new Vector3(0.3f, 1, 0.1f), At(Floats(Root(Assert.Single(Of(frames, "tran"))), 1), 0), 0.001f);
         }
 
         [Fact]
