@@ -23,6 +23,9 @@ namespace RALSADEX.Tests
         private static string Sheet(int id, int solver, float x, string more = "") => Cmd("create_obi_cloth_sheet",
             $"\"id\":{id},\"solver_id\":{solver},\"position\":{V(x, 2, 0)},\"sheet_type\":\"cloth\",\"cloth_material\":{{\"visual_material\":\"cotton\",\"mass_per_square_meter\":0.5}}" + more);
 
+        private static string Volume(int id, string type) => Cmd("create_obi_cloth_volume",
+            $"\"id\":{id},\"solver_id\":1,\"position\":{V(id, 2, 0)},\"volume_type\":\"{type}\",\"scale_factor\":{V(0.5f, 0.5f, 0.5f)},\"cloth_material\":{{\"visual_material\":\"cotton\"}}");
+
         private static IEnumerable<float> R(float[] values) => values.Select(v => MathF.Round(v, 3));
 
         /// <summary>The actors of an ObiParticles frame by object id, and the solvers by id.</summary>
@@ -62,14 +65,14 @@ namespace RALSADEX.Tests
             var (actors, solvers) = Obis(frames);
             Assert.Equal(new[] { 0, 1 }, solvers.Keys.OrderBy(k => k));
             Assert.Equal(new[] { 0, 1 }, new[] { Int(actors[60], 1), Int(actors[61], 1) });
-            Assert.Equal(121, Int(actors[60], 2));
+            Assert.Equal(25, Int(actors[60], 2));
             Assert.All(Particles(actors[60], solvers[0]), p => Assert.InRange(p[1], 4.9f, 5.01f));
             var ys = Particles(actors[61], solvers[1]).Select(p => p[1]).ToArray();
             Assert.InRange(ys.Max() - ys.Min(), 0.95f, 1.05f);
             (actors, solvers) = Obis(c.Send(Cmd("destroy_obi_solver", "\"solver_id\":0") + "," + Obi));
             Assert.Equal(new[] { 0 }, solvers.Keys);
             Assert.Equal(new[] { 61 }, actors.Keys);
-            Assert.Equal(121, Int(actors[61], 2));
+            Assert.Equal(25, Int(actors[61], 2));
             Assert.All(Particles(actors[61], solvers[0]), p => Assert.InRange(p[0], 2.9f, 3.1f));
         }
 
@@ -79,16 +82,19 @@ namespace RALSADEX.Tests
             using var c = new Controller();
             var frames = c.Send(Logs + "," + Cmd("add_material", $"\"name\":\"cotton\",\"url\":\"{Bundle("particle_box")}\"") + "," +
                 Cmd("create_obi_solver") + "," + Cmd("create_obi_solver") + "," + Cmd("set_obi_solver_scale", "\"solver_id\":1,\"scale_factor\":2") + "," +
-                Sheet(60, 0, 0, ",\"tether_positions\":{\"north_edge\":{\"object_id\":60,\"is_static\":true}}") + "," + Sheet(61, 1, 3) + "," +
-                Sheet(62, 0, 6, ",\"tether_positions\":{\"center\":{\"object_id\":99}}").Replace("cotton", "silk") + "," +
-                Cmd("create_obi_cloth_volume", "\"id\":63,\"solver_id\":1,\"volume_type\":\"sphere\",\"scale_factor\":" + V(0.5f, 0.5f, 0.5f) + ",\"cloth_material\":{\"visual_material\":\"cotton\"}"));
+                Sheet(60, 0, 0, ",\"tether_positions\":{\"north_edge\":{\"object_id\":60,\"is_static\":true}}") + "," + Sheet(61, 1, 3).Replace("\"cloth\"", "\"cloth_hd\"") + "," +
+                Sheet(62, 0, 6, ",\"tether_positions\":{\"center\":{\"object_id\":99}}").Replace("cotton", "silk").Replace("\"cloth\"", "\"cloth_vhd\"") + "," + Volume(63, "sphere") + "," + Volume(64, "cube"));
             Assert.Equal(new[] { "Material hasn't been loaded: silk", "Could not find object in cache with ID: 99" }, Texts(frames));
             c.Send(Cmd("step_physics", "\"frames\":10"));
-            var (actors, solvers) = Obis(c.Send(Cmd("apply_force_to_obi_cloth", "\"id\":61,\"force\":" + V(0, 0, 1)) + "," + Obi));
-            Assert.Equal(new[] { 60, 61, 62, 63 }, actors.Keys.OrderBy(k => k));
+            string Push(int id) => Cmd("apply_force_to_obi_cloth", $"\"id\":{id},\"force\":{V(0, 0, 1)}");
+            var (actors, solvers) = Obis(c.Send(Push(61) + "," + Push(63) + "," + Push(64) + "," + Obi));
+            Assert.Equal(new[] { 25, 81, 289, 12, 8 }, new[] { 60, 61, 62, 63, 64 }.Select(id => Int(actors[id], 2)));
             var hanging = Particles(actors[60], solvers[0]);
-            Assert.All(hanging[110..], p => Assert.Equal(2, p[1], 2));
-            Assert.All(hanging[..11], p => Assert.True(p[1] < 1.9f, p[1].ToString()));
+            Assert.All(hanging[20..], p => Assert.Equal(2, p[1], 2));
+            Assert.All(hanging[..5], p => Assert.True(p[1] < 1.9f, p[1].ToString()));
+            // 1 kg/m² × the solver scale 2 × 2.39 m² for the sphere (an icosahedron), 6 m² for the cube.
+            Assert.All(Particles(actors[63], solvers[1], 2), v => Assert.Equal(1 / 4.79f, v[2], 2));
+            Assert.All(Particles(actors[64], solvers[1], 2), v => Assert.Equal(1 / 12f, v[2], 3));
             // The mass is 0.5 kg/m² × 1 m² × the solver scale 2, so an impulse of 1 gives 1 m/s.
             Assert.All(Particles(actors[61], solvers[1], 2), v => Assert.Equal(1, v[2], 2));
         }

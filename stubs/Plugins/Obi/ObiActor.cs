@@ -126,14 +126,6 @@ namespace Obi
         }
 
         protected abstract void Generate();
-
-        protected void AddGroup(string groupName, IEnumerable<int> particles)
-        {
-            var group = CreateInstance<ObiParticleGroup>();
-            group.name = groupName;
-            group.particleIndices.AddRange(particles);
-            groups.Add(group);
-        }
     }
 
     public class ObiParticleGroup : ScriptableObject

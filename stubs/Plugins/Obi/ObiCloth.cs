@@ -16,11 +16,9 @@ namespace Obi
         // Pairs of particles joined by a triangle edge.
         internal int[] edges = new int[0];
 
-        // A particle at each (scaled) vertex of the input mesh. A blueprint with no mesh, such as a
-        // blank placeholder asset, is a flat 1 m sheet with groups for its corners, edges and centre.
+        // A particle at each (scaled) vertex of the input mesh.
         protected override void Generate()
         {
-            if (inputMesh == null) inputMesh = Sheet(name.EndsWith("vhd") ? 40 : name.EndsWith("hd") ? 20 : 10);
             positions = inputMesh.vertices.Select(v => Vector3.Scale(v, scale)).ToArray();
             var pairs = new HashSet<(int, int)>();
             var tris = inputMesh.triangles;
@@ -31,32 +29,6 @@ namespace Obi
                     pairs.Add(a < b ? (a, b) : (b, a));
                 }
             edges = pairs.SelectMany(p => new[] { p.Item1, p.Item2 }).ToArray();
-        }
-
-        // North is +z, east is +x.
-        private Mesh Sheet(int n)
-        {
-            var verts = new Vector3[(n + 1) * (n + 1)];
-            var tris = new List<int>();
-            int At(int x, int z) => z * (n + 1) + x;
-            for (int z = 0; z <= n; z++)
-                for (int x = 0; x <= n; x++)
-                {
-                    verts[At(x, z)] = new Vector3((float)x / n - 0.5f, 0, (float)z / n - 0.5f);
-                    if (x < n && z < n) tris.AddRange(new[] { At(x, z), At(x, z + 1), At(x + 1, z), At(x + 1, z), At(x, z + 1), At(x + 1, z + 1) });
-                }
-            var all = Enumerable.Range(0, n + 1);
-            AddGroup("four_corners", new[] { At(0, 0), At(n, 0), At(0, n), At(n, n) });
-            AddGroup("north_corners", new[] { At(0, n), At(n, n) });
-            AddGroup("south_corners", new[] { At(0, 0), At(n, 0) });
-            AddGroup("east_corners", new[] { At(n, 0), At(n, n) });
-            AddGroup("west_corners", new[] { At(0, 0), At(0, n) });
-            AddGroup("north_edge", all.Select(x => At(x, n)));
-            AddGroup("south_edge", all.Select(x => At(x, 0)));
-            AddGroup("east_edge", all.Select(z => At(n, z)));
-            AddGroup("west_edge", all.Select(z => At(0, z)));
-            AddGroup("center", new[] { At(n / 2, n / 2) });
-            return new Mesh { name = name, vertices = verts, triangles = tris.ToArray() };
         }
     }
 
