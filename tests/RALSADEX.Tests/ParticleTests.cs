@@ -11,7 +11,7 @@ namespace RALSADEX.Tests
     {
         private const string Logs = "{\"$type\":\"send_log_messages\"}", Obi = "{\"$type\":\"send_obi_particles\"}";
 
-        // The scene that robots need, and a robot in it: a 2 m plate with an Obi collider.
+        // The scene that robots need, and a robot in it: a 2 m plate, 10 cm thick, with an Obi collider.
         private static readonly string Room = $"{{\"$type\":\"add_scene\",\"name\":\"obi_room\",\"url\":\"{Bundle("obi_robot")}\"}}";
 
         private static string Robot(int id, float x) => AddObject("obi_robot", id, x, 0, 0).Replace("add_object", "add_robot");
@@ -123,13 +123,13 @@ namespace RALSADEX.Tests
             using var c = new Controller();
             var frames = c.Send(Logs + "," + Room + "," + Cmd("create_obi_solver") + "," + AddObject("plate", 1, 0, 0, 0) + "," + Cmd("create_obi_colliders", "\"id\":1") + "," +
                 Cmd("create_obi_colliders", "\"id\":1") + "," + Robot(3, 5) + "," +
-                Sheet(60, 0, 0).Replace(V(0, 2, 0), V(0, 0.5f, 0)) + "," + Sheet(61, 0, 5).Replace(V(5, 2, 0), V(5, 0.5f, 0)) + "," +
+                Sheet(60, 0, 0).Replace(V(0, 2, 0), V(0, 0.6f, 0)) + "," + Sheet(61, 0, 5).Replace(V(5, 2, 0), V(5, 0.6f, 0)) + "," +
                 Cmd("create_vr_obi_colliders") + "," + Cmd("set_vr_obi_collision_material") + "," + Cmd("set_robot_obi_collision_material", "\"id\":9"));
             Assert.Equal(new[] { "Robot not found: 9", "There's no VR rig in the scene!", "There's no VR rig in the scene!" }, Texts(frames).Take(3));
             c.Send(Cmd("step_physics", "\"frames\":30"));
             string Push(int id) => Cmd("apply_force_to_obi_cloth", $"\"id\":{id},\"force\":{V(1, 0, 0)}");
             var (actors, solvers) = Obis(c.Send(Cmd("set_robot_obi_collision_material", "\"id\":3,\"dynamic_friction\":0.8,\"stickiness\":0.2") + "," + Push(60) + "," + Push(61) + "," + Obi));
-            Assert.All(Particles(actors[60], solvers[0]).Concat(Particles(actors[61], solvers[0])), p => Assert.Equal(0.1f, p[1], 3));
+            Assert.All(Particles(actors[60], solvers[0]).Concat(Particles(actors[61], solvers[0])), p => Assert.Equal(0.05f, p[1], 3));
             Assert.All(Particles(actors[60], solvers[0], 2), v => Assert.Equal(2, v[0], 2));
             Assert.All(Particles(actors[61], solvers[0], 2), v => Assert.InRange(v[0], 0, 0.5f));
         }

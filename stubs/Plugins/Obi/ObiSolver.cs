@@ -173,7 +173,8 @@ namespace Obi
                 if (active[i]) velocities[i] = ((Vector3)positions[i] - previous[i]) / dt;
         }
 
-        // A particle inside an Obi collider's box leaves through the nearest face; friction takes back part of its slide.
+        // A particle inside an Obi collider's box leaves through the face that it entered by (the last one that it crossed),
+        // or the nearest face if it was inside already; friction takes back part of its slide.
         private void Collide()
         {
             var toWorld = transform.localToWorldMatrix;
@@ -188,14 +189,17 @@ namespace Obi
                     if (!active[i] || invMasses[i] == 0) continue;
                     Vector3 p = toWorld.MultiplyPoint3x4(positions[i]);
                     if (!b.Contains(p)) continue;
-                    Vector3 lo = p - b.min, hi = b.max - p, push = Vector3.zero;
-                    float depth = float.MaxValue;
+                    Vector3 q = toWorld.MultiplyPoint3x4(previous[i]), lo = p - b.min, hi = b.max - p, push = Vector3.zero;
+                    float depth = float.MaxValue, entered = -1;
                     for (int a = 0; a < 3; a++)
                     {
+                        float crossed = q[a] < b.min[a] ? (b.min[a] - q[a]) / (p[a] - q[a]) : q[a] > b.max[a] ? (q[a] - b.max[a]) / (q[a] - p[a]) : -1;
+                        if (crossed > entered) { entered = crossed; push = Vector3.zero; push[a] = q[a] < b.min[a] ? -lo[a] : hi[a]; }
+                        if (entered >= 0) continue;
                         if (lo[a] < depth) { depth = lo[a]; push = Vector3.zero; push[a] = -lo[a]; }
                         if (hi[a] < depth) { depth = hi[a]; push = Vector3.zero; push[a] = hi[a]; }
                     }
-                    Vector3 slide = p - toWorld.MultiplyPoint3x4(previous[i]);
+                    Vector3 slide = p - q;
                     slide -= push.sqrMagnitude > 0 ? Vector3.Project(slide, push) : Vector3.zero;
                     positions[i] = toLocal.MultiplyPoint3x4(p + push - slide * friction);
                 }
