@@ -1,5 +1,13 @@
-// Stands in for the engine: keyboard and mouse input and GUI events, idle until a test sets their state.
+// Stands in for the engine: keyboard and mouse input and GUI events, read from the player's standard input, one event a line:
+//   key W down, key W up      a key by its KeyCode name (mouse buttons are Mouse0, Mouse1, Mouse2)
+//   axis Mouse X 1.5          an axis' value, held until the next
+//   mouse 100 50              the mouse position in pixels
+//   scroll 0 1                the scroll delta, for one frame
+using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -7,9 +15,10 @@ namespace UnityEngine
     {
         private static readonly Dictionary<KeyCode, (bool down, int frame)> keys = new Dictionary<KeyCode, (bool, int)>();
         private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+        private static readonly ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
 
-        public static Vector3 mousePosition { get; set; }
-        public static Vector2 mouseScrollDelta { get; set; }
+        public static Vector3 mousePosition { get; private set; }
+        public static Vector2 mouseScrollDelta { get; private set; }
 
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var value) ? value : 0f;
         public static bool GetKey(KeyCode key) => State(key).down;
@@ -19,13 +28,44 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
-        // Stand-in: a test presses and releases keys and buttons (a change counts in the frame it is made) and sets axes.
-        public static void SetKey(KeyCode key, bool down)
+        /// <summary>Reads the events from standard input as they come.</summary>
+        internal static void Listen() => new System.Threading.Thread(() =>
         {
-            if (GetKey(key) != down) keys[key] = (down, Time.frameCount);
+            for (string line; (line = Console.In.ReadLine()) != null;) lines.Enqueue(line);
+        }) { IsBackground = true }.Start();
+
+        /// <summary>At the start of a frame: the events that came since the last one apply (a key's change counts in this frame).</summary>
+        internal static void Read()
+        {
+            mouseScrollDelta = Vector2.zero;
+            while (lines.TryDequeue(out var line))
+            {
+                var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                float F(int i) => float.Parse(w[i], CultureInfo.InvariantCulture);
+                try
+                {
+                    switch (w[0])
+                    {
+                        case "key":
+                            var key = Enum.Parse<KeyCode>(w[1]);
+                            if (GetKey(key) != (w[2] == "down")) keys[key] = (w[2] == "down", Time.frameCount);
+                            break;
+                        case "axis": axes[string.Join(" ", w, 1, w.Length - 2)] = F(w.Length - 1); break;
+                        case "mouse": mousePosition = new Vector3(F(1), F(2), 0); break;
+                        case "scroll": mouseScrollDelta = new Vector2(F(1), F(2)); break;
+                        default: throw new FormatException();
+                    }
+                }
+                catch (Exception)
+                {
+                    Debug.LogWarning("Unreadable input: " + line);
+                }
+            }
         }
-        public static void SetMouseButton(int button, bool down) => SetKey(KeyCode.Mouse0 + button, down);
-        public static void SetAxis(string axisName, float value) => axes[axisName] = value;
+
+        /// <summary>This frame's key events, as OnGUI gets them: a key down while a key is down (a held key repeats), a key up on the frame it goes up.</summary>
+        internal static List<Event> Events() => keys.Where(k => k.Key < KeyCode.Mouse0 && (k.Value.down || k.Value.frame == Time.frameCount))
+            .Select(k => new Event { type = k.Value.down ? EventType.KeyDown : EventType.KeyUp, keyCode = k.Key }).ToList();
 
         private static (bool down, int frame) State(KeyCode key) => keys.TryGetValue(key, out var s) ? s : (false, -1);
     }
@@ -34,8 +74,8 @@ namespace UnityEngine
 
     public sealed class Event
     {
-        /// <summary>The event being handled; a layout event while there is no input. A test may set it.</summary>
-        public static Event current { get; set; } = new Event { type = EventType.Layout };
+        /// <summary>The event being handled; a layout event while there is no input.</summary>
+        public static Event current { get; internal set; } = new Event { type = EventType.Layout };
 
         public EventType type { get; set; }
         public KeyCode keyCode { get; set; }

@@ -21,6 +21,7 @@ namespace UnityEngine
         public static void Run()
         {
             double last = clock.Elapsed.TotalSeconds;
+            Input.Listen();
             while (!quit)
             {
                 double now = clock.Elapsed.TotalSeconds;
@@ -43,9 +44,10 @@ namespace UnityEngine
             GameObject.all.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.components.ToArray()).OfType<MonoBehaviour>()
                 .Where(m => m && m.enabled).ToArray();
 
-        /// <summary>One frame: Start, Update, coroutines, LateUpdate, end of frame, then destruction.</summary>
+        /// <summary>One frame: input, Start, Update, coroutines, LateUpdate, OnGUI for each key event, end of frame, then destruction.</summary>
         internal static void Step()
         {
+            Input.Read();
             foreach (var mb in Behaviours())
                 if (!mb.started && mb.isActiveAndEnabled)
                 {
@@ -55,6 +57,12 @@ namespace UnityEngine
             foreach (var mb in Behaviours()) if (mb.isActiveAndEnabled && !quit) Call(mb, "Update", null);
             Resume(w => w == null || w is WaitForSeconds || w is AsyncOperation || w is IEnumerator || w is Coroutine || !(w is YieldInstruction));
             foreach (var mb in Behaviours()) if (mb.isActiveAndEnabled && !quit) Call(mb, "LateUpdate", null);
+            foreach (var e in Input.Events())
+            {
+                Event.current = e;
+                foreach (var mb in Behaviours()) if (mb.isActiveAndEnabled && !quit) Call(mb, "OnGUI", null);
+            }
+            Event.current = new Event { type = EventType.Layout };
             Resume(w => w is WaitForEndOfFrame);
             DestroyDue();
         }
