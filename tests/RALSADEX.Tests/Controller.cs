@@ -26,6 +26,7 @@ namespace RALSADEX.Tests
             var start = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Player.dll")}\" -address=127.0.0.1 -port={port}")
             {
                 RedirectStandardError = true,
+                RedirectStandardInput = true,
                 RedirectStandardOutput = true,
                 UseShellExecute = false
             };

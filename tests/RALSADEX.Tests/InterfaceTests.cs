@@ -136,30 +136,71 @@ namespace RALSADEX.Tests
             Assert.Equal(1, Byte(fove, 7));
         }
 
-        [Fact]
-        public void IdleKeyboardAndMouseSendNothingPressed()
+        /// <summary>Writes a line to the player's keyboard and mouse, then sends frames until one's output shows it.</summary>
+        private static List<byte[]> Type(Controller c, string line, Func<List<byte[]>, bool> shows)
         {
-            using var c = new Controller();
-            var frames = c.Send(J("{'$type':'send_keyboard','frequency':'always'},{'$type':'send_keyboard','frequency':'always'}," +
-                "{'$type':'send_mouse','frequency':'always'},{'$type':'set_cursor','visible':false,'locked':true}"));
-            var keyboard = Root(Assert.Single(Of(frames, "keyb")));
-            Assert.Equal(new[] { 0, 0, 0 }, new[] { Length(keyboard, 0), Length(keyboard, 1), Length(keyboard, 2) });
-            var mouse = Assert.Single(Of(frames, "mous"));
-            Assert.Equal(new byte[19], mouse.Skip(8));
-            frames = c.Send(J("{'$type':'send_keyboard','frequency':'never'}"));
-            Assert.Empty(Of(frames, "keyb"));
-            Assert.Single(Of(frames, "mous"));
+            c.Player.StandardInput.WriteLine(line);
+            var end = DateTime.Now.AddSeconds(20);
+            List<byte[]> frames;
+            do frames = c.Send("");
+            while (!shows(frames) && DateTime.Now < end);
+            return frames;
+        }
+
+        /// <summary>The one frame of a kind.</summary>
+        private static byte[] One(List<byte[]> frames, string id) => Assert.Single(Of(frames, id));
+
+        /// <summary>The keys pressed, held and released, as "pressed|held|released".</summary>
+        private static string Keys(List<byte[]> frames)
+        {
+            var t = Root(One(frames, "keyb"));
+            return string.Join("|", Enumerable.Range(0, 3).Select(slot =>
+                string.Join(",", Enumerable.Range(0, Length(t, slot)).Select(i => t.__string(t.__vector(Offset(t, slot)) + 4 * i)))));
         }
 
         [Fact]
-        public void FirstPersonAvatarStaysStillWithoutInput()
+        public void KeyboardAndMouseReportPressedHeldAndReleased()
         {
             using var c = new Controller();
-            c.Send(J("{'$type':'send_log_messages'},{'$type':'create_avatar','id':'a','type':'A_First_Person'},{'$type':'send_fast_avatars','frequency':'always'}"));
-            var before = Assert.Single(Of(c.Send(""), "fava"));
-            var frames = c.Send(J("{'$type':'step_physics','frames':5}"));
-            Assert.Empty(Logs(frames));
-            Assert.Equal(before.Skip(8), Assert.Single(Of(frames, "fava")).Skip(8));
+            var frames = c.Send(J("{'$type':'send_keyboard','frequency':'always'},{'$type':'send_keyboard','frequency':'always'}," +
+                "{'$type':'send_mouse','frequency':'always'},{'$type':'set_cursor','visible':false,'locked':true},{'$type':'create_avatar'}," +
+                "{'$type':'send_mouse_raycast','id':1}") + "," + AddObject("block", 2, 0, 0, 3));
+            Assert.Equal("||", Keys(frames));
+            Assert.Equal(0, Byte(Root(One(frames, "rayc")), 2));
+            Assert.Equal("W||", Keys(Type(c, "key W down", f => Keys(f) != "||")));
+            Assert.Equal("|W|", Keys(c.Send("")));
+            Assert.Equal("||W", Keys(Type(c, "key W up", f => Keys(f) != "|W|")));
+            Assert.Equal("||", Keys(c.Send("")));
+            // The mouse at the middle of the screen points at the block.
+            var mouse = One(Type(c, "mouse 128 128", f => BitConverter.ToSingle(One(f, "mous"), 11) != 0), "mous");
+            Assert.Equal((128f, 128f), (BitConverter.ToSingle(mouse, 11), BitConverter.ToSingle(mouse, 15)));
+            var ray = Root(One(c.Send(J("{'$type':'send_mouse_raycast','id':1}")), "rayc"));
+            Assert.Equal((1, 2), (Byte(ray, 2), Int(ray, 4)));
+            // A button is down, held and up, and isn't a key.
+            frames = Type(c, "key Mouse0 down", f => One(f, "mous")[8] != 0);
+            Assert.Equal(new byte[] { 1, 0, 0 }, One(frames, "mous")[8..11]);
+            Assert.Equal("||", Keys(frames));
+            Assert.Equal(2, One(c.Send(""), "mous")[8]);
+            Assert.Equal(4, One(Type(c, "key Mouse0 up", f => One(f, "mous")[8] != 2), "mous")[8]);
+            Assert.Equal(0, One(c.Send(""), "mous")[8]);
+        }
+
+        [Fact]
+        public void FirstPersonAvatarWalksAndTurnsOnTheAxes()
+        {
+            using var c = new Controller();
+            c.Send(J("{'$type':'create_avatar','id':'a','type':'A_First_Person'},{'$type':'send_fast_avatars','frequency':'always'}"));
+            var before = One(c.Send(""), "fava");
+            Assert.Equal(before, One(c.Send(""), "fava"));
+            var walked = One(Type(c, "axis Vertical 1", f => !One(f, "fava").SequenceEqual(before)), "fava");
+            // One step along its forward (+z), with no turn.
+            Assert.Equal(0, BitConverter.ToSingle(walked, 8));
+            Assert.Equal(0.03f, BitConverter.ToSingle(walked, 16), 4);
+            Assert.Equal(before[20..], walked[20..]);
+            // It turns right by 12° a step, and then walks that way.
+            var turned = One(Type(c, "axis Mouse X 10", f => BitConverter.ToSingle(One(f, "fava"), 24) != 0), "fava");
+            Assert.Equal(Math.Sin(Math.PI / 30), BitConverter.ToSingle(turned, 24), 3);
+            Assert.Equal(0.03 * Math.Sin(Math.PI / 15), BitConverter.ToSingle(One(c.Send(""), "fava"), 8) - BitConverter.ToSingle(turned, 8), 4);
         }
 
         [Fact]
