@@ -1,4 +1,4 @@
-// Stands in for the engine: XR devices and XR management, idle (no headset, no controllers) until a test connects some.
+// Stands in for the engine: XR devices and XR management, with one loader: a headset that is present but idle; no controller is connected until a test connects one.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -112,7 +112,7 @@ namespace UnityEngine.XR
 
     public static class XRDevice
     {
-        /// <summary>0 with no headset; a test may set it.</summary>
+        /// <summary>0 with no headset; the headset's loader sets it.</summary>
         public static float refreshRate { get; set; }
     }
 
@@ -146,8 +146,8 @@ namespace UnityEngine.XR.Management
 
     public sealed class XRManagerSettings : ScriptableObject
     {
-        /// <summary>Stand-in: the loaders to try, in order; none (no headset) until a test adds one.</summary>
-        public List<XRLoader> loaders { get; } = new List<XRLoader>();
+        /// <summary>Stand-in: the loaders to try, in order; the idle headset's.</summary>
+        public List<XRLoader> loaders { get; } = new List<XRLoader> { CreateInstance<XRHeadsetLoader>() };
         public XRLoader activeLoader { get; private set; }
 
         public IEnumerator InitializeLoader()
@@ -172,6 +172,38 @@ namespace UnityEngine.XR.Management
         public virtual bool Start() => true;
         public virtual bool Stop() => true;
         public virtual bool Deinitialize() => true;
+    }
+
+    /// <summary>Stand-in: a headset that is present and idle, with its input subsystem.</summary>
+    public sealed class XRHeadsetLoader : XRLoader
+    {
+        private readonly XRInputSubsystem input = new XRInputSubsystem();
+
+        public override bool Initialize()
+        {
+            SubsystemManager.instances.Add(input);
+            XRDevice.refreshRate = 90f;
+            return true;
+        }
+
+        public override bool Start()
+        {
+            input.Start();
+            return true;
+        }
+
+        public override bool Stop()
+        {
+            input.Stop();
+            return true;
+        }
+
+        public override bool Deinitialize()
+        {
+            input.Destroy();
+            XRDevice.refreshRate = 0f;
+            return true;
+        }
     }
 }
 
