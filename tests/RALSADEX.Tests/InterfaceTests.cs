@@ -57,11 +57,11 @@ namespace RALSADEX.Tests
         {
             using var c = new Controller();
             var frames = c.Send(J("{'$type':'send_log_messages'},{'$type':'teleport_vr_rig','position':{'x':1,'y':0,'z':1}},{'$type':'send_vr_rig'}," +
-                "{'$type':'attach_ui_canvas_to_vr_rig'},{'$type':'create_vr_rig','rig_type':'oculus_touch_human_hands'}"));
-            Assert.Equal(new[] { "Initializing XR Failed. Check Editor or Player log for details.", "No VR rig in the scene.", "There's no VR rig in the scene!" }, Logs(frames));
+                "{'$type':'attach_ui_canvas_to_vr_rig'}"));
+            Assert.Equal(new[] { "No VR rig in the scene.", "There's no VR rig in the scene!" }, Logs(frames));
             Assert.Empty(Of(Sized(frames), "vrri"));
             // The data command's error comes after this frame's log messages were sent.
-            Assert.Equal(new[] { "No VR rig found" }, Logs(c.Send(J(Fove + ",{'$type':'send_vr_rig','frequency':'always'}"))));
+            Assert.Equal(new[] { "No VR rig found" }, Logs(c.Send(J("{'$type':'create_vr_rig','rig_type':'oculus_touch_robot_hands'},{'$type':'send_vr_rig','frequency':'always'}"))));
             frames = c.Send(J("{'$type':'teleport_vr_rig','position':{'x':1,'y':0,'z':1}},{'$type':'rotate_vr_rig_by','angle':90}," +
                 "{'$type':'set_vr_loading_screen','show':true},{'$type':'set_vr_resolution_scale','resolution_scale_factor':3},{'$type':'add_ui_canvas'}," +
                 "{'$type':'attach_ui_canvas_to_vr_rig'},{'$type':'destroy_vr_rig'},{'$type':'create_vr_rig','rig_type':'fove_leap_motion'}"));
@@ -74,13 +74,20 @@ namespace RALSADEX.Tests
         }
 
         [Fact]
-        public void OculusTouchDataNeedsATouchRig()
+        public void OculusTouchDataComesFromTheIdleControllers()
         {
             using var c = new Controller();
             var frames = c.Send(J("{'$type':'send_log_messages'},{'$type':'send_oculus_touch_buttons','frequency':'always'}"));
             Assert.Equal(new[] { "VR Rig is null" }, Logs(frames));
-            frames = c.Send(J(Fove + ",{'$type':'send_oculus_touch_buttons','frequency':'always'},{'$type':'send_static_oculus_touch'}"));
-            Assert.Equal(Enumerable.Repeat("Invalid VR rig type: RALSADEX.VR.FoveLeapMotionRig. Expected: RALSADEX.VR.OculusTouchRig", 2), Logs(frames));
+            var touch = Root(Assert.Single(Of(c.Send(J("{'$type':'create_vr_rig','rig_type':'oculus_touch_human_hands'},{'$type':'send_static_oculus_touch'}")), "soct")));
+            Assert.Equal(3, Enumerable.Range(0, 3).Select(i => Int(touch, i)).Distinct().Count());
+            Assert.Equal(1, Byte(touch, 3));
+            var buttons = Root(Assert.Single(Of(c.Send(J("{'$type':'send_oculus_touch_buttons'}")), "octb")));
+            Assert.Equal(new[] { 0, 0 }, new[] { Int(buttons, 0), Int(buttons, 1) });
+            Assert.Equal(new[] { 0f, 0f, 0f, 0f }, Floats(buttons, 2).Concat(Floats(buttons, 3)));
+            // A human-hands rig is destroyed, so that another takes its place.
+            frames = c.Send(J("{'$type':'destroy_vr_rig'},{'$type':'create_vr_rig','rig_type':'oculus_leap_motion'},{'$type':'send_static_oculus_touch'}"));
+            Assert.Equal(new[] { "Invalid VR rig type: RALSADEX.VR.OculusLeapMotionRig. Expected: RALSADEX.VR.OculusTouchRig" }, Logs(frames));
             Assert.All(Sized(frames), f => Assert.Equal("logm", Id(f)));
         }
 
