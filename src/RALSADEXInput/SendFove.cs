@@ -6,7 +6,7 @@ namespace RALSADEXInput
     /// <summary>
     /// The rig writes the whole buffer itself.
     /// </summary>
-    public class SendFove : SendVrCommand<FoveLeapMotionRig>
+    public class SendFove : SendVrCommand<FoveLeapMotionRig, SendFove>
     {
         protected override void GetData(FlatBufferBuilder fbb)
         {

@@ -6,7 +6,7 @@ using RALSADEX.VR;
 
 namespace RALSADEXInput
 {
-    public class SendLeapMotion : SendVrCommand<LeapMotionRig>
+    public class SendLeapMotion : SendVrCommand<LeapMotionRig, SendLeapMotion>
     {
         /// <summary>
         /// Fifteen joint bones plus the palm.

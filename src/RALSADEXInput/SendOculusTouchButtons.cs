@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace RALSADEXInput
 {
-    public class SendOculusTouchButtons: SendVrCommand<OculusTouchRig>
+    public class SendOculusTouchButtons: SendVrCommand<OculusTouchRig, SendOculusTouchButtons>
     {
         protected override void GetData(FlatBufferBuilder fbb)
         {

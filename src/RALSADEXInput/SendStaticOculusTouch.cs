@@ -4,7 +4,7 @@ using RALSADEX.VR;
 
 namespace RALSADEXInput
 {
-    public class SendStaticOculusTouch: SendVrCommand<OculusTouchRig>
+    public class SendStaticOculusTouch: SendVrCommand<OculusTouchRig, SendStaticOculusTouch>
     {
         protected override void GetData(FlatBufferBuilder fbb)
         {

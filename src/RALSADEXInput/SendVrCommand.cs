@@ -5,9 +5,10 @@ using UnityEngine;
 namespace RALSADEXInput
 {
     /// <summary>
-    /// Binds to the active VR rig only when it is of type T.
+    /// Binds to the active VR rig only when it is of type T. U is the command's own type, so that
+    /// each command has its own subscription.
     /// </summary>
-    public abstract class SendVrCommand<T> : SendSingleDataCommand<SendVrCommand<T>> where T: VRRig
+    public abstract class SendVrCommand<T, U> : SendSingleDataCommand<U> where T: VRRig where U: SendVrCommand<T, U>
     {
         protected T rig;
 

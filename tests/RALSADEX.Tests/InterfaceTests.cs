@@ -79,10 +79,12 @@ namespace RALSADEX.Tests
             using var c = new Controller();
             var frames = c.Send(J("{'$type':'send_log_messages'},{'$type':'send_oculus_touch_buttons','frequency':'always'}"));
             Assert.Equal(new[] { "VR Rig is null" }, Logs(frames));
-            var touch = Root(Assert.Single(Of(c.Send(J("{'$type':'create_vr_rig','rig_type':'oculus_touch_human_hands'},{'$type':'send_static_oculus_touch'}")), "soct")));
+            // Each command has its own subscription, so both come.
+            frames = c.Send(J("{'$type':'create_vr_rig','rig_type':'oculus_touch_human_hands'},{'$type':'send_static_oculus_touch'},{'$type':'send_oculus_touch_buttons'}"));
+            var touch = Root(Assert.Single(Of(frames, "soct")));
             Assert.Equal(3, Enumerable.Range(0, 3).Select(i => Int(touch, i)).Distinct().Count());
             Assert.Equal(1, Byte(touch, 3));
-            var buttons = Root(Assert.Single(Of(c.Send(J("{'$type':'send_oculus_touch_buttons'}")), "octb")));
+            var buttons = Root(Assert.Single(Of(frames, "octb")));
             Assert.Equal(new[] { 0, 0 }, new[] { Int(buttons, 0), Int(buttons, 1) });
             Assert.Equal(new[] { 0f, 0f, 0f, 0f }, Floats(buttons, 2).Concat(Floats(buttons, 3)));
             // A human-hands rig is destroyed, so that another takes its place.
