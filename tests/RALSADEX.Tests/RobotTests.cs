@@ -141,6 +141,12 @@ namespace RALSADEX.Tests
             Assert.Equal(new[] { 2, 1.579f, 0 }, Vec(magnebot, 3).Select(f => (float)System.Math.Round(f, 3)));
             Assert.Equal(2, Of(frames, "srob").Count);
             Assert.Empty(c.Send(Q("{'$type':'send_magnebots','ids':[99]}")));
+            // The torso's drive lifts it along y, and the elbow's turns it, to their targets.
+            frames = c.Send(Q("{'$type':'set_robot_joint_id','id':31,'joint_name':'torso','joint_id':300},{'$type':'set_robot_joint_id','id':31,'joint_name':'elbow_left','joint_id':301}," +
+                "{'$type':'set_prismatic_target','id':31,'joint_id':300,'target':0.2},{'$type':'set_revolute_target','id':31,'joint_id':301,'target':45},{'$type':'step_physics','frames':100}," +
+                "{'$type':'send_magnebots','ids':[31]},{'$type':'send_static_robots'},{'$type':'send_dynamic_robots'}"));
+            Assert.Equal(new[] { 2, 1.2f, 0 }, Vec(Root(Assert.Single(Of(frames, "magn"))), 3).Select(f => (float)System.Math.Round(f, 2)));
+            Assert.Equal(0.785f, Joints(frames)[Slot(frames, 301) + 3], 2);
         }
 
         [Fact]
