@@ -159,6 +159,11 @@ namespace ProcGen
                 return;
             }
 
+            if (ceilingTilePrefab == null)
+            {
+                ceilingTilePrefab = Resources.Load<GameObject>(PATH_CEILING_TILE_PREFAB);
+            }
+
             CreateCeilingTileAt(tile);
         }
 
@@ -432,8 +437,7 @@ namespace ProcGen
 
         private void CreateCeilingTileAt(GridPoint p)
         {
-            // Needs ceilingTilePrefab, which only CreateCeiling loads. Calling CreateCeilingTile
-            // before any CreateCeiling passes a null prefab to Instantiate.
+            // Needs ceilingTilePrefab, which CreateCeiling and CreateCeilingTile load first.
             GameObject tile = Instantiate(ceilingTilePrefab);
             tile.transform.position = new Vector3(p.x, HEIGHT, p.y);
             tile.transform.position = GetCenterOffset(tile.transform.position);
