@@ -176,14 +176,14 @@ namespace RALSADEX
                 return;
             }
 
-            // A fresh block holds only the mask color, so setting it replaces the object and
-            // category colors previously set on those renderers.
+            // Each renderer's block is read back first, so its object and category colors stay.
             var maskBlock = new MaterialPropertyBlock();
-            maskBlock.SetColor(MASK_COLOR, mask ? MaskColor : Color.black);
             foreach (var r in cacheByID[id].renderers)
             {
                 if (r != null)
                 {
+                    r.GetPropertyBlock(maskBlock);
+                    maskBlock.SetColor(MASK_COLOR, mask ? MaskColor : Color.black);
                     r.SetPropertyBlock(maskBlock);
                 }
             }
