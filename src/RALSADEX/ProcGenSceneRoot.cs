@@ -387,6 +387,8 @@ namespace RALSADEX
                 return;
             }
             this.robots.Remove(id);
+            this.cacheByID.Remove(id);
+            this.cacheByObject.Remove(robot.go);
             if (this.magnebots.ContainsKey(id))
             {
                 this.magnebots.Remove(id);
