@@ -442,8 +442,7 @@ namespace RALSADEX
                 ObiManager.Instance.DestroyActor((CachedObiActorBase)cacheByObject[cacheByID[uniqueID].go]);
             }
             
-            // The entry may hold a destroyed or null GameObject; then only the ID entry is
-            // removed, and cacheByObject keeps its stale key.
+            // The entry may hold a destroyed GameObject; then it is only removed from both maps.
             if (cacheByID[uniqueID].go != null)
             {
                 var renderers = cacheByID[uniqueID].go.GetComponentsInChildren<Renderer>();
@@ -479,11 +478,11 @@ namespace RALSADEX
                 
                 // Listeners get the GameObject before it leaves the object map and is destroyed.
                 onDestroyObject?.Invoke(cacheByID[uniqueID].go, uniqueID);
-                cacheByObject.Remove(cacheByID[uniqueID].go);
                 Destroy(cacheByID[uniqueID].go);
             }
 
             // The object may be null (for example, avatar body parts).
+            cacheByObject.Remove(cacheByID[uniqueID].go);
             cacheByID.Remove(uniqueID);
         }
 
