@@ -74,6 +74,10 @@ namespace RALSADEX.Tests
             Assert.Equal(new[] { 61 }, actors.Keys);
             Assert.Equal(25, Int(actors[61], 2));
             Assert.All(Particles(actors[61], solvers[0]), p => Assert.InRange(p[0], 2.9f, 3.1f));
+            Assert.Equal(0, Int(actors[61], 1));
+            // Box 62 holds the id, so cloth 62 is never cached; the box then goes before the solver.
+            c.Send(AddObject("particle_box", 62, 6, 0, 0) + "," + Sheet(62, 0, 6) + "," + Cmd("destroy_object", "\"id\":62"));
+            Assert.Empty(Obis(c.Send(Cmd("destroy_obi_solver", "\"solver_id\":0") + "," + Obi)).solvers);
         }
 
         [Fact]

@@ -237,13 +237,16 @@ namespace RALSADEX.Obi
                     {
                         // Reached when the lookup fails or returns a non-Obi object; the record is
                         // still removed below.
-                        SendLogMessages.LogError("Not an Obi actor: " + cachedObject.GetType() + " ID: " + cachedObject.id, this.GetType());
+                        SendLogMessages.LogError("Not an Obi actor: " + cachedObject?.GetType() + " ID: " + key, this.GetType());
                     }
                 }
 
-                // Only the records of this solver's actors are removed.
+                // Only the records of this solver's actors are removed; those of later solvers
+                // follow their solver down one index.
                 if (actors.TryGetValue(key, out var actor) && actor.solverID == solverID)
                     actors.Remove(key);
+                else if (actor.solverID > solverID)
+                    actors[key] = new ActorData(actor.objectID, actor.solverID - 1, actor.actor);
             }
 
             // destroy solver data
