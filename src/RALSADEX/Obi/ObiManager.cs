@@ -146,9 +146,8 @@ namespace RALSADEX.Obi
             {
                 foreach (ImageSynthesis avatarCamera in avatar.GetComponentsInChildren<ImageSynthesis>())
                 {
-                    // AddComponent is used here, so relinking without removing old renderers gives
-                    // each avatar camera another ObiFluidRenderer.
-                    var renderer = avatarCamera.gameObject.AddComponent<ObiFluidRenderer>();
+                    // As for the VR heads below, repeated calls reuse the existing renderer.
+                    var renderer = avatarCamera.gameObject.GetOrAddComponent<ObiFluidRenderer>();
                     LinkFluidRenderer(renderer, settings);
                 }
             }
