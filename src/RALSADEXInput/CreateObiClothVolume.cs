@@ -20,7 +20,7 @@ namespace RALSADEXInput
         public ObiClothVolumeType volume_type;
 
         // The scale factor, applied to the constraints only.
-        public Vector3 scale_factor = Vector3.zero;
+        public Vector3 scale_factor = Vector3.one;
 
         // The amount of air in the volume.
         public float pressure = 0.5f;
@@ -40,7 +40,6 @@ namespace RALSADEXInput
             ObiManager.Instance.SetClothVolumeSolverConstraints(solver_id);
             var blueprint = ScriptableObject.CreateInstance<ObiClothBlueprint>();
             blueprint.inputMesh = Resources.Load<Mesh>("Obi/volume_meshes/" + volume_type);
-            // The default scale is zero, so the caller has to supply a real scale.
             blueprint.scale = scale_factor;
             // The blueprint is generated right away, so it is ready before it is assigned and
             // before the base class reads the mesh area.

@@ -87,7 +87,8 @@ namespace RALSADEX.Tests
             var frames = c.Send(Logs + "," + Cmd("add_material", $"\"name\":\"cotton\",\"url\":\"{Bundle("particle_box")}\"") + "," +
                 Cmd("create_obi_solver") + "," + Cmd("create_obi_solver") + "," + Cmd("set_obi_solver_scale", "\"solver_id\":1,\"scale_factor\":2") + "," +
                 Sheet(60, 0, 0, ",\"tether_positions\":{\"north_edge\":{\"object_id\":60,\"is_static\":true}}") + "," + Sheet(61, 1, 3).Replace("\"cloth\"", "\"cloth_hd\"") + "," +
-                Sheet(62, 0, 6, ",\"tether_positions\":{\"center\":{\"object_id\":99}}").Replace("cotton", "silk").Replace("\"cloth\"", "\"cloth_vhd\"") + "," + Volume(63, "sphere") + "," + Volume(64, "cube"));
+                Sheet(62, 0, 6, ",\"tether_positions\":{\"center\":{\"object_id\":99}}").Replace("cotton", "silk").Replace("\"cloth\"", "\"cloth_vhd\"") + "," + Volume(63, "sphere") + "," + Volume(64, "cube") + "," +
+                Volume(65, "cube").Replace($",\"scale_factor\":{V(0.5f, 0.5f, 0.5f)}", ""));
             Assert.Equal(new[] { "Material hasn't been loaded: silk", "Could not find object in cache with ID: 99" }, Texts(frames));
             c.Send(Cmd("step_physics", "\"frames\":10"));
             string Push(int id) => Cmd("apply_force_to_obi_cloth", $"\"id\":{id},\"force\":{V(0, 0, 1)}");
@@ -99,6 +100,9 @@ namespace RALSADEX.Tests
             // 1 kg/m² × the solver scale 2 × 2.39 m² for the sphere (an icosahedron), 6 m² for the cube.
             Assert.All(Particles(actors[63], solvers[1], 2), v => Assert.Equal(1 / 4.79f, v[2], 2));
             Assert.All(Particles(actors[64], solvers[1], 2), v => Assert.Equal(1 / 12f, v[2], 3));
+            // Cube 65 has the default scale: 1 m wide, 0.5 in the space of solver 1 (scale 2).
+            var xs = Particles(actors[65], solvers[1]).Select(p => p[0]).ToArray();
+            Assert.Equal(0.5f, xs.Max() - xs.Min(), 2);
             // The mass is 0.5 kg/m² × 1 m² × the solver scale 2, so an impulse of 1 gives 1 m/s.
             Assert.All(Particles(actors[61], solvers[1], 2), v => Assert.Equal(1, v[2], 2));
         }
