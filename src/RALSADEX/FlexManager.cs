@@ -71,11 +71,10 @@ namespace RALSADEX
         /// </summary>
         public static void RebuildActor(CachedObject co, FlexActor actor, System.Action onDestroy = null)
         {
-            // Save the asset as it's attached to other structures and gets destroyed when we destoy the actor.
+            // Keep the asset: it's attached to other structures and outlives the actor's destruction.
             FlexAsset tempAsset = actor.asset;
 
             actor.DestroyActor();
-            Destroy(actor.asset);
             onDestroy?.Invoke();
 
             // We dont have to re-cache it because we kept a reference to it
