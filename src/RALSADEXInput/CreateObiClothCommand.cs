@@ -8,7 +8,7 @@ namespace RALSADEXInput
     public abstract class CreateObiClothCommand : CreateObiActorCommand<CachedObiCloth, ObiCloth>
     {
         /// <summary>
-        /// Used both to name the shader and to look it up, so the cloth renders both faces.
+        /// The shader that the cloth looks up, so it renders both faces.
         /// </summary>
         private const string SHADER_NAME = "CGT/Standard (Specular setup) [Cull Off]";
 
@@ -77,7 +77,6 @@ namespace RALSADEXInput
             mr.materials[0].mainTextureScale = cloth_material.texture_scale;
             // The renderer uses its own material copy and then swaps in the shader that renders
             // both faces.
-            mr.materials[0].shader.name = SHADER_NAME;
             mr.materials[0].shader = Shader.Find(SHADER_NAME);
             mr.materials[0].SetFloat("_Glossiness", cloth_material.visual_smoothness);
         }
