@@ -53,6 +53,8 @@ namespace RALSADEX.Obi
             blueprint.atmosphericDrag = atmospheric_drag;
             blueprint.atmosphericPressure = atmospheric_pressure;
             blueprint.vorticity = vorticity;
+            blueprint.diffusion = diffusion;
+            blueprint.diffusionData = diffusion_data;
             return blueprint;
         }
     }

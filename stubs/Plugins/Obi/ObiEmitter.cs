@@ -20,7 +20,8 @@ namespace Obi
 
     public class ObiFluidEmitterBlueprint : ObiEmitterBlueprintBase
     {
-        public float smoothing, viscosity, surfaceTension, buoyancy, atmosphericDrag, atmosphericPressure, vorticity;
+        public float smoothing, viscosity, surfaceTension, buoyancy, atmosphericDrag, atmosphericPressure, vorticity, diffusion;
+        public Vector4 diffusionData;
     }
 
     public class ObiGranularEmitterBlueprint : ObiEmitterBlueprintBase
