@@ -117,8 +117,9 @@ namespace RALSADEXInput
             {
                 offhandEffector.target.position = Vector3.Lerp(offhandEffectorStartPosition, offhandPosition, t);
             }
-            // Success requires the hand's bone to end within arrived_at of the goal.
-            if (t >= 1)
+            // Success requires the hand's bone to end within arrived_at of the goal. The IK moves
+            // the hand to a target on the next step, so the action ends one step after t reaches 1.
+            if (timeElapsed >= duration + Time.fixedDeltaTime)
             {
                 Stop();
                 if (set_status) {

@@ -72,7 +72,7 @@ namespace RALSADEXInput
         protected sealed override void DoReplicantArm()
         {
             // The step is the fixed time divided by duration. For example, 0.02 / 0.5 gives 0.04,
-            // which takes 25 steps.
+            // which takes 25 steps to the goal.
             dt = Time.fixedDeltaTime / duration;
             // Subscriptions come first, so the early Stop below can unsubscribe them.
             StepPhysics.onStep += AdvanceAction;
@@ -112,7 +112,9 @@ namespace RALSADEXInput
             {
                 offhandTarget.position = Vector3.Lerp(offhandStartPosition, offhandTargetPosition, t);
             }
-            if (t >= 1)
+            // The IK moves the hand to a target on the next step, so the hand is judged one step
+            // after t reaches 1.
+            if (t >= 1 + dt)
             {
                 Stop();
                 if (set_status)
@@ -123,11 +125,12 @@ namespace RALSADEXInput
                 }
                 return;
             }
-            else if (t < 1)
+            else if (t < 1 + dt)
             {
                 t += dt;
-                // Progress is clamped to 1 so the final frame lands exactly on the target.
-                if (t > 1) { t = 1; }
+                // Progress is clamped one step past 1; the lerp clamps it to 1, so the last two
+                // steps land exactly on the target.
+                if (t > 1 + dt) { t = 1 + dt; }
             }
         }
 

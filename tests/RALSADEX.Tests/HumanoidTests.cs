@@ -136,6 +136,9 @@ namespace RALSADEX.Tests
             var frames = S(c, Cmd("replicant_reach_for_object", 10, ",'arm':'left','object_id':99,'duration':0.5,'max_distance':0.5"));
             Assert.Contains("Object not found: 99", Logs(frames));
             Assert.Equal(5, Status(frames));
+            // A long reach within the arm is judged once the IK has moved the hand to the goal.
+            S(c, Cmd("replicant_reach_for_position", 10, ",'arm':'left'," + Pos(-0.2f, 1.75f, 0.25f) + ",'duration':0.5"));
+            Assert.Equal(2, Until(c, step, 30).status);
         }
 
         [Fact]
@@ -231,6 +234,8 @@ namespace RALSADEX.Tests
             S(c, Cmd("wheelchair_replicant_reset_arm", 20, ",'arm':'left','duration':0.3"));
             Assert.Equal(2, Until(c, step, 20).status);
             Near(new Vector3(-0.2f, 0.57f, 0), At(Floats(Repl(S(c, step)), 2), 5));
+            S(c, Cmd("wheelchair_replicant_reach_for_position", 20, ",'arm':'left'," + Pos(-0.2f, 1.05f, 0.5f) + ",'duration':0.5"));
+            Assert.Equal(2, Until(c, step, 30).status);
             Assert.Equal(5, Status(S(c, Cmd("wheelchair_replicant_reach_for_position", 20, ",'arm':'right','absolute':true," + Pos(5, 0, 0) + ",'duration':0.5"))));
             Assert.Contains("Object not found: 99", Logs(S(c, Cmd("wheelchair_replicant_reach_for_object", 20, ",'arm':'right','object_id':99,'duration':0.5"))));
             // A wheelchair given a new ID owns body parts of its own.
