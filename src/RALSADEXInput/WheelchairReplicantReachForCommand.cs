@@ -71,8 +71,9 @@ namespace RALSADEXInput
         /// </summary>
         protected sealed override void DoReplicantArm()
         {
-            // The step is the fixed time divided by duration. For example, 0.02 / 0.5 gives 0.04,
-            // which takes 25 steps to the goal.
+            // Progress starts at 0. The step is the fixed time divided by duration. For example,
+            // 0.02 / 0.5 gives 0.04, which takes 25 steps to the goal.
+            t = 0;
             dt = Time.fixedDeltaTime / duration;
             // Subscriptions come first, so the early Stop below can unsubscribe them.
             StepPhysics.onStep += AdvanceAction;
