@@ -45,6 +45,7 @@ namespace RALSADEXInput
                     // An entry equal to this command's id is skipped and never released here.
                     if (containedObjects[j] == id) { continue; }
                     RALSADEX.CachedObjectBase heldObject = RALSADEX.SimulationManager.Instance.sceneRoot.GetCachedObject(containedObjects[j], out found);
+                    if (!found) { continue; }
                     DropObject(heldObject, hand);
                 }
             }
