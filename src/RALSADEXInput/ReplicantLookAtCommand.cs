@@ -79,8 +79,8 @@ namespace RALSADEXInput
         /// </summary>
         void Stop()
         {
-            // The target ends at the position evaluated at the start of the action.
-            co.lookAtIK.solver.target.position = targetPosition;
+            // The target ends at the position evaluated at the start of the action, unless it is gone.
+            if (co.lookAtIK.solver.target != null) { co.lookAtIK.solver.target.position = targetPosition; }
             // The IK weight returns to zero, handing head control back to the animation.
             co.lookAtIK.solver.IKPositionWeight = 0;
             StepPhysics.onStep -= AdvanceAction;
