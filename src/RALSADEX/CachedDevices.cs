@@ -174,6 +174,9 @@ namespace RALSADEX
         public virtual void AdvanceOneFrame()
         {
             if (!playing) return;
+            // A humanoid destroyed by other commands than destroy_humanoid stops here, which
+            // removes the step handlers.
+            if (go == null) { StopAnimation(); return; }
             // Weights are set again on every frame to WEIGHT for both inputs, which blends clip
             // and controller 50/50.
             mixerPlayable.SetInputWeight(0, WEIGHT);

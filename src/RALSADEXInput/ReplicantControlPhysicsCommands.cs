@@ -756,8 +756,8 @@ namespace RALSADEXInput
 			bool isLooping = clip.isLooping;
 
 			co.SetAnimation(name, framerate, forward, isLooping);
-			// Frame advance is hooked to both stepping paths. Playing again adds the handler
-			// again, so frames would advance more than once per step.
+			// Frame advance is hooked to both stepping paths. Playing again first stops the earlier
+			// animation in SetAnimation, which removes its handlers.
 			StepPhysics.onStep += co.AdvanceOneFrame;
 			NetworkManager.onSimulatePhysics += co.AdvanceOneFrame;
 		}
