@@ -127,7 +127,7 @@ namespace RALSADEX.Tests
         public void FoveGazeHitsAnObjectUntilTilted()
         {
             using var c = new Controller();
-            c.Send(J(Fove + ",") + AddObject("block", 2, 0, 1.5f, 3));
+            c.Send(J(Fove + ",") + AddObject("block", 2, 0, 1.5f, 3) + "," + AddObject("block", 3, 3, 1.5f, 0));
             var frames = c.Send(J("{'$type':'send_fove','frequency':'always'},{'$type':'allow_fove_headset_movement','allow':true},{'$type':'allow_fove_headset_rotation'}"));
             Assert.Empty(Logs(frames));
             var fove = Root(Assert.Single(Of(frames, "fove")));
@@ -143,6 +143,10 @@ namespace RALSADEX.Tests
             Assert.Equal(new byte[] { 0, 0, 0 }, Bytes(fove, 2));
             Assert.Equal(new byte[] { 0, 0, 0 }, Bytes(fove, 3));
             Assert.Equal(1, Byte(fove, 7));
+            // Turned to the side, the gaze depth is the distance along the gaze to the hit.
+            fove = Root(Assert.Single(Of(c.Send(J("{'$type':'tilt_fove_rig_by','angle':-20},{'$type':'rotate_vr_rig_by','angle':90}")), "fove")));
+            Assert.Equal(new[] { 3, 3, 3 }, Ints(fove, 4));
+            Assert.Equal(2.85f, Float(fove, 6), 3);
         }
 
         /// <summary>Writes a line to the player's keyboard and mouse, then sends frames until one's output shows it.</summary>

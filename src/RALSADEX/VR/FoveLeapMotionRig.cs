@@ -133,8 +133,9 @@ namespace RALSADEX.VR
                 hitPositions[position_index + 1] = position.y;
                 hitPositions[position_index + 2] = position.z;
 
-                //Calculate the gaze length (mathf has a lot of calculations and is more expensive)
-                gaze_depth = System.Math.Abs(foveInterface.GetCombinedGazeRay().value.origin.z - eye_hit.point.z);
+                //The gaze depth is the combined gaze's distance to its hit
+                if (index == 2)
+                    gaze_depth = Vector3.Distance(result.value.origin, eye_hit.point);
 
                 //Check for an associated object
                 if (eye_hit.collider.attachedRigidbody != null || eye_hit.collider.attachedArticulationBody != null)
