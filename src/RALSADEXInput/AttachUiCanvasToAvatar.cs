@@ -3,7 +3,7 @@ using RALSADEX;
 namespace RALSADEXInput
 {
     /// <summary>
-    /// Puts the canvas in world space in front of the avatar's camera.
+    /// Puts the canvas in front of the avatar's camera, plane_distance away.
     /// </summary>
     public class AttachUiCanvasToAvatar : UiCommand
     {
@@ -24,7 +24,7 @@ namespace RALSADEXInput
             }
             else
             {
-                canvases[canvas_id].renderMode = UnityEngine.RenderMode.WorldSpace;
+                canvases[canvas_id].renderMode = UnityEngine.RenderMode.ScreenSpaceCamera;
                 canvases[canvas_id].worldCamera = SimulationManager.Instance.sceneRoot.avatars[avatar_id].ImageSensor.ImageSynthesis.GetComponent<UnityEngine.Camera>();
                 canvases[canvas_id].planeDistance = plane_distance;
             }

@@ -22,7 +22,7 @@ namespace RALSADEXInput
             }
             else
             {
-                canvases[canvas_id].renderMode = UnityEngine.RenderMode.WorldSpace;
+                canvases[canvas_id].renderMode = UnityEngine.RenderMode.ScreenSpaceCamera;
                 canvases[canvas_id].worldCamera = Singleton<VRManager>.Instance.activeVRRig.headCamera;
                 canvases[canvas_id].planeDistance = plane_distance;
             }
