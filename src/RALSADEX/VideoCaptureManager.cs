@@ -66,9 +66,9 @@ namespace RALSADEX
                 // ffmpeg responds to q the same as CTRL + C.
                 process.StandardInput.BaseStream.WriteByte(Q);
                 process.StandardInput.BaseStream.Flush();
-                // Close releases the handle but doesn't wait for the process to finish.
-                process.Close();
             }
+            // Close releases the handle but doesn't wait for the process to finish.
+            process.Close();
             process = null;
         }
 
