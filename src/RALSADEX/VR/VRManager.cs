@@ -52,6 +52,12 @@ namespace RALSADEX.VR
             RALSADEXScenesManager.Instance.onEarlyUnloadScenes += DestroyRig;
         }
 
+        protected override void OnDisable()
+        {
+            base.OnDisable();
+            RALSADEXScenesManager.Instance.onEarlyUnloadScenes -= DestroyRig;
+        }
+
 
         //If the object is destroyed, destroy the loaded vr session
         void OnApplicationQuit()
@@ -156,8 +162,7 @@ namespace RALSADEX.VR
             activeVRRig.DestroyRig();
             Destroy(activeVRRig.gameObject);
             activeVRRig = null;
-            // The handler is removed only after a rig has been destroyed.
-            RALSADEXScenesManager.Instance.onEarlyUnloadScenes -= DestroyRig;
+            destroyOnSceneUnload = false;
         }
     }
 }
