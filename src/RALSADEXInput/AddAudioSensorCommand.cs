@@ -6,6 +6,11 @@ namespace RALSADEXInput
     {
         public sealed override void Do()
         {
+            if (Avatar == null)
+            {
+                isDone = true;
+                return;
+            }
             T newAudioSensor = Avatar.SensorContainer.gameObject.GetOrAddComponent<T>();
             var listeners = GameObject.FindObjectsOfType<AudioListener>();
             for (int i = 0; i < listeners.Length; i++)

@@ -6,7 +6,8 @@ namespace RALSADEXInput
     {
         public sealed override void Do()
         {
-            DoRigidbody(Avatar.GetComponent<Rigidbody>());
+            if (Avatar != null)
+                DoRigidbody(Avatar.GetComponent<Rigidbody>());
             isDone = true;
         }
 

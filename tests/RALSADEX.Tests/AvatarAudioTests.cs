@@ -47,6 +47,7 @@ namespace RALSADEX.Tests
             Assert.Equal(0, Vec(Root(Assert.Single(Of(frames, "avnk"))), 4, 3)[2]);
             Assert.Contains(Texts(frames), t => t.Contains("Could not find avatar with ID: b"));
             Assert.Contains(Texts(frames), t => t.Contains("Avatar with ID a already exists."));
+            Assert.DoesNotContain(Texts(frames), t => t.Contains("Exception"));
         }
 
         [Fact]
@@ -129,7 +130,7 @@ namespace RALSADEX.Tests
             Assert.Equal(1024, Samples(frames).Length);
             Assert.Contains(Samples(frames), s => s != 0);
             Assert.All(Samples(c.Send(Cmd("set_dsp_buffer_size", "\"size\":512"))), s => Assert.Equal(0, s));
-            Assert.Contains(Texts(c.Send(Cmd("add_audio_sensor", "\"avatar_id\":\"x\""))), t => t.Contains("Could not find avatar with ID: x"));
+            Assert.Equal(new[] { "Could not find avatar with ID: x" }, Texts(c.Send(Cmd("add_audio_sensor", "\"avatar_id\":\"x\""))));
         }
 
         [Fact]
