@@ -99,11 +99,11 @@ namespace RALSADEXInput
             // Local cache of files containing already downloaded instance assets.
             if (assetBundleMetaData.Contains(recordName))
             {
-                // Wait until the asset is ready for instantiating.
-                while (!IsLoaded(name))
+                // Wait until the asset is ready for instantiating, or until its load has failed.
+                while (!IsLoaded(name) && assetBundleMetaData.Contains(recordName))
                     yield return Utils.eof;
                 // Instantiate the cached asset.
-                End(Instanitate());
+                End(IsLoaded(name) ? Instanitate() : null);
             }
             // Querey metadata for asset if this isn't cached yet.
             else
