@@ -136,6 +136,10 @@ namespace RALSADEXInput
                     {
                         SendLogMessages.LogError("SocketException " + ex.SocketErrorCode + " for: " + url, GetType());
                     }
+                    catch (Exception ex)
+                    {
+                        SendLogMessages.LogError(ex.GetType().Name + " " + ex.Message + " for: " + url, GetType());
+                    }
                     if (!isValid)
                     {
                         assetBundleMetaData.Remove(recordName);
