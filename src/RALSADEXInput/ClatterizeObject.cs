@@ -56,12 +56,14 @@ namespace RALSADEXInput
             o.amp = amp;
             o.resonance = resonance;
 
-            // Set the fake mass if applicable.
+            // Set the fake mass if applicable; otherwise go back to the component's default, automatic mass.
             if (set_fake_mass)
             {
                 o.massMode = MassMode.Fake;
                 o.fakeMass = fake_mass;
             }
+            else
+                o.massMode = default;
         }
     }
 }

@@ -58,13 +58,15 @@ namespace RALSADEXInput
             clatter_object.physicMaterialMode = PhysicMaterialMode.useSharedPhysic;
             clatter_object.amp = amp;
             clatter_object.resonance = resonance;
-            // Without set_fake_mass the mass mode is left at the component's default, and
+            // Without set_fake_mass the mass mode is set back to the component's default, and
             // fake_mass is ignored.
             if (set_fake_mass)
             {
                 clatter_object.massMode = MassMode.useFakeMass;
                 clatter_object.fakeMass = fake_mass;
             }
+            else
+                clatter_object.massMode = default;
         }
     }
 }
