@@ -1,16 +1,19 @@
 using FlatBuffers;
 using System.Collections.Generic;
+using System.Linq;
 using RALSADEX;
 
 namespace RALSADEXInput
 {
     /// <summary>
     /// Shared base: sends the chosen IDs, or every object from the subclass when ids is null or
-    /// empty.
+    /// empty at subscribe.
     /// </summary>
     public abstract class SendObjectsBlockCommand<T, U> : SendSingleDataCommand<SendObjectsBlockCommand<T, U>> where T : SendObjectsBlockCommand<T, U> where U : struct, IFlatbufferObject
     {
         public List<int> ids;
+        // Set at subscribe, so that destroying every chosen object sends none rather than all.
+        private bool all;
         protected abstract int GetNumOffsets();
 
         protected abstract Offset<U> AddObjectData(FlatBufferBuilder fbb, CachedObjectBase co);
@@ -24,6 +27,7 @@ namespace RALSADEXInput
         protected override void Subscribe()
         {
             base.Subscribe();
+            all = ids == null || ids.Count == 0;
             // Destroyed objects are removed from ids so later frames do not ask for them.
             SimulationManager.Instance.sceneRoot.onDestroyObject += OnDestroy;
         }
@@ -35,9 +39,9 @@ namespace RALSADEXInput
 
         protected sealed override void GetData(FlatBufferBuilder fbb)
         {
-            // The array length follows the same null-or-empty test as the branch below.
-            var offsets = new Offset<U>[ids == null || ids.Count == 0 ? GetNumOffsets() : ids.Count];
-            if (ids == null || ids.Count == 0)
+            // The array length follows the same test as the branch below.
+            var offsets = new Offset<U>[all ? GetNumOffsets() : ids.Count];
+            if (all)
             {
                 GetOffsetsFromIDs(fbb, ref offsets);
             }
@@ -53,8 +57,8 @@ namespace RALSADEXInput
                     }
                     else
                     {
-                        // A missing ID leaves a default offset in its slot instead of shrinking
-                        // the array, so the vector keeps ids.Count entries.
+                        // A missing ID leaves a default offset in its slot, which the vector
+                        // leaves out.
                         SendLogMessages.LogWarning("Object with ID " + ids[i] + " not found.", GetType());
                     }
                 }
@@ -62,7 +66,7 @@ namespace RALSADEXInput
             
             // The objects vector is built after every object table, since FlatBuffers cannot nest
             // an open table.
-            var v = CreateObjectsVector(fbb, offsets);
+            var v = CreateObjectsVector(fbb, offsets.Where(o => o.Value != 0).ToArray());
 
             Finish(fbb, v);
         }

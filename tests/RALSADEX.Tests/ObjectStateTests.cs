@@ -146,12 +146,15 @@ namespace RALSADEX.Tests
             Assert.StartsWith("oak", Assert.Single(Strings(sub, 1)));
             Assert.Equal(new byte[] { 255, 127, 0, 255 }, Bytes(One(frames, "albc"), 1));
             var meshes = One(frames, "mshs");
-            Assert.Equal(2, Length(meshes, 0));
+            Assert.Equal(1, Length(meshes, 0));
             var mesh = Tables(meshes, 0)[0];
             Assert.Equal(2, Int(mesh, 0));
             Assert.Equal(new float[] { 0, 0, 0, 1, 0, 0, 0, 1, 0 }, Floats(mesh, 1));
             // The warning is logged while this frame's output is built, so it comes with the next one.
             Assert.Equal(new[] { "Object with ID 42 not found." }, Logs(c.Send("")));
+            // Once its only chosen object is destroyed, send_meshes sends none.
+            c.Send(Cmd("send_meshes", "\"ids\":[2],\"frequency\":\"always\""));
+            Assert.Equal(0, Length(One(c.Send(Cmd("destroy_object", "\"id\":2")), "mshs"), 0));
         }
 
         [Fact]
