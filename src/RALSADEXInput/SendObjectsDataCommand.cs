@@ -85,18 +85,15 @@ namespace RALSADEXInput
 				//Cache every object.
 				for (int i = 0; i < ids.Length; i++)
 				{
-					// An ID that is not found leaves its cachedObjects slot as it was, either null
-					// or the previous object, and logs a warning.
+					// An ID that is not found logs a warning. It, or an object of another cached
+					// type, leaves its cachedObjects slot null.
 					bool found;
-					// The cast to CachedRigidbodyObject throws if the found object is another
-					// cached type.
 					CachedObjectBase cachedObject = SimulationManager.Instance.sceneRoot.GetCachedObject(ids[i], out found);
 					// The arrays are always sized to ids.Length, so objectIDs keeps its position
 					// even when that object is missing.
-					if (found)
-						cachedObjects[i] = (CachedRigidbodyObject)cachedObject;
+					cachedObjects[i] = cachedObject as CachedRigidbodyObject;
 					//Something went wrong. Log a warning.
-					else
+					if (!found)
 						SendLogMessages.LogWarning("Object with ID " + ids[i].ToString() + " not found.", GetType());
 				}
 				//Set the object IDs.

@@ -101,6 +101,11 @@ namespace RALSADEX.Tests
             var matrices = Floats(One(frames, "trma"), 1);
             Assert.Equal(new float[] { 1, 0, 0, 1 }, matrices.Skip(12).Take(4));
             Assert.Equal(new[] { 2, 1 }, Ints(One(c.Send(""), "tran"), 0));
+            // Object 1's slot is emptied when it is destroyed, so no stale data of it is sent.
+            Assert.Empty(Of(c.Send(Cmd("destroy_object", "\"id\":1")), "tran"));
+            // A humanoid, no rigidbody object, leaves its slot empty without a failed cast.
+            Assert.DoesNotContain(Logs(c.Send(Cmd("add_humanoid", $"\"name\":\"replicant\",\"url\":\"{Bundle("replicant")}\",\"id\":5") + "," +
+                Cmd("send_transforms", "\"ids\":[5]"))), t => t.Contains("cast"));
             c.Send(Cmd("send_transforms", "\"frequency\":\"never\""));
             Assert.Empty(Of(c.Send(""), "tran"));
         }
