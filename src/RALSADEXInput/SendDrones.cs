@@ -6,8 +6,8 @@ using UnityEngine;
 namespace RALSADEXInput
 {
     /// <summary>
-    /// Arrays are sized once on subscribe; drones added later are not included until the next
-    /// subscribe.
+    /// Arrays are sized on subscribe and again after each destroy; drones added later are not
+    /// included until then.
     /// </summary>
     public class SendDrones : SendSingleDataCommand<SendDrones>
     {
@@ -29,6 +29,19 @@ namespace RALSADEXInput
             raycastHits = new bool[ids.Length];
             // Three floats per drone, so drone i's hit point sits at 3*i to 3*i+2.
             raycasts = new float[ids.Length * 3];
+            // A destroy subscribes again, which leaves out destroyed drones. Each handler is
+            // removed before it is added, so that this adds it once.
+            DestroyObject.onDestroy -= Subscribe;
+            DestroyObject.onDestroy += Subscribe;
+            RALSADEXScenesManager.Instance.onEarlyUnloadScenes -= Unsubscribe;
+            RALSADEXScenesManager.Instance.onEarlyUnloadScenes += Unsubscribe;
+        }
+
+        protected override void Unsubscribe()
+        {
+            base.Unsubscribe();
+            RALSADEXScenesManager.Instance.onEarlyUnloadScenes -= Unsubscribe;
+            DestroyObject.onDestroy -= Subscribe;
         }
         
         protected override void GetData(FlatBufferBuilder fbb)

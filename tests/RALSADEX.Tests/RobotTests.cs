@@ -169,6 +169,9 @@ namespace RALSADEX.Tests
             Assert.InRange(positions[4], 0, 0.2f);
             var avatar = Vec(Root(Assert.Single(Of(frames, "avnk"))), 1);
             Assert.Equal(new[] { 0, (float)System.Math.Round(positions[1], 3), 0.3f }, avatar.Select(f => (float)System.Math.Round(f, 3)));
+            // A destroyed drone leaves the output.
+            c.Send(Q("{'$type':'send_drones','frequency':'always'}"));
+            Assert.Equal(new[] { 40 }, Ints(Root(Assert.Single(Of(c.Send(Q("{'$type':'destroy_object','id':41}")), "dron"))), 0));
         }
 
         [Fact]
