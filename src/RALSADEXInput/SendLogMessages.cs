@@ -13,7 +13,7 @@ namespace RALSADEXInput
     public class SendLogMessages : SingletonSubscriberCommand<SendLogMessages>
     {
         /// <summary>Serialized log messages waiting to be sent.</summary>
-        private static ConcurrentStack<FlatBufferBuilder> messages = new ConcurrentStack<FlatBufferBuilder>();
+        private static ConcurrentQueue<FlatBufferBuilder> messages = new ConcurrentQueue<FlatBufferBuilder>();
 
         /// <summary>If true, log messages are serialized and sent.</summary>
         private static bool send = false;
@@ -30,7 +30,7 @@ namespace RALSADEXInput
 
         protected override void Unsubscribe()
         {
-            // Clearing send stops new messages from being queued. Messages already on the stack
+            // Clearing send stops new messages from being queued. Messages already in the queue
             // stay there.
             send = false;
             NetworkManager.getOutputData -= GetOutputData;
@@ -41,13 +41,12 @@ namespace RALSADEXInput
         /// <param name="data">The NetMQ message.</param>
         private void GetOutputData(ref NetMQMessage data)
         {
-            // Drains every queued message into this frame's output. The stack is popped, so the
-            // newest message is appended first.
+            // Drains every queued message into this frame's output, the oldest first.
             while (!messages.IsEmpty)
             {
-                // TryPop can fail if another thread empties the stack between the IsEmpty check
-                // and the pop, so a failed pop is skipped.
-                if (messages.TryPop(out FlatBufferBuilder builder))
+                // TryDequeue can fail if another thread empties the queue between the IsEmpty
+                // check and the dequeue, so a failed dequeue is skipped.
+                if (messages.TryDequeue(out FlatBufferBuilder builder))
                     data.Append(builder.SizedByteArray());
             }
         }
@@ -63,7 +62,7 @@ namespace RALSADEXInput
             StringOffset objectTypeOffset = messageFBuilder.CreateString(objectType.ToString());
             StringOffset messageOffset = messageFBuilder.CreateString(message);
             LogMessage.FinishLogMessageBuffer(messageFBuilder, LogMessage.CreateLogMessage(messageFBuilder, logType, objectTypeOffset, messageOffset));
-            messages.Push(messageFBuilder);
+            messages.Enqueue(messageFBuilder);
         }
 
         /// <summary>Send a log message.</summary>

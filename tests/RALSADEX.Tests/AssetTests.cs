@@ -28,7 +28,7 @@ namespace RALSADEX.Tests
             Assert.Equal(new[] { 1, 2 }, Ints(Root(Assert.Single(Of(frames, "tran"))), 0).OrderBy(i => i));
             Assert.Single(requests);
             frames = c.Send("{\"$type\":\"unload_asset_bundles\",\"bundle_type\":\"models\"},{\"$type\":\"unload_unused_assets\"}," + Add("add_object", "chair", Missing, 3));
-            Assert.Equal(new[] { "Tried to create null object.", "Asset bundle is null: " + Missing }, Texts(frames));
+            Assert.Equal(new[] { "Asset bundle is null: " + Missing, "Tried to create null object." }, Texts(frames));
             frames = c.Send(Add("add_object", "chair", new Uri(Bundle("chair")).AbsoluteUri, 4) + ",{\"$type\":\"send_transforms\"}");
             Assert.Contains(4, Ints(Root(Assert.Single(Of(frames, "tran"))), 0));
         }
@@ -40,11 +40,11 @@ namespace RALSADEX.Tests
             string silent = $"http://127.0.0.1:{Serve(requests, null)}/chair";
             using var c = new Controller();
             var frames = c.Send(Logs + ",{\"$type\":\"set_download_timeout\",\"timeout\":1,\"retry\":false}," + Add("add_object", "chair", silent, 1));
-            Assert.Equal(new[] { "Tried to create null object.", "Network error (the request might have timed out): " + silent + " Status code: 0" }, Texts(frames));
+            Assert.Equal(new[] { "Network error (the request might have timed out): " + silent + " Status code: 0", "Tried to create null object." }, Texts(frames));
             requests = new List<string>();
             string busy = $"http://127.0.0.1:{Serve(requests, "HTTP/1.1 429 Too Many Requests\r\nRetry-After: 0\r\nContent-Length: 0\r\n\r\n", Ok(File.ReadAllText(Bundle("chair"))))}/chair";
             frames = c.Send("{\"$type\":\"set_download_timeout\",\"timeout\":5}," + Add("add_object", "chair", busy, 2) + ",{\"$type\":\"send_transforms\"}");
-            Assert.Equal(new[] { "Trying again...", "429 (too many requests) for: " + busy + " Waiting for 0 seconds before trying again." }, Texts(frames));
+            Assert.Equal(new[] { "429 (too many requests) for: " + busy + " Waiting for 0 seconds before trying again.", "Trying again..." }, Texts(frames));
             Assert.Equal(new[] { 2 }, Ints(Root(Assert.Single(Of(frames, "tran"))), 0));
             Assert.Equal(2, requests.Count);
         }
@@ -69,7 +69,7 @@ namespace RALSADEX.Tests
             Assert.Equal(0, Length(Root(Assert.Single(Of(frames, "tran"))), 0));
             Assert.Equal(new[] { "There's no directional light in the scene." }, Texts(frames));
             frames = c.Send("{\"$type\":\"add_scene\",\"name\":\"gone\",\"url\":\"" + Missing + "\"},{\"$type\":\"send_scene\"}");
-            Assert.Equal(new[] { "Tried to load null scene.", "Asset bundle is null: " + Missing }, Texts(frames));
+            Assert.Equal(new[] { "Asset bundle is null: " + Missing, "Tried to load null scene." }, Texts(frames));
             Assert.Equal("hall", String(Root(Assert.Single(Of(frames, "scen"))), 0));
         }
 
@@ -89,8 +89,8 @@ namespace RALSADEX.Tests
             frames = c.Send("{\"$type\":\"destroy_object\",\"id\":1},{\"$type\":\"destroy_object\",\"id\":3}," + AddObject("chair", 2, 0, 0, 0) +
                 ",{\"$type\":\"send_transforms\"}");
             Assert.Equal(new[] { 2, seeded }, Ints(Root(Assert.Single(Of(frames, "tran"))), 0).OrderBy(i => i));
-            Assert.Equal(new[] { "Object with ID 2 already exists in the cache. This object has been given a new ID: " + seeded,
-                "Could not find object in cache with ID: 3" }, Texts(frames));
+            Assert.Equal(new[] { "Could not find object in cache with ID: 3",
+                "Object with ID 2 already exists in the cache. This object has been given a new ID: " + seeded }, Texts(frames));
         }
 
         [Fact]
@@ -124,7 +124,7 @@ namespace RALSADEX.Tests
             var requests = new List<string>();
             string url = $"http://127.0.0.1:{Serve(requests, "HTTP/1.1 404 Not Found\r\nContent-Length: 0\r\n\r\n")}/silk";
             frames = c.Send(Add("add_material", "silk", url, 0) + ",{\"$type\":\"create_obi_solver\"}," + Cloth(5, "cotton") + "," + Cloth(6, "silk"));
-            Assert.Equal(new[] { "Material hasn't been loaded: silk", "404 Error: " + url }, Texts(frames));
+            Assert.Equal(new[] { "404 Error: " + url, "Material hasn't been loaded: silk" }, Texts(frames));
         }
 
         [Fact]
@@ -158,7 +158,7 @@ namespace RALSADEX.Tests
         private static string Ray(int id) =>
             $"{{\"$type\":\"send_raycast\",\"id\":{id},\"origin\":{{\"x\":8,\"y\":5,\"z\":8}},\"destination\":{{\"x\":8,\"y\":0,\"z\":8}}}}";
 
-        /// <summary>The texts of the log messages among the frames, newest first.</summary>
+        /// <summary>The texts of the log messages among the frames, oldest first.</summary>
         private static Table Element(Table t, int slot, int i) => new Table(t.__indirect(t.__vector(Offset(t, slot)) + 4 * i), t.bb);
 
         private static void AssertRotation(float x, float y, float z, Table light)

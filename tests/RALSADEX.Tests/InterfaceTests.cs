@@ -17,7 +17,7 @@ namespace RALSADEX.Tests
         /// <summary>Commands written with single quotes.</summary>
         private static string J(string json) => json.Replace('\'', '"');
 
-        /// <summary>The texts of the log messages, newest first.</summary>
+        /// <summary>The texts of the log messages, oldest first.</summary>
         private static List<string> Logs(List<byte[]> frames) => Of(Sized(frames), "logm").ConvertAll(f => String(Root(f), 2));
 
         /// <summary>The frames that hold data (a command that wrote nothing appends an empty one).</summary>
@@ -48,8 +48,8 @@ namespace RALSADEX.Tests
                 $"{{'$type':'add_ui_cutout','canvas_id':0,'id':3,'base_id':0,'image':'{Png}','size':{{'x':1,'y':1}}}}," +
                 "{'$type':'attach_ui_canvas_to_avatar','canvas_id':0},{'$type':'create_avatar','id':'a'},{'$type':'attach_ui_canvas_to_avatar','canvas_id':0}," +
                 "{'$type':'destroy_all_ui_canvases'},{'$type':'set_ui_color','canvas_id':0,'id':1,'color':{'r':1,'g':0,'b':0,'a':1}}"));
-            Assert.Equal(new[] { "UI canvas 0 not found.", "Avatar a not found.", "Base rectTransform 0 is not an image.", "UI canvas 7 not found.",
-                "UI text element not found: 1", "UI element not found: 2" }, Logs(frames));
+            Assert.Equal(new[] { "UI element not found: 2", "UI text element not found: 1", "UI canvas 7 not found.",
+                "Base rectTransform 0 is not an image.", "Avatar a not found.", "UI canvas 0 not found." }, Logs(frames));
         }
 
         [Fact]
@@ -58,7 +58,7 @@ namespace RALSADEX.Tests
             using var c = new Controller();
             var frames = c.Send(J("{'$type':'send_log_messages'},{'$type':'teleport_vr_rig','position':{'x':1,'y':0,'z':1}},{'$type':'send_vr_rig'}," +
                 "{'$type':'attach_ui_canvas_to_vr_rig'}"));
-            Assert.Equal(new[] { "No VR rig in the scene.", "There's no VR rig in the scene!" }, Logs(frames));
+            Assert.Equal(new[] { "There's no VR rig in the scene!", "No VR rig in the scene." }, Logs(frames));
             Assert.Empty(Of(Sized(frames), "vrri"));
             // The data command's error comes after this frame's log messages were sent.
             Assert.Equal(new[] { "No VR rig found" }, Logs(c.Send(J("{'$type':'create_vr_rig','rig_type':'oculus_touch_robot_hands'},{'$type':'send_vr_rig','frequency':'always'}"))));
@@ -222,9 +222,9 @@ namespace RALSADEX.Tests
                 "'display':1,'screen':2,'position':{'x':10,'y':20}}"));
             var logs = Logs(frames);
             Assert.Equal(3, logs.Count);
-            Assert.Contains(dir + "/ffmpeg", logs[0]);
+            Assert.Equal("Incorrect platform: LinuxPlayer", logs[0]);
             Assert.Equal($"-video_size 256x256 -framerate 60 -f x11grab -i :1.2+10,20 -c:v h264 -qp 1 -preset ultrafast -y -pix_fmt yuv420p \"{path}\"", logs[1]);
-            Assert.Equal("Incorrect platform: LinuxPlayer", logs[2]);
+            Assert.Contains(dir + "/ffmpeg", logs[2]);
             Assert.True(Directory.Exists(Path.Combine(dir, "v")));
             // A capture that failed to start doesn't hold back the next one.
             frames = c.Send("{\"$type\":\"start_video_capture_linux\",\"output_path\":\"" + path + "\",\"ffmpeg\":\"/bin/sh\",\"override_args\":\"-c \\\"head -c 1 > " + dir + "/a.txt\\\"\"},{\"$type\":\"stop_video_capture\"}");

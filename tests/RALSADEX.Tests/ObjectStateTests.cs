@@ -51,7 +51,7 @@ namespace RALSADEX.Tests
             var forward = Floats(transforms, 3);
             var to = new UnityEngine.Vector3(p[3] - p[0], p[4] - p[1], p[5] - p[2]).normalized;
             Assert.True(to.x * forward[0] + to.y * forward[1] + to.z * forward[2] > 0.99f);
-            Assert.Equal(new[] { "Could not find object in cache with ID: 42", "Object with ID 77 not found." }, Logs(frames));
+            Assert.Equal(new[] { "Object with ID 77 not found.", "Could not find object in cache with ID: 42" }, Logs(frames));
         }
 
         [Fact]
@@ -62,7 +62,7 @@ namespace RALSADEX.Tests
             var frames = c.Send(Cmd("add_fixed_joint", "\"id\":2,\"parent_id\":1") + "," + Cmd("ignore_collisions", "\"id\":1,\"other_id\":3") + "," +
                 Cmd("add_fixed_joint", "\"id\":2,\"parent_id\":99") + "," + Cmd("ignore_collisions", "\"id\":1,\"other_id\":77") + "," +
                 Cmd("apply_force_to_object", "\"id\":1,\"force\":" + V(0, 0, 5)) + "," + Cmd("step_physics", "\"frames\":40") + "," + Cmd("send_transforms", "\"ids\":[1,2,3]"));
-            Assert.Equal(new[] { "Could not find object in cache with ID: 77", "Parent object not found: 99" }, Logs(frames));
+            Assert.Equal(new[] { "Parent object not found: 99", "Could not find object in cache with ID: 77" }, Logs(frames));
             var p = Floats(One(frames, "tran"), 1);
             Assert.True(p[2] > 4);
             Assert.Equal(p[2], p[5], 3);

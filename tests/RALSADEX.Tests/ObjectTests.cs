@@ -24,8 +24,8 @@ namespace RALSADEX.Tests
         {
             using var c = new Controller();
             var frames = c.Send("{\"$type\":\"send_log_messages\"},{\"$type\":\"add_object\",\"name\":\"chair\",\"url\":\"/no/such.bundle\",\"id\":1}");
-            Assert.Equal("Tried to create null object.", String(Root(frames[0]), 2));
-            Assert.Equal("Asset bundle is null: /no/such.bundle", String(Root(frames[1]), 2));
+            Assert.Equal("Asset bundle is null: /no/such.bundle", String(Root(frames[0]), 2));
+            Assert.Equal("Tried to create null object.", String(Root(frames[1]), 2));
             frames = c.Send(AddObject("chair", 2, 0, 0, 0) + ",{\"$type\":\"send_transforms\"}");
             Assert.Equal(new[] { 2 }, Ints(Root(Assert.Single(Of(frames, "tran"))), 0));
         }

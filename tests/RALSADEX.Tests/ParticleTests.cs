@@ -84,7 +84,7 @@ namespace RALSADEX.Tests
                 Cmd("create_obi_solver") + "," + Cmd("create_obi_solver") + "," + Cmd("set_obi_solver_scale", "\"solver_id\":1,\"scale_factor\":2") + "," +
                 Sheet(60, 0, 0, ",\"tether_positions\":{\"north_edge\":{\"object_id\":60,\"is_static\":true}}") + "," + Sheet(61, 1, 3).Replace("\"cloth\"", "\"cloth_hd\"") + "," +
                 Sheet(62, 0, 6, ",\"tether_positions\":{\"center\":{\"object_id\":99}}").Replace("cotton", "silk").Replace("\"cloth\"", "\"cloth_vhd\"") + "," + Volume(63, "sphere") + "," + Volume(64, "cube"));
-            Assert.Equal(new[] { "Material hasn't been loaded: silk", "Could not find object in cache with ID: 99" }, Texts(frames));
+            Assert.Equal(new[] { "Could not find object in cache with ID: 99", "Material hasn't been loaded: silk" }, Texts(frames));
             c.Send(Cmd("step_physics", "\"frames\":10"));
             string Push(int id) => Cmd("apply_force_to_obi_cloth", $"\"id\":{id},\"force\":{V(0, 0, 1)}");
             var (actors, solvers) = Obis(c.Send(Push(61) + "," + Push(63) + "," + Push(64) + "," + Obi));
@@ -125,7 +125,7 @@ namespace RALSADEX.Tests
                 Cmd("create_obi_colliders", "\"id\":1") + "," + Robot(3, 5) + "," +
                 Sheet(60, 0, 0).Replace(V(0, 2, 0), V(0, 0.6f, 0)) + "," + Sheet(61, 0, 5).Replace(V(5, 2, 0), V(5, 0.6f, 0)) + "," +
                 Cmd("create_vr_obi_colliders") + "," + Cmd("set_vr_obi_collision_material") + "," + Cmd("set_robot_obi_collision_material", "\"id\":9"));
-            Assert.Equal(new[] { "Robot not found: 9", "There's no VR rig in the scene!", "There's no VR rig in the scene!" }, Texts(frames).Take(3));
+            Assert.Equal(new[] { "There's no VR rig in the scene!", "There's no VR rig in the scene!", "Robot not found: 9" }, Texts(frames).TakeLast(3));
             c.Send(Cmd("step_physics", "\"frames\":30"));
             string Push(int id) => Cmd("apply_force_to_obi_cloth", $"\"id\":{id},\"force\":{V(1, 0, 0)}");
             var (actors, solvers) = Obis(c.Send(Cmd("set_robot_obi_collision_material", "\"id\":3,\"dynamic_friction\":0.8,\"stickiness\":0.2") + "," + Push(60) + "," + Push(61) + "," + Obi));
@@ -142,7 +142,7 @@ namespace RALSADEX.Tests
                 Cmd("set_flex_solid_actor", "\"id\":1,\"particle_spacing\":0.1") + "," + Cmd("set_flex_soft_actor", "\"id\":2,\"particle_spacing\":0.1") + "," +
                 Cmd("create_flex_container", "\"container_id\":0") + "," + Cmd("assign_flex_container", "\"id\":1,\"container_id\":0") + "," +
                 Cmd("assign_flex_container", "\"id\":1,\"container_id\":9") + "," + Cmd("set_flex_solid_actor", "\"id\":1,\"particle_spacing\":0.1") + "," + Cmd("send_flex_particles"));
-            Assert.Equal(new[] { "Object particle_box is already cached.", "no container found with ID: 9" }, Texts(frames));
+            Assert.Equal(new[] { "no container found with ID: 9", "Object particle_box is already cached." }, Texts(frames));
             var flex = Flex(frames);
             Assert.Equal(new[] { 1, 2 }, flex.Keys.OrderBy(k => k));
             Assert.Equal(27, flex[1].particles.Length);
@@ -232,7 +232,7 @@ namespace RALSADEX.Tests
                 Quad("show_textured_quad", 2, ",\"show\":false"),
                 Quad("show_textured_quad", 2) + "," + Quad("destroy_textured_quad", 2) + "," + Quad("teleport_textured_quad", 9) + "," + Quad("destroy_textured_quad", 9));
             Assert.Equal(new[] { 1, 0, 1, 0.25f, 0, 0.25f, 0, 0 }, hidden);
-            Assert.Equal(new[] { "Could not find parent object in cache with ID: 99", "No non-physics object found with ID: 9", "No quad found with ID: 9" }, texts);
+            Assert.Equal(new[] { "Could not find parent object in cache with ID: 99", "No quad found with ID: 9", "No non-physics object found with ID: 9" }, texts);
         }
 
         [Fact]
@@ -250,7 +250,7 @@ namespace RALSADEX.Tests
                 Effect("rotate_visual_effect_to", 2, ",\"rotation\":{\"x\":0,\"y\":0,\"z\":0,\"w\":1}"),
                 Effect("destroy_visual_effect", 2));
             Assert.Equal(new[] { 1, 0, 1, 0.25f, 0, 0.25f, 0 }, hidden);
-            Assert.Equal(new[] { "No effect found with ID: 9", "Could not find parent object in cache with ID: 99" }, texts);
+            Assert.Equal(new[] { "Could not find parent object in cache with ID: 99", "No effect found with ID: 9" }, texts);
         }
     }
 }

@@ -52,7 +52,7 @@ namespace RALSADEX.Tests
             var frames = c.Send(Q("{'$type':'teleport_robot','id':4,'position':{'x':3,'y':0,'z':0}},{'$type':'set_immovable','id':4}," +
                 "{'$type':'set_robot_color','id':3,'color':{'r':1,'g':0,'b':0,'a':1}},{'$type':'teleport_robot','id':9}," +
                 "{'$type':'set_robot_joint_id','id':3,'joint_name':'nope','joint_id':5},{'$type':'send_dynamic_robots'},{'$type':'send_static_robots'}"));
-            Assert.Equal("Joint nope not found for robot 3|Robot not found: 9", Errors(frames));
+            Assert.Equal("Robot not found: 9|Joint nope not found for robot 3", Errors(frames));
             var dynamic = Root(Assert.Single(Of(frames, "drob")));
             Assert.Equal(new[] { false, true }, Bools(dynamic, 0));
             Assert.Equal(3, Floats(dynamic, 1)[10], 3);
@@ -71,7 +71,7 @@ namespace RALSADEX.Tests
                 "{'$type':'set_prismatic_position','id':3,'joint_id':101,'position':0.5},{'$type':'set_spherical_angles','id':3,'joint_id':102,'angles':{'x':90,'y':0,'z':45}}," +
                 "{'$type':'set_prismatic_target','id':3,'joint_id':100,'target':1},{'$type':'set_revolute_angle','id':3,'joint_id':101,'angle':1}," +
                 "{'$type':'send_static_robots'},{'$type':'send_dynamic_robots','frequency':'always'}"));
-            Assert.Equal("Can't set position for joint 101 because it isn't a RevoluteJoint|Can't set target for joint 100 because it isn't a PrismaticJoint", Errors(frames));
+            Assert.Equal("Can't set target for joint 100 because it isn't a PrismaticJoint|Can't set position for joint 101 because it isn't a RevoluteJoint", Errors(frames));
             int shoulder = Slot(frames, 100) + 3, slider = Slot(frames, 101) + 3, wrist = Slot(frames, 102) + 3;
             var joints = Joints(frames);
             Assert.Equal(1.5708f, joints[shoulder], 4);
@@ -94,7 +94,7 @@ namespace RALSADEX.Tests
                 "{'$type':'set_robot_joint_mass','id':3,'joint_id':100,'mass':2},{'$type':'set_robot_joint_friction','id':3,'joint_id':100,'friction':0.1}," +
                 "{'$type':'set_robot_joint_physic_material','id':3,'joint_id':100,'dynamic_friction':0.2,'static_friction':0.3,'bounciness':0}," +
                 "{'$type':'set_robot_joint_mass','id':3,'joint_id':12345,'mass':1},{'$type':'set_immovable','id':3},{'$type':'set_robot_joint_mass','id':3,'joint_id':3,'mass':1},{'$type':'send_static_robots'}"));
-            Assert.Equal("Body part is immovable: 3|Body part not found: 12345", Errors(frames));
+            Assert.Equal("Body part not found: 12345|Body part is immovable: 3", Errors(frames));
             var robot = Root(Assert.Single(Of(frames, "srob")));
             var shoulder = Joint(robot, 100);
             Assert.Equal(2, Float(shoulder, 4));

@@ -66,16 +66,16 @@ namespace RALSADEX.Tests
         }
 
         [Fact]
-        public void LogMessagesNewestFirst()
+        public void LogMessagesOldestFirst()
         {
             using var c = new Controller();
             Assert.Empty(c.Send("{\"$type\":\"no_such_command\"}"));
             var frames = c.Send("{\"$type\":\"send_log_messages\"},{\"$type\":\"send_log_messages\"},{\"$type\":\"destroy_object\",\"id\":5},{\"$type\":\"teleport_robot\",\"id\":9}");
             Assert.True(frames.Count == 2, string.Join(",", frames.ConvertAll(Id)));
-            Assert.Equal("Robot not found: 9", String(Root(frames[0]), 2));
-            Assert.Equal("RALSADEXInput.TeleportRobot", String(Root(frames[0]), 1));
-            Assert.Equal("Could not find object in cache with ID: 5", String(Root(frames[1]), 2));
-            Assert.Equal((byte)FBOutput.MessageType.error, Byte(Root(frames[0]), 0));
+            Assert.Equal("Robot not found: 9", String(Root(frames[1]), 2));
+            Assert.Equal("RALSADEXInput.TeleportRobot", String(Root(frames[1]), 1));
+            Assert.Equal("Could not find object in cache with ID: 5", String(Root(frames[0]), 2));
+            Assert.Equal((byte)FBOutput.MessageType.error, Byte(Root(frames[1]), 0));
         }
     }
 }
