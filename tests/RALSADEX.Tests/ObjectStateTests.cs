@@ -51,7 +51,7 @@ namespace RALSADEX.Tests
             var forward = Floats(transforms, 3);
             var to = new UnityEngine.Vector3(p[3] - p[0], p[4] - p[1], p[5] - p[2]).normalized;
             Assert.True(to.x * forward[0] + to.y * forward[1] + to.z * forward[2] > 0.99f);
-            Assert.Equal(new[] { "Could not find object in cache with ID: 42", "Object with ID 77 not found." }, Logs(frames));
+            Assert.Equal(new[] { "Object with ID 77 not found.", "Could not find object in cache with ID: 42" }, Logs(frames));
         }
 
         [Fact]
@@ -62,7 +62,7 @@ namespace RALSADEX.Tests
             var frames = c.Send(Cmd("add_fixed_joint", "\"id\":2,\"parent_id\":1") + "," + Cmd("ignore_collisions", "\"id\":1,\"other_id\":3") + "," +
                 Cmd("add_fixed_joint", "\"id\":2,\"parent_id\":99") + "," + Cmd("ignore_collisions", "\"id\":1,\"other_id\":77") + "," +
                 Cmd("apply_force_to_object", "\"id\":1,\"force\":" + V(0, 0, 5)) + "," + Cmd("step_physics", "\"frames\":40") + "," + Cmd("send_transforms", "\"ids\":[1,2,3]"));
-            Assert.Equal(new[] { "Could not find object in cache with ID: 77", "Parent object not found: 99" }, Logs(frames));
+            Assert.Equal(new[] { "Parent object not found: 99", "Could not find object in cache with ID: 77" }, Logs(frames));
             var p = Floats(One(frames, "tran"), 1);
             Assert.True(p[2] > 4);
             Assert.Equal(p[2], p[5], 3);
@@ -101,6 +101,11 @@ namespace RALSADEX.Tests
             var matrices = Floats(One(frames, "trma"), 1);
             Assert.Equal(new float[] { 1, 0, 0, 1 }, matrices.Skip(12).Take(4));
             Assert.Equal(new[] { 2, 1 }, Ints(One(c.Send(""), "tran"), 0));
+            // Object 1's slot is emptied when it is destroyed, so no stale data of it is sent.
+            Assert.Empty(Of(c.Send(Cmd("destroy_object", "\"id\":1")), "tran"));
+            // A humanoid, no rigidbody object, leaves its slot empty without a failed cast.
+            Assert.DoesNotContain(Logs(c.Send(Cmd("add_humanoid", $"\"name\":\"replicant\",\"url\":\"{Bundle("replicant")}\",\"id\":5") + "," +
+                Cmd("send_transforms", "\"ids\":[5]"))), t => t.Contains("cast"));
             c.Send(Cmd("send_transforms", "\"frequency\":\"never\""));
             Assert.Empty(Of(c.Send(""), "tran"));
         }
@@ -146,12 +151,15 @@ namespace RALSADEX.Tests
             Assert.StartsWith("oak", Assert.Single(Strings(sub, 1)));
             Assert.Equal(new byte[] { 255, 127, 0, 255 }, Bytes(One(frames, "albc"), 1));
             var meshes = One(frames, "mshs");
-            Assert.Equal(2, Length(meshes, 0));
+            Assert.Equal(1, Length(meshes, 0));
             var mesh = Tables(meshes, 0)[0];
             Assert.Equal(2, Int(mesh, 0));
             Assert.Equal(new float[] { 0, 0, 0, 1, 0, 0, 0, 1, 0 }, Floats(mesh, 1));
             // The warning is logged while this frame's output is built, so it comes with the next one.
             Assert.Equal(new[] { "Object with ID 42 not found." }, Logs(c.Send("")));
+            // Once its only chosen object is destroyed, send_meshes sends none.
+            c.Send(Cmd("send_meshes", "\"ids\":[2],\"frequency\":\"always\""));
+            Assert.Equal(0, Length(One(c.Send(Cmd("destroy_object", "\"id\":2")), "mshs"), 0));
         }
 
         [Fact]
