@@ -26,7 +26,7 @@ namespace ProcGen
         private const string FLOOR_ROOT_NAME = "floors";
         private const string CEILING_ROOT_NAME = "ceiling";
         private const string REFLECTION_PROBE_NAME = "reflection probe";
-        private const string PATH_DEFAULT_FLOOR_MAERIAL = "ProcGen/default_floor_material";
+        private const string PATH_DEFAULT_FLOOR_MATERIAL = "ProcGen/default_floor_material";
 
         /// <summary>
         /// Room height in world units; ceiling tiles and the probe centre are placed from it.
@@ -184,8 +184,7 @@ namespace ProcGen
                 {
                     GridPoint p = new GridPoint(i, j);
 
-                    // No shown code adds to exteriorPoints, so as shown every candidate point gets
-                    // a tile.
+                    // Nothing adds to exteriorPoints, so every candidate point gets a tile.
                     if (exteriorPoints.Contains(p))
                     {
                         continue;
@@ -365,7 +364,7 @@ namespace ProcGen
 
             if (defaultFloorMaterial == null)
             {
-                defaultFloorMaterial = Resources.Load<Material>(PATH_DEFAULT_FLOOR_MAERIAL);
+                defaultFloorMaterial = Resources.Load<Material>(PATH_DEFAULT_FLOOR_MATERIAL);
             }
 
             floor.material = defaultFloorMaterial;
