@@ -14,18 +14,18 @@ namespace RALSADEXInput
 
         public override void Do()
         {
-            CachedObjectBase cValue = SimulationManager.Instance.sceneRoot.GetCachedObject(id, out bool hasValue);
-            if (!hasValue)
+            CachedObjectBase cachedObject = SimulationManager.Instance.sceneRoot.GetCachedObject(id, out bool found);
+            if (!found)
             {
                 SendLogMessages.LogError("Could not find object in cache with ID: " + id.ToString(), GetType());
             }
-            else if (!(cValue is T))
+            else if (!(cachedObject is T))
             {
-                SendLogMessages.LogError("Object " + id.ToString() + " is of type " + cValue.GetType() + ", not " + typeof(T).Name, GetType());
+                SendLogMessages.LogError("Object " + id.ToString() + " is of type " + cachedObject.GetType() + ", not " + typeof(T).Name, GetType());
             }
             else
             {
-                DoType((T)cValue);
+                DoType((T)cachedObject);
             }
             isDone = true;
         }

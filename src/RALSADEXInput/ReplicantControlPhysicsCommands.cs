@@ -349,17 +349,17 @@ namespace RALSADEXInput
     
 		protected override void DoObject(RALSADEX.CachedObject co)
 		{
-			bool hasValue;
-			RALSADEX.CachedObjectBase cValue = RALSADEX.SimulationManager.Instance.sceneRoot.GetCachedObject(other_id, out hasValue);
-			if (hasValue)
+			bool found;
+			RALSADEX.CachedObjectBase other = RALSADEX.SimulationManager.Instance.sceneRoot.GetCachedObject(other_id, out found);
+			if (found)
 			{
 				// Every collider pair between the two objects is toggled, so the cost grows with
 				// the product of their collider counts.
 				for (int i = 0; i < co.colliders.Length; i ++)
 				{
-					for (int j = 0; j < cValue.colliders.Length; j++)
+					for (int j = 0; j < other.colliders.Length; j++)
 					{
-						Physics.IgnoreCollision(co.colliders[i], cValue.colliders[j], ignore);
+						Physics.IgnoreCollision(co.colliders[i], other.colliders[j], ignore);
 					}
 				}
 			}
@@ -417,9 +417,9 @@ namespace RALSADEXInput
 
 		protected RALSADEX.CachedObject GetObject()
 		{
-			bool hasValue;
-			RALSADEX.CachedObjectBase cValue = RALSADEX.SimulationManager.Instance.sceneRoot.GetCachedObject(id, out hasValue);
-			if (!hasValue)
+			bool found;
+			RALSADEX.CachedObjectBase cachedObject = RALSADEX.SimulationManager.Instance.sceneRoot.GetCachedObject(id, out found);
+			if (!found)
 			{
 				SendLogMessages.LogError("Could not find object in cache with ID: " + id.ToString(), GetType());
 				return null;
@@ -427,13 +427,13 @@ namespace RALSADEXInput
 
 			// Cached entries that are not CachedObject, such as other cache kinds, are rejected
 			// with an error.
-			if (!(cValue is RALSADEX.CachedObject))
+			if (!(cachedObject is RALSADEX.CachedObject))
 			{
-				SendLogMessages.LogError("Object " + id.ToString() + " is of type " + cValue.GetType()?.ToString() + ", not CachedObject", GetType());
+				SendLogMessages.LogError("Object " + id.ToString() + " is of type " + cachedObject.GetType()?.ToString() + ", not CachedObject", GetType());
 				return null;
 			}
 
-			return (RALSADEX.CachedObject)cValue;
+			return (RALSADEX.CachedObject)cachedObject;
 		}
 	}
 
@@ -442,15 +442,15 @@ namespace RALSADEXInput
 		public int other_object_id;
 		protected override void DoObject(RALSADEX.CachedObject co)
 		{
-			bool hasValue;
-			RALSADEX.CachedObjectBase cValue = RALSADEX.SimulationManager.Instance.sceneRoot.GetCachedObject(other_object_id, out hasValue);
-			if (!hasValue)
+			bool found;
+			RALSADEX.CachedObjectBase other = RALSADEX.SimulationManager.Instance.sceneRoot.GetCachedObject(other_object_id, out found);
+			if (!found)
 			{
 				SendLogMessages.LogWarning("Object with ID " + other_object_id.ToString() + " not found.", GetType());
 				return;
 			}
 
-			co.go.transform.LookAt(cValue.go.transform);
+			co.go.transform.LookAt(other.go.transform);
 		}
 	}
 	public class ObjectLookAtPosition : ObjectCommand
