@@ -355,10 +355,9 @@ namespace RALSADEXInput
                         AWSCredentials awsCredentials;
                         if (AWSCredentialsFactory.TryGetAWSCredentials(basicProfile, sharedFile, out awsCredentials))
                         {
-                            AWSCredentials credentials = awsCredentials;
                             Amazon.S3.AmazonS3Config s3Config = new Amazon.S3.AmazonS3Config();
                             s3Config.Timeout = System.TimeSpan.FromSeconds(SetDownloadTimeout.Instance.timeout);
-                            client = new AmazonS3Client(credentials, s3Config);
+                            client = new AmazonS3Client(awsCredentials, s3Config);
                         }
                         else
                         {

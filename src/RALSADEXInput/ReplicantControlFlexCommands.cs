@@ -199,7 +199,7 @@ namespace RALSADEXInput
             
 			// The mesh is copied so that scaling its vertices leaves the shared mesh used by other
 			// objects untouched.
-			Mesh skinnedMesh = UnityEngine.Object.Instantiate(actor.GetComponent<MeshFilter>().sharedMesh) as Mesh;
+			Mesh skinnedMesh = UnityEngine.Object.Instantiate(actor.GetComponent<MeshFilter>().sharedMesh);
 			Vector3[] scaledVerticies = new Vector3[skinnedMesh.vertices.Length];
 			for (int i = 0; i < scaledVerticies.Length; i++)
 			{

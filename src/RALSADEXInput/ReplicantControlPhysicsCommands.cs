@@ -548,11 +548,9 @@ namespace RALSADEXInput
 
 			instance.Damping = new Vector3(0.1f, 0.1f, 0.1f);
 			instance.TimeOffset = -0.5f;
-			Material shader_material = Resources.Load<Material>("LuxWater/water generic displacement sample") as Material;
-			instance.WaterMaterial = shader_material;
+			instance.WaterMaterial = Resources.Load<Material>("LuxWater/water generic displacement sample");
 					
-			Transform[] managedWaterProjectors = new Transform[0];
-			instance.ManagedWaterProjectors = managedWaterProjectors;
+			instance.ManagedWaterProjectors = new Transform[0];
 			
 			instance.AddCircleAnim = true;
 			instance.Radius = 0f;
@@ -753,9 +751,7 @@ namespace RALSADEXInput
 			// The clip must already be in the asset bundle cache; an unknown name throws.
 			var clip = AssetBundleCommand<AnimationClip>.cache[name].obj;
 
-			bool isLooping = clip.isLooping;
-
-			co.SetAnimation(name, framerate, forward, isLooping);
+			co.SetAnimation(name, framerate, forward, clip.isLooping);
 			// Frame advance is hooked to both stepping paths. Playing again first stops the earlier
 			// animation in SetAnimation, which removes its handlers.
 			StepPhysics.onStep += co.AdvanceOneFrame;
