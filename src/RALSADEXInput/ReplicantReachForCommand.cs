@@ -90,11 +90,11 @@ namespace RALSADEXInput
             {
                 // With arm index 0 (left), the left hand's position is used to measure the offset,
                 // and the offhand is the right arm.
-                Vector3 armOffset = position - co.bodyParts[(int)arm == 0 ? (int)RALSADEX.Replicant.ReplicantBodyPart.hand_l : (int)RALSADEX.Replicant.ReplicantBodyPart.hand_r].go.transform.position;
-                Arm offhand = (int)arm == 0 ? Arm.right : Arm.left;
+                Vector3 armOffset = position - co.bodyParts[arm == Arm.left ? (int)RALSADEX.Replicant.ReplicantBodyPart.hand_l : (int)RALSADEX.Replicant.ReplicantBodyPart.hand_r].go.transform.position;
+                Arm offhand = arm == Arm.left ? Arm.right : Arm.left;
                 // The offhand target is its own hand position plus the same offset, so both hands
                 // move in parallel.
-                offhandPosition = co.bodyParts[(int)offhand == 0 ? (int)RALSADEX.Replicant.ReplicantBodyPart.hand_l : (int)RALSADEX.Replicant.ReplicantBodyPart.hand_r].go.transform.position + armOffset;
+                offhandPosition = co.bodyParts[offhand == Arm.left ? (int)RALSADEX.Replicant.ReplicantBodyPart.hand_l : (int)RALSADEX.Replicant.ReplicantBodyPart.hand_r].go.transform.position + armOffset;
                 offhandEffector = offhand == Arm.left ? cr.fullBodyIK.solver.leftHandEffector : cr.fullBodyIK.solver.rightHandEffector;
                 Vector3 offhandEffectorPosition = offhandEffector.bone.position;
                 offhandEffector.target.position = offhandEffectorPosition;

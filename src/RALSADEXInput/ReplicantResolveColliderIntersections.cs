@@ -25,7 +25,7 @@ namespace RALSADEXInput
                 for (int i = 0; i < co.bodyParts.Length; i++)
                 {
                     // Each collision listener tracks up to ten contact slots.
-                    for (int j = 0; j < 10; j++)
+                    for (int j = 0; j < ReplicantCollisionListener.MAX_NUM_COLLISIONS; j++)
                     {
                         // Only contacts that are both colliding and penetrating are pushed.
                         if (co.bodyParts[i].collisionListener.isCollisions[j] && co.bodyParts[i].collisionListener.isPenetrations[j])
