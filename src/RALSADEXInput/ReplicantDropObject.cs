@@ -29,11 +29,11 @@ namespace RALSADEXInput
             // An empty hand ends the command, reporting status 7 only when set_status is on.
             if (co.heldObjects[hand] == null)
             {
-                if (set_status) { co.SetStatus(7); }
+                if (set_status) { co.SetStatus(SendReplicantsCommand<RALSADEX.CachedReplicantBase>.STATUS_NOT_HOLDING); }
                 return;
             }
             RALSADEX.CachedObjectBase heldMainObject = RALSADEX.SimulationManager.Instance.sceneRoot.GetCachedObject(co.heldObjects[hand].co.id, out bool found);
-            if (!found) { if (set_status) { co.SetStatus(7); } return; }
+            if (!found) { if (set_status) { co.SetStatus(SendReplicantsCommand<RALSADEX.CachedReplicantBase>.STATUS_NOT_HOLDING); } return; }
 
             // Objects inside the held object's containers are released first, so they do not stay
             // parented to the hand.

@@ -40,22 +40,22 @@ namespace RALSADEXInput
             // A hand that already holds something cannot grasp again. This reports status 10.
             if (co.heldObjects[hand] != null)
             {
-                if (set_status) { co.SetStatus(10); }
+                if (set_status) { co.SetStatus(SendReplicantsCommand<RALSADEX.CachedReplicantBase>.STATUS_ALREADY_HOLDING); }
                 return;
             }
             // A fresh set is made for each grasp, so any candidate position can be chosen.
             HashSet<Transform> usedTargets = new HashSet<Transform>();
             if (!GetNearestPosition(object_id, ref usedTargets, out RALSADEX.CachedObjectBase target, out Transform _, out Transform nearest))
             {
-                if (set_status) { co.SetStatus(12); }
+                if (set_status) { co.SetStatus(SendReplicantsCommand<RALSADEX.CachedReplicantBase>.STATUS_CANNOT_GRASP); }
                 return;
             }
             if (!(target is RALSADEX.CachedRigidbodyObject) && set_status)
             {
-                co.SetStatus(12);
+                co.SetStatus(SendReplicantsCommand<RALSADEX.CachedReplicantBase>.STATUS_CANNOT_GRASP);
             }
             if (!(target is RALSADEX.CachedRigidbodyObject)) { 
-                if (set_status) { co.SetStatus(12); }
+                if (set_status) { co.SetStatus(SendReplicantsCommand<RALSADEX.CachedReplicantBase>.STATUS_CANNOT_GRASP); }
                 return;
             }
 
@@ -63,7 +63,7 @@ namespace RALSADEXInput
             // Kinematic rigidbodies are refused for grasping.
             if (rigidbodyObject.rigidbody.isKinematic)
             {
-                if (set_status) { co.SetStatus(12); }
+                if (set_status) { co.SetStatus(SendReplicantsCommand<RALSADEX.CachedReplicantBase>.STATUS_CANNOT_GRASP); }
                 return; 
             }
             // The held-object component is added to the grasped object itself. Storing it in the

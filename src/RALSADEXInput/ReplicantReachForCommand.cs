@@ -83,7 +83,7 @@ namespace RALSADEXInput
             if (Vector3.Distance(effectorStartPosition, position) > max_distance)
             {
                 Stop();
-                if (set_status) { co.SetStatus(5); }
+                if (set_status) { co.SetStatus(SendReplicantsCommand<RALSADEX.CachedReplicantBase>.STATUS_CANNOT_REACH); }
                 return;
             }
             else if (offhand_follows)

@@ -39,7 +39,7 @@ namespace RALSADEXInput
             // failures.
             if (co.heldObjects[hand] == null)
             {
-                if (set_status) { co.SetStatus(12); }
+                if (set_status) { co.SetStatus(SendReplicantsCommand<RALSADEX.CachedReplicantBase>.STATUS_CANNOT_GRASP); }
                 return;
             }
             // The angle is an absolute setting around the axis, not an increment.
