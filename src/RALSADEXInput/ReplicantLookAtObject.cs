@@ -24,12 +24,12 @@ namespace RALSADEXInput
         /// <returns>Desired position of the head's target empty object from this action, in world space.</returns>
         protected override Vector3 GetPosition()
         {
-            CachedObjectBase downstreamObject = SimulationManager.Instance.sceneRoot.GetCachedObject(object_id, out bool found);
+            CachedObjectBase targetObject = SimulationManager.Instance.sceneRoot.GetCachedObject(object_id, out bool found);
             // A missing object logs an error and falls back to the world origin.
             if (!found) { SendLogMessages.LogError($"Could not find object of ID {object_id}", GetType()); return new Vector3(); }
             // The centroid is read from boundsPositions by the centroid index of the
             // position-in-bounds enum.
-            return use_centroid ? downstreamObject.boundsPositions[(int)Utils.PositionInBounds.centroid].position : downstreamObject.go.transform.position;
+            return use_centroid ? targetObject.boundsPositions[(int)Utils.PositionInBounds.centroid].position : targetObject.go.transform.position;
         }
     }
 }

@@ -37,18 +37,18 @@ namespace RALSADEXInput
                             Vector3 directionalDistance = direction * (co.bodyParts[i].collisionListener.radius * 2 + co.bodyParts[i].collisionListener.penetrationDistances[j]);
                             if (collidedObject is CachedRigidbodyObject)
                             {
-                                CachedRigidbodyObject gameObject = (CachedRigidbodyObject)collidedObject;
+                                CachedRigidbodyObject rigidbodyObject = (CachedRigidbodyObject)collidedObject;
                                 // Kinematic bodies are left in place.
-                                if (!gameObject.rigidbody.isKinematic)
+                                if (!rigidbodyObject.rigidbody.isKinematic)
                                 {
                                     // The body is made kinematic for the teleport, then its
                                     // original collision mode is restored.
-                                    CollisionDetectionMode collisionDetectionMode = gameObject.rigidbody.collisionDetectionMode;
-                                    gameObject.rigidbody.collisionDetectionMode = CollisionDetectionMode.ContinuousSpeculative;
-                                    gameObject.rigidbody.isKinematic = true;
-                                    gameObject.go.transform.position += directionalDistance;
-                                    gameObject.rigidbody.isKinematic = false;
-                                    gameObject.rigidbody.collisionDetectionMode = collisionDetectionMode;
+                                    CollisionDetectionMode collisionDetectionMode = rigidbodyObject.rigidbody.collisionDetectionMode;
+                                    rigidbodyObject.rigidbody.collisionDetectionMode = CollisionDetectionMode.ContinuousSpeculative;
+                                    rigidbodyObject.rigidbody.isKinematic = true;
+                                    rigidbodyObject.go.transform.position += directionalDistance;
+                                    rigidbodyObject.rigidbody.isKinematic = false;
+                                    rigidbodyObject.rigidbody.collisionDetectionMode = collisionDetectionMode;
                                 }
                             }
                             else if (collidedObject is CachedRobot)
