@@ -54,9 +54,7 @@ namespace RALSADEXInput
         protected override void DoObject(CachedObject co)
         {
             // An unknown shape throws, because only the three entries in Prefabs exist.
-            var p = Resources.Load<GameObject>(PATH + Prefabs[shape]);
-
-            var trigger = UnityEngine.Object.Instantiate(p);
+            var trigger = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(PATH + Prefabs[shape]));
             trigger.name = NAME;
             // Scale is set before parenting, so it becomes local scale relative to the parent at
             // parenting time.
