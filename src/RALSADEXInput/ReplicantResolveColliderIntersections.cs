@@ -25,7 +25,7 @@ namespace RALSADEXInput
                 for (int i = 0; i < co.bodyParts.Length; i++)
                 {
                     // Each collision listener tracks up to ten contact slots.
-                    for (int j = 0; j < 10; j++)
+                    for (int j = 0; j < ReplicantCollisionListener.MAX_NUM_COLLISIONS; j++)
                     {
                         // Only contacts that are both colliding and penetrating are pushed.
                         if (co.bodyParts[i].collisionListener.isCollisions[j] && co.bodyParts[i].collisionListener.isPenetrations[j])
@@ -37,18 +37,18 @@ namespace RALSADEXInput
                             Vector3 directionalDistance = direction * (co.bodyParts[i].collisionListener.radius * 2 + co.bodyParts[i].collisionListener.penetrationDistances[j]);
                             if (collidedObject is CachedRigidbodyObject)
                             {
-                                CachedRigidbodyObject gameObject = (CachedRigidbodyObject)collidedObject;
+                                CachedRigidbodyObject rigidbodyObject = (CachedRigidbodyObject)collidedObject;
                                 // Kinematic bodies are left in place.
-                                if (!gameObject.rigidbody.isKinematic)
+                                if (!rigidbodyObject.rigidbody.isKinematic)
                                 {
                                     // The body is made kinematic for the teleport, then its
                                     // original collision mode is restored.
-                                    CollisionDetectionMode collisionDetectionMode = gameObject.rigidbody.collisionDetectionMode;
-                                    gameObject.rigidbody.collisionDetectionMode = CollisionDetectionMode.ContinuousSpeculative;
-                                    gameObject.rigidbody.isKinematic = true;
-                                    gameObject.go.transform.position += directionalDistance;
-                                    gameObject.rigidbody.isKinematic = false;
-                                    gameObject.rigidbody.collisionDetectionMode = collisionDetectionMode;
+                                    CollisionDetectionMode collisionDetectionMode = rigidbodyObject.rigidbody.collisionDetectionMode;
+                                    rigidbodyObject.rigidbody.collisionDetectionMode = CollisionDetectionMode.ContinuousSpeculative;
+                                    rigidbodyObject.rigidbody.isKinematic = true;
+                                    rigidbodyObject.go.transform.position += directionalDistance;
+                                    rigidbodyObject.rigidbody.isKinematic = false;
+                                    rigidbodyObject.rigidbody.collisionDetectionMode = collisionDetectionMode;
                                 }
                             }
                             else if (collidedObject is CachedRobot)
