@@ -22,8 +22,8 @@ namespace RALSADEXInput
             }
             // FlatBuffers vectors have to be built before StartVRRig opens the table, because
             // nested objects cannot be created while a table is under construction.
-            VectorOffset ProjectileIdsOffset = FBOutput.VRRig.CreateHeldLeftVector(fbb, Singleton<VRManager>.Instance.activeVRRig.graspedByLeftHand.ToArray());
-            VectorOffset PlatformVersionOffset = FBOutput.VRRig.CreateHeldRightVector(fbb, Singleton<VRManager>.Instance.activeVRRig.graspedByRightHand.ToArray());
+            VectorOffset heldLeftOffset = FBOutput.VRRig.CreateHeldLeftVector(fbb, Singleton<VRManager>.Instance.activeVRRig.graspedByLeftHand.ToArray());
+            VectorOffset heldRightOffset = FBOutput.VRRig.CreateHeldRightVector(fbb, Singleton<VRManager>.Instance.activeVRRig.graspedByRightHand.ToArray());
             // The structs (Vector3, Quaternion, SimpleTransform) are created inline between Start
             // and End, as FlatBuffers requires for struct fields.
             FBOutput.VRRig.StartVRRig(fbb);
@@ -43,8 +43,8 @@ namespace RALSADEXInput
                                                                                          Singleton<VRManager>.Instance.activeVRRig.head.transform.forward.x, Singleton<VRManager>.Instance.activeVRRig.head.transform.forward.y, Singleton<VRManager>.Instance.activeVRRig.head.transform.forward.z));
             // These offsets refer to the vectors built before StartVRRig. Adding them here only
             // records the reference.
-            FBOutput.VRRig.AddHeldLeft(fbb, ProjectileIdsOffset);
-            FBOutput.VRRig.AddHeldRight(fbb, PlatformVersionOffset);
+            FBOutput.VRRig.AddHeldLeft(fbb, heldLeftOffset);
+            FBOutput.VRRig.AddHeldRight(fbb, heldRightOffset);
             FBOutput.VRRig.FinishVRRigBuffer(fbb, FBOutput.VRRig.EndVRRig(fbb));
         }
     }
