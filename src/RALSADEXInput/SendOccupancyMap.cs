@@ -16,8 +16,7 @@ namespace RALSADEXInput
     public class SendOccupancyMap : SendDataCommand<SendOccupancyMap>
     {
         /// <summary>
-        /// Cell values written into map. GetOutputData assigns them as literal numbers with the
-        /// same values.
+        /// Cell values written into map.
         /// </summary>
         private const byte FREE = 0;
         private const byte OCCUPIED = 1;
@@ -183,17 +182,17 @@ namespace RALSADEXInput
                 if (!Physics.Raycast(raycastPositions[i], Vector3.down, out RaycastHit hit))
                 {
                     // If nothing is below the ray, the cell is out of bounds.
-                    map[i] = 2;
+                    map[i] = OUT_OF_BOUNDS;
                     continue;
                 }
 
                 // The first hit is occupied only if it is a cached object that is not in
                 // ignore_objects. Other hits, such as the floor, go on to the capsule check.
                 if (hit.collider.GetCachedObject(out CachedObjectBase cachedObject) && !ignore_objects.Contains(cachedObject.id))
-                    map[i] = 1;
+                    map[i] = OCCUPIED;
                 else
                 {
-                    map[i] = 0;
+                    map[i] = FREE;
                     // Check for overlap.
                     var n = Physics.OverlapCapsuleNonAlloc(overlapPositions[i, 0], overlapPositions[i, 1], overlapRadius, overlapColliders);
                     for (var j = 0; j < n; j++)
@@ -204,7 +203,7 @@ namespace RALSADEXInput
                             // colliders are still checked.
                             if (ignore_objects.Contains(cachedObject.id))
                                 continue;
-                            map[i] = 1;
+                            map[i] = OCCUPIED;
                             break;
                         }
 
@@ -212,7 +211,7 @@ namespace RALSADEXInput
                         // "floor".
                         if (overlapColliders[j].tag != "floor")
                         {
-                            map[i] = 1;
+                            map[i] = OCCUPIED;
                             break;
                         }
                     }
@@ -228,7 +227,7 @@ namespace RALSADEXInput
             {
                 var n = islands[i].Count;
                 for (var j = 0; j < n; j++)
-                    map[islands[i][j]] = 3;
+                    map[islands[i][j]] = ISOLATED;
             }
             
             // Convert the list of bytes to a byte vector.
@@ -307,7 +306,7 @@ namespace RALSADEXInput
                 {
                     var index = stack.Dequeue();
                     // Ignore out of bounds or occupied points.
-                    if (!IsInGrid(points[index]) || map[index] != 0 || island.Contains(index))
+                    if (!IsInGrid(points[index]) || map[index] != FREE || island.Contains(index))
                         continue;
                     // Enqueue the neighbors.
                     island.Add(index);
