@@ -299,19 +299,19 @@ namespace RALSADEXInput
             {
                 if (traversed[i])
                     continue;
-                var stack = new Queue<int>();
-                stack.Enqueue(i);
+                var queue = new Queue<int>();
+                queue.Enqueue(i);
                 var island = new List<int>();
-                while (stack.Count > 0)
+                while (queue.Count > 0)
                 {
-                    var index = stack.Dequeue();
+                    var index = queue.Dequeue();
                     // Ignore out of bounds or occupied points.
                     if (!IsInGrid(points[index]) || map[index] != FREE || island.Contains(index))
                         continue;
                     // Enqueue the neighbors.
                     island.Add(index);
                     for (var j = 0; j < neighbors[index].Length; j++)
-                        stack.Enqueue(neighbors[index][j]);
+                        queue.Enqueue(neighbors[index][j]);
                 }
                 // Set the island.
                 var islandCount = island.Count;
