@@ -90,13 +90,12 @@ namespace RALSADEXInput
             var zMax = float.NegativeInfinity;
             foreach (var envData in SimulationManager.Instance.sceneRoot.envData)
             {
-                var e = envData;
                 // Each environment is described by a center and a full size, so half the size lies
                 // on each side of the center.
-                var env_xMin = e.center.x - e.bounds.x / 2f;
-                var env_xMax = e.center.x + e.bounds.x / 2f;
-                var env_zMin = e.center.z - e.bounds.z / 2f;
-                var env_zMax = e.center.z + e.bounds.z / 2f;
+                var env_xMin = envData.center.x - envData.bounds.x / 2f;
+                var env_xMax = envData.center.x + envData.bounds.x / 2f;
+                var env_zMin = envData.center.z - envData.bounds.z / 2f;
+                var env_zMax = envData.center.z + envData.bounds.z / 2f;
                 if (env_xMin < xMin)
                     xMin = env_xMin;
                 if(env_xMax > xMax)

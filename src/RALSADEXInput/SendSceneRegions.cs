@@ -12,11 +12,9 @@ namespace RALSADEXInput
             FBOutput.SceneRegions.StartRegionsVector(fbb, SimulationManager.Instance.sceneRoot.envData.Count);
             foreach (var envData in SimulationManager.Instance.sceneRoot.envData)
             {
-	            // A local copy is made before the fields are read.
-	            var envData1 = envData;
-	            FBOutput.SceneRegion.CreateSceneRegion(fbb, envData1.id, 
-		            envData1.center.x, envData1.center.y, envData1.center.z,
-		            envData1.bounds.x, envData1.bounds.y, envData1.bounds.z);
+	            FBOutput.SceneRegion.CreateSceneRegion(fbb, envData.id, 
+		            envData.center.x, envData.center.y, envData.center.z,
+		            envData.bounds.x, envData.bounds.y, envData.bounds.z);
             }
             VectorOffset regions = fbb.EndVector();
 
