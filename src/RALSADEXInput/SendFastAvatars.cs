@@ -34,17 +34,17 @@ namespace RALSADEXInput
             // Prefix + size of transform data.
             int index = PREFIX_LENGTH;
             // The starting byte for the rotations.
-            int nextIndex = index + (12 * avatars.Length);
+            int nextIndex = index + (SIZE_VECTOR3 * avatars.Length);
             for (int i = 0; i < avatars.Length; i++)
             {
                 // Copy the vector3 into the byte array.
                 avatars[i].transform.position.CopyToBytes(output, index);
                 // Incremement the index by the size of a vector3.
-                index += 12;
+                index += SIZE_VECTOR3;
                 // Copy the quaternion into the byte array.
                 avatars[i].transform.rotation.CopyToBytes(output, nextIndex);
                 // Incremement the index by the size of a quaternion.
-                nextIndex += 16;
+                nextIndex += SIZE_QUATERNION;
             }
         }
     }

@@ -49,7 +49,7 @@ namespace RALSADEXInput
             for (int i = 0; i < cameras.Length; i++)
             {
                 cameras[i].rotation.CopyToBytes(output, index);
-                index += 16;
+                index += SIZE_QUATERNION;
             }
         }
     }

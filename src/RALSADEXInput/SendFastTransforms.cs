@@ -31,17 +31,17 @@ namespace RALSADEXInput
             // Prefix + size of transform data.
             int index = PREFIX_LENGTH;
             // Size of the Vector3 data per object.
-            int nextIndex = index + (12 * objectIds.Length);
+            int nextIndex = index + (SIZE_VECTOR3 * objectIds.Length);
             for (int i = 0; i < cachedObjects.Length; i++)
             {
                 // Copy the vector3 into the byte array.
                 cachedObjects[i].go.transform.position.CopyToBytes(output, index);
                 // Incremement the index by the size of a vector3.
-                index += 12;
+                index += SIZE_VECTOR3;
                 // Copy the quaternion into the byte array.
                 cachedObjects[i].go.transform.rotation.CopyToBytes(output, nextIndex);
                 // Incremement the index by the size of a quaternion.
-                nextIndex += 16;
+                nextIndex += SIZE_QUATERNION;
             }
         }
     }
