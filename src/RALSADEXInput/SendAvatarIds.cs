@@ -34,7 +34,7 @@ namespace RALSADEXInput
         protected override void SetOutputOnSubscribe()
         {
             // Copy the number of Ids.
-            avatars.Length.CopyToBytes(output, 8);
+            avatars.Length.CopyToBytes(output, PREFIX_LENGTH);
             // Layout after the prefix: count, all ID lengths, all ID bytes, then one type byte per
             // avatar at the end.
             int outputIndex = 12;

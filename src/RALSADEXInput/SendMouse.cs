@@ -31,7 +31,7 @@ namespace RALSADEXInput
         {
             // Button bytes are cleared each update because SetButton writes nothing when a button
             // is idle.
-            Buffer.BlockCopy(buttonZeros, 0, output, 8, 3);
+            Buffer.BlockCopy(buttonZeros, 0, output, PREFIX_LENGTH, 3);
             SetButton(0);
             SetButton(1);
             SetButton(2);
@@ -54,7 +54,7 @@ namespace RALSADEXInput
         private void SetButton(int button)
         {
             // Button n's state byte is at 8+n, so buttons 0 to 2 use bytes 8 to 10.
-            var index = button + 8;
+            var index = button + PREFIX_LENGTH;
             // Down is checked before held, so a button pressed this frame reports 1 rather than 2.
             if (Input.GetMouseButtonDown(button))
             {

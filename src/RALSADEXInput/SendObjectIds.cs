@@ -22,7 +22,7 @@ namespace RALSADEXInput
         protected override void SetOutputOnSubscribe()
         {
             // Copy ids.
-            System.Buffer.BlockCopy(objectIds, 0, output, 8, objectIds.Length * sizeof(int));
+            System.Buffer.BlockCopy(objectIds, 0, output, PREFIX_LENGTH, objectIds.Length * sizeof(int));
         }
 
         protected override void SetOutputOnUpdate()
