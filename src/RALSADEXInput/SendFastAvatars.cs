@@ -34,7 +34,7 @@ namespace RALSADEXInput
             // Prefix + size of transform data.
             int index = PREFIX_LENGTH;
             // The starting byte for the rotations.
-            int nextIndex = index + (SIZE_VECTOR3 * avatars.Length);
+            int rotationIndex = index + (SIZE_VECTOR3 * avatars.Length);
             for (int i = 0; i < avatars.Length; i++)
             {
                 // Copy the vector3 into the byte array.
@@ -42,9 +42,9 @@ namespace RALSADEXInput
                 // Incremement the index by the size of a vector3.
                 index += SIZE_VECTOR3;
                 // Copy the quaternion into the byte array.
-                avatars[i].transform.rotation.CopyToBytes(output, nextIndex);
+                avatars[i].transform.rotation.CopyToBytes(output, rotationIndex);
                 // Incremement the index by the size of a quaternion.
-                nextIndex += SIZE_QUATERNION;
+                rotationIndex += SIZE_QUATERNION;
             }
         }
     }

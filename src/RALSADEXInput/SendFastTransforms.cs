@@ -31,7 +31,7 @@ namespace RALSADEXInput
             // Prefix + size of transform data.
             int index = PREFIX_LENGTH;
             // Size of the Vector3 data per object.
-            int nextIndex = index + (SIZE_VECTOR3 * objectIds.Length);
+            int rotationIndex = index + (SIZE_VECTOR3 * objectIds.Length);
             for (int i = 0; i < cachedObjects.Length; i++)
             {
                 // Copy the vector3 into the byte array.
@@ -39,9 +39,9 @@ namespace RALSADEXInput
                 // Incremement the index by the size of a vector3.
                 index += SIZE_VECTOR3;
                 // Copy the quaternion into the byte array.
-                cachedObjects[i].go.transform.rotation.CopyToBytes(output, nextIndex);
+                cachedObjects[i].go.transform.rotation.CopyToBytes(output, rotationIndex);
                 // Incremement the index by the size of a quaternion.
-                nextIndex += SIZE_QUATERNION;
+                rotationIndex += SIZE_QUATERNION;
             }
         }
     }
