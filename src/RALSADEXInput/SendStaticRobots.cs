@@ -125,21 +125,21 @@ namespace RALSADEXInput
                 
                 // Pairs of (joint id, index in the manager's global body cache), two ints per
                 // joint of this robot.
-                var jointIndicesFloatArray = new int[cachedRobot.articulationBodies.Count * 2];
+                var jointIndices = new int[cachedRobot.articulationBodies.Count * 2];
                 var jointIndicesI = 0;
                 for (var k = 0; k < Singleton<RALSADEX.Robotics.RobotManager>.Instance.cachedArticulationBodies.Length; k++)
                 {
                     if (Singleton<RALSADEX.Robotics.RobotManager>.Instance.cachedArticulationBodies[k].robotID != cachedRobot.id)
                         continue;
-                    jointIndicesFloatArray[jointIndicesI] = Singleton<RALSADEX.Robotics.RobotManager>.Instance.cachedArticulationBodies[k].id;
-                    jointIndicesFloatArray[jointIndicesI + 1] = k;
+                    jointIndices[jointIndicesI] = Singleton<RALSADEX.Robotics.RobotManager>.Instance.cachedArticulationBodies[k].id;
+                    jointIndices[jointIndicesI + 1] = k;
                     jointIndicesI += 2;
                 }
 
                 // Serialize the robot data.
                 StaticRobot.FinishStaticRobotBuffer(fbb,
                     StaticRobot.CreateStaticRobot(fbb, cachedRobot.id, i,
-                        StaticRobot.CreateJointIndicesVectorBlock(fbb, jointIndicesFloatArray),
+                        StaticRobot.CreateJointIndicesVectorBlock(fbb, jointIndices),
                         StaticRobot.CreateJointsVector(fbb, staticRobotJointsOffsets),
                         StaticRobot.CreateNonMovingVector(fbb, staticRobotNonMovingOffsets)));
                 data.Append(fbb.SizedByteArray());
@@ -148,17 +148,17 @@ namespace RALSADEXInput
 
         private static Offset<JointDrive> GetDrive(ref FlatBufferBuilder fbb, ArticulationDrive drive, DriveAxis axis)
         {
-            FBOutput.DriveAxis a;
+            FBOutput.DriveAxis outputAxis;
             if (axis == DriveAxis.x)
-                a = FBOutput.DriveAxis.x;
+                outputAxis = FBOutput.DriveAxis.x;
             else if (axis == DriveAxis.y)
-                a = FBOutput.DriveAxis.y;
+                outputAxis = FBOutput.DriveAxis.y;
             else
-                a = FBOutput.DriveAxis.z;
+                outputAxis = FBOutput.DriveAxis.z;
             // Limits are reported as present only when either limit is nonzero. A joint limited to
             // exactly 0..0 is reported as having no limits.
             return JointDrive.CreateJointDrive(fbb, drive.lowerLimit != 0 || drive.upperLimit != 0, drive.lowerLimit,
-                drive.upperLimit, drive.stiffness, drive.damping, drive.forceLimit, a);
+                drive.upperLimit, drive.stiffness, drive.damping, drive.forceLimit, outputAxis);
         }
     }
 }
