@@ -25,7 +25,7 @@ namespace RALSADEXInput
                 List<CachedSpring> springs = new List<CachedSpring>();
                 List<CachedMotor> motors = new List<CachedMotor>();
                 List<CachedLight> lights = new List<CachedLight>();
-                List<CachedConfigureableJoint> classicJoints = new List<CachedConfigureableJoint>();
+                List<CachedConfigureableJoint> prismaticJoints = new List<CachedConfigureableJoint>();
                 List<CachedSubObject> nonHinges = new List<CachedSubObject>();
 
                 for (int i = 0; i < _cachedCompositeObjects[j].subObjects.Count; i++)
@@ -49,9 +49,9 @@ namespace RALSADEXInput
                     {
                         lights.Add(light);
                     }
-                    else if (_cachedCompositeObjects[j].subObjects[i] is CachedConfigureableJoint machineJoint)
+                    else if (_cachedCompositeObjects[j].subObjects[i] is CachedConfigureableJoint prismaticJoint)
                     {
-                        classicJoints.Add(machineJoint);
+                        prismaticJoints.Add(prismaticJoint);
                     }
                     else
                     {
@@ -114,22 +114,22 @@ namespace RALSADEXInput
                     motorsOutput[i] = StaticMotor.EndStaticMotor(fbb);
                 }
 
-                Offset<StaticPrismaticJoint>[] classicJointsOutput = new Offset<StaticPrismaticJoint>[classicJoints.Count];
-                for (int i = 0; i < classicJoints.Count; i++)
+                Offset<StaticPrismaticJoint>[] prismaticJointsOutput = new Offset<StaticPrismaticJoint>[prismaticJoints.Count];
+                for (int i = 0; i < prismaticJoints.Count; i++)
                 {
                     // Prismatic joints send only the linear limit and axis; no min/max limits
                     // exist for them.
-                    var axis = Vector3.CreateVector3(fbb, classicJoints[i].joint.axis.x, classicJoints[i].joint.axis.y, classicJoints[i].joint.axis.z);
+                    var axis = Vector3.CreateVector3(fbb, prismaticJoints[i].joint.axis.x, prismaticJoints[i].joint.axis.y, prismaticJoints[i].joint.axis.z);
                     StaticPrismaticJoint.StartStaticPrismaticJoint(fbb);
                     StaticPrismaticJoint.AddAxis(fbb, axis);
-                    StaticPrismaticJoint.AddId(fbb, classicJoints[i].id);
-                    StaticPrismaticJoint.AddLimit(fbb, classicJoints[i].joint.linearLimit.limit);
-                    classicJointsOutput[i] = StaticPrismaticJoint.EndStaticPrismaticJoint(fbb);
+                    StaticPrismaticJoint.AddId(fbb, prismaticJoints[i].id);
+                    StaticPrismaticJoint.AddLimit(fbb, prismaticJoints[i].joint.linearLimit.limit);
+                    prismaticJointsOutput[i] = StaticPrismaticJoint.EndStaticPrismaticJoint(fbb);
                 }
 
                 // Every child vector must be finished before CreateStaticCompositeObject starts
                 // its table; the argument order takes care of that.
-                output[j] = StaticCompositeObject.CreateStaticCompositeObject(fbb, _cachedCompositeObjects[j].id, StaticCompositeObject.CreateNonMachinesVector(fbb, nonHingesOutput), StaticCompositeObject.CreateLightsVector(fbb, lightsOutput), StaticCompositeObject.CreateHingesVector(fbb, hingesOutput), StaticCompositeObject.CreateSpringsVector(fbb, springsOutput), StaticCompositeObject.CreateMotorsVector(fbb, motorsOutput), StaticCompositeObject.CreatePrismaticJointsVector(fbb, classicJointsOutput));
+                output[j] = StaticCompositeObject.CreateStaticCompositeObject(fbb, _cachedCompositeObjects[j].id, StaticCompositeObject.CreateNonMachinesVector(fbb, nonHingesOutput), StaticCompositeObject.CreateLightsVector(fbb, lightsOutput), StaticCompositeObject.CreateHingesVector(fbb, hingesOutput), StaticCompositeObject.CreateSpringsVector(fbb, springsOutput), StaticCompositeObject.CreateMotorsVector(fbb, motorsOutput), StaticCompositeObject.CreatePrismaticJointsVector(fbb, prismaticJointsOutput));
             }
             var data = StaticCompositeObjects.CreateStaticCompositeObjects(fbb, StaticCompositeObjects.CreateObjectsVector(fbb, output));
             StaticCompositeObjects.FinishStaticCompositeObjectsBuffer(fbb, data);
