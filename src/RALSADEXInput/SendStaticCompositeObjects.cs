@@ -15,11 +15,11 @@ namespace RALSADEXInput
         {
             // The objects are queried every call and not cached, so destroyed objects never
             // appear.
-            CachedCompositeObject[] _cachedCompositeObjects = SimulationManager.Instance.sceneRoot.GetCachedObjects().Where(c => c is CachedCompositeObject).Select(c => (CachedCompositeObject)c).ToArray();
+            CachedCompositeObject[] cachedCompositeObjects = SimulationManager.Instance.sceneRoot.GetCachedObjects().Where(c => c is CachedCompositeObject).Select(c => (CachedCompositeObject)c).ToArray();
             
-            var output = new Offset<StaticCompositeObject>[_cachedCompositeObjects.Length];
+            var output = new Offset<StaticCompositeObject>[cachedCompositeObjects.Length];
 
-            for (int j = 0; j < _cachedCompositeObjects.Length; j++)
+            for (int j = 0; j < cachedCompositeObjects.Length; j++)
             {
                 List<CachedHinge> hinges = new List<CachedHinge>();
                 List<CachedSpring> springs = new List<CachedSpring>();
@@ -28,35 +28,35 @@ namespace RALSADEXInput
                 List<CachedConfigureableJoint> prismaticJoints = new List<CachedConfigureableJoint>();
                 List<CachedSubObject> nonHinges = new List<CachedSubObject>();
 
-                for (int i = 0; i < _cachedCompositeObjects[j].subObjects.Count; i++)
+                for (int i = 0; i < cachedCompositeObjects[j].subObjects.Count; i++)
                 {
                     // Order matters: a sub-object is placed only in the first list whose type it
                     // matches, so if CachedMotor or CachedSpring derive from CachedHinge,
                     // reordering this chain would send them as plain hinges.
-                    if (_cachedCompositeObjects[j].subObjects[i] is CachedMotor motor)
+                    if (cachedCompositeObjects[j].subObjects[i] is CachedMotor motor)
                     {
                         motors.Add(motor);
                     }
-                    else if (_cachedCompositeObjects[j].subObjects[i] is CachedSpring spring)
+                    else if (cachedCompositeObjects[j].subObjects[i] is CachedSpring spring)
                     {
                         springs.Add(spring);
                     }
-                    else if (_cachedCompositeObjects[j].subObjects[i] is CachedHinge hinge)
+                    else if (cachedCompositeObjects[j].subObjects[i] is CachedHinge hinge)
                     {
                         hinges.Add(hinge);
                     }
-                    else if (_cachedCompositeObjects[j].subObjects[i] is CachedLight light)
+                    else if (cachedCompositeObjects[j].subObjects[i] is CachedLight light)
                     {
                         lights.Add(light);
                     }
-                    else if (_cachedCompositeObjects[j].subObjects[i] is CachedConfigureableJoint prismaticJoint)
+                    else if (cachedCompositeObjects[j].subObjects[i] is CachedConfigureableJoint prismaticJoint)
                     {
                         prismaticJoints.Add(prismaticJoint);
                     }
                     else
                     {
                         // Anything not matched above goes here, sent as an id only.
-                        nonHinges.Add(_cachedCompositeObjects[j].subObjects[i]);
+                        nonHinges.Add(cachedCompositeObjects[j].subObjects[i]);
                     }
                 }
 
@@ -129,7 +129,7 @@ namespace RALSADEXInput
 
                 // Every child vector must be finished before CreateStaticCompositeObject starts
                 // its table; the argument order takes care of that.
-                output[j] = StaticCompositeObject.CreateStaticCompositeObject(fbb, _cachedCompositeObjects[j].id, StaticCompositeObject.CreateNonMachinesVector(fbb, nonHingesOutput), StaticCompositeObject.CreateLightsVector(fbb, lightsOutput), StaticCompositeObject.CreateHingesVector(fbb, hingesOutput), StaticCompositeObject.CreateSpringsVector(fbb, springsOutput), StaticCompositeObject.CreateMotorsVector(fbb, motorsOutput), StaticCompositeObject.CreatePrismaticJointsVector(fbb, prismaticJointsOutput));
+                output[j] = StaticCompositeObject.CreateStaticCompositeObject(fbb, cachedCompositeObjects[j].id, StaticCompositeObject.CreateNonMachinesVector(fbb, nonHingesOutput), StaticCompositeObject.CreateLightsVector(fbb, lightsOutput), StaticCompositeObject.CreateHingesVector(fbb, hingesOutput), StaticCompositeObject.CreateSpringsVector(fbb, springsOutput), StaticCompositeObject.CreateMotorsVector(fbb, motorsOutput), StaticCompositeObject.CreatePrismaticJointsVector(fbb, prismaticJointsOutput));
             }
             var data = StaticCompositeObjects.CreateStaticCompositeObjects(fbb, StaticCompositeObjects.CreateObjectsVector(fbb, output));
             StaticCompositeObjects.FinishStaticCompositeObjectsBuffer(fbb, data);
