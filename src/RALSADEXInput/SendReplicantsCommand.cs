@@ -80,7 +80,7 @@ namespace RALSADEXInput
         {
             int heldIndex = 0;
             int collisionIndex = 0;
-            int collisionIndex2 = 0;
+            int collisionIdsOffset = 0;
             for (int i = 0; i < cachedReplicants.Length; i++)
             {
                 cachedReplicants[i].SetTransformData();
@@ -96,9 +96,9 @@ namespace RALSADEXInput
                     // Ten bools are ten bytes, one per collision slot; isCollisions uses a byte
                     // offset that equals its element index.
                     Buffer.BlockCopy(cachedReplicants[i].bodyParts[j].collisionListener.isCollisions, 0, isCollisions, collisionIndex, 10);
-                    Buffer.BlockCopy(cachedReplicants[i].bodyParts[j].collisionListener.collisionIDs, 0, collisionIDs, collisionIndex2, NUM_BYTES_COLLISION_IDS);
+                    Buffer.BlockCopy(cachedReplicants[i].bodyParts[j].collisionListener.collisionIDs, 0, collisionIDs, collisionIdsOffset, NUM_BYTES_COLLISION_IDS);
                     collisionIndex += 10;
-                    collisionIndex2 += NUM_BYTES_COLLISION_IDS;
+                    collisionIdsOffset += NUM_BYTES_COLLISION_IDS;
                 }
                 // Four ints per replicant: flag and id for hand 0, then flag and id for hand 1.
                 // The id slot is left stale when the flag is 0.
