@@ -7,7 +7,7 @@ namespace RALSADEXInput
     public class SendRobotJointVelocities : SendDataCommand<SendRobotJointVelocities>
     {
         // Pre-created arrays to avoid allocations during runtime
-        private static float[] arr = new float[3];
+        private static float[] xyz = new float[3];
 
         protected override void GetOutputData(ref NetMQ.NetMQMessage data)
         {
@@ -21,14 +21,14 @@ namespace RALSADEXInput
                 var offsetIndex = 0;
                 foreach (var articulationBody in robot.articulationBodies.Values)
                 {
-                    for (var i = 0; i < arr.Length; i++)
-                        arr[i] = articulationBody.articulationBody.velocity[i];
+                    for (var i = 0; i < xyz.Length; i++)
+                        xyz[i] = articulationBody.articulationBody.velocity[i];
                     // The vector must be created before StartJointVelocities, because no table can
                     // be open while it is built.
-                    var velocity = JointVelocities.CreateVelocityVectorBlock(fb, arr);
-                    for (var i = 0; i < arr.Length; i++)
-                        arr[i] = articulationBody.articulationBody.angularVelocity[i];
-                    var angularVelocity = JointVelocities.CreateAngularVelocityVectorBlock(fb, arr);
+                    var velocity = JointVelocities.CreateVelocityVectorBlock(fb, xyz);
+                    for (var i = 0; i < xyz.Length; i++)
+                        xyz[i] = articulationBody.articulationBody.angularVelocity[i];
+                    var angularVelocity = JointVelocities.CreateAngularVelocityVectorBlock(fb, xyz);
                     JointVelocities.StartJointVelocities(fb);
                     JointVelocities.AddId(fb, articulationBody.id);
                     JointVelocities.AddSleeping(fb, articulationBody.articulationBody.IsSleeping());
