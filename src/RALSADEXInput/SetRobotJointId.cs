@@ -23,12 +23,12 @@ namespace RALSADEXInput
             int oldId = 0;
             // The first joint whose GameObject name matches is used, so when names repeat the
             // later matches are never renamed.
-            foreach (int drive_id in robot.articulationBodies.Keys)
+            foreach (int bodyId in robot.articulationBodies.Keys)
             {
-                if (robot.articulationBodies[drive_id].go.name == joint_name)
+                if (robot.articulationBodies[bodyId].go.name == joint_name)
                 {
                     found = true;
-                    oldId = drive_id;
+                    oldId = bodyId;
                     break;
                 }
             }
