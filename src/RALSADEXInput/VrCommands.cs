@@ -157,7 +157,7 @@ namespace RALSADEXInput
 		protected override void DoVR()
 		{
 			float new_scale = System.Math.Min(MAX_SCALE, resolution_scale_factor);
-			XRSettings.eyeTextureResolutionScale = (float) System.Math.Max(MIN_SCALE, new_scale);
+			XRSettings.eyeTextureResolutionScale = System.Math.Max(MIN_SCALE, new_scale);
 		}
 	}
 
