@@ -75,13 +75,13 @@ namespace RALSADEXInput
 				args = override_args;
 			else
 			{
-				var a = GetArgs();
+				var argList = GetArgs();
 				if (overwrite)
-					a.Add("-y");
-				a.Add("-pix_fmt");
-				a.Add(pixel_format);
-				a.Add("\"" + output_path + "\"");
-				args = string.Join(" ", a);
+					argList.Add("-y");
+				argList.Add("-pix_fmt");
+				argList.Add(pixel_format);
+				argList.Add("\"" + output_path + "\"");
+				args = string.Join(" ", argList);
 			}
 
 			if (log_args)
