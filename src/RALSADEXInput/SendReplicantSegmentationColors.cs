@@ -32,8 +32,7 @@ namespace RALSADEXInput
 			ids = replicants.Select(co => co.id).ToArray();
 			// Each replicant uses three ints, so replicant i starts at 3 * i.
 			colors = new int[ids.Length * 3];
-            int c;
-            c = 0;
+			int c = 0;
 			for (int i = 0; i < ids.Length; i++)
 			{
 				// Each channel is scaled from 0..1 to 0..255 and truncated. For example, 0.999

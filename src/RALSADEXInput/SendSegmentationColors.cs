@@ -31,8 +31,7 @@ namespace RALSADEXInput
 				names[i] = fbw.CreateString(cachedObjects[i].go.name);
 			for (int i = 0; i < objectIDs.Length; i++)
 				categories[i] = fbw.CreateString(cachedObjects[i].category);
-            int c;
-            c = 0;
+			int c = 0;
 			// Colour channels in 0..1 are scaled to 0..255 and truncated. For example, r = 0.5
 			// gives (int)127.5, which is 127.
 			for (int i = 0; i < objectIDs.Length; i++)
