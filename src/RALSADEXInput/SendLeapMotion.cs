@@ -35,8 +35,8 @@ namespace RALSADEXInput
 
         private bool[] falses = new bool[0];
 
-        private int index3;
-        private int index4;
+        private int vector3Index;
+        private int quaternionIndex;
         private int indexCollisions;
         private int indexAngles;
 
@@ -60,8 +60,8 @@ namespace RALSADEXInput
             // where its flag is true.
             Buffer.BlockCopy(falses, 0, isCollisions, 0, falses.Length);
             
-            index3 = 0;
-            index4 = 0;
+            vector3Index = 0;
+            quaternionIndex = 0;
             indexCollisions = 0;
             indexAngles = 0;
 
@@ -105,21 +105,21 @@ namespace RALSADEXInput
         /// </summary>
         private void AddBoneData(PhysicsBone bone)
         {
-            positions[index3] = bone.transform.position.x;
-            positions[index3 + 1] = bone.transform.position.y;
-            positions[index3 + 2] = bone.transform.position.z;
+            positions[vector3Index] = bone.transform.position.x;
+            positions[vector3Index + 1] = bone.transform.position.y;
+            positions[vector3Index + 2] = bone.transform.position.z;
 
-            rotations[index4] = bone.transform.rotation.x;
-            rotations[index4 + 1] = bone.transform.rotation.y;
-            rotations[index4 + 2] = bone.transform.rotation.z;
-            rotations[index4 + 3] = bone.transform.rotation.w;
+            rotations[quaternionIndex] = bone.transform.rotation.x;
+            rotations[quaternionIndex + 1] = bone.transform.rotation.y;
+            rotations[quaternionIndex + 2] = bone.transform.rotation.z;
+            rotations[quaternionIndex + 3] = bone.transform.rotation.w;
 
-            forwards[index3] = bone.transform.forward.x;
-            forwards[index3 + 1] = bone.transform.forward.y;
-            forwards[index3 + 2] = bone.transform.forward.z;
+            forwards[vector3Index] = bone.transform.forward.x;
+            forwards[vector3Index + 1] = bone.transform.forward.y;
+            forwards[vector3Index + 2] = bone.transform.forward.z;
 
-            index3 += 3;
-            index4 += 4;
+            vector3Index += 3;
+            quaternionIndex += 4;
 
             numCollisions = 0;
             foreach (var contact in bone.ContactingObjects)
