@@ -86,7 +86,7 @@ namespace RALSADEXInput
             if (Vector3.Distance(startPosition, targetPosition) > max_distance)
             {
                 Stop();
-                if (set_status) { co.SetStatus(5); }
+                if (set_status) { co.SetStatus(SendReplicantsCommand<CachedWheelchairReplicant>.STATUS_CANNOT_REACH); }
                 return;
             }
             else if (offhand_follows)
