@@ -17,7 +17,7 @@ namespace RALSADEXInput
 		{
 			// This must equal the body-part count that the base command expects for
 			// CachedReplicant.
-			return 14;
+			return CachedReplicant.NUM_BODY_PARTS;
 		}
 	}
 }
