@@ -4,6 +4,7 @@ using UnityEngine;
 using FlatBuffers;
 using FBOutput;
 using RALSADEX;
+using RALSADEX.Replicant;
 using NetMQ;
 
 namespace RALSADEXInput
@@ -95,9 +96,9 @@ namespace RALSADEXInput
                 {
                     // Ten bools are ten bytes, one per collision slot; isCollisions uses a byte
                     // offset that equals its element index.
-                    Buffer.BlockCopy(cachedReplicants[i].bodyParts[j].collisionListener.isCollisions, 0, isCollisions, collisionIndex, 10);
+                    Buffer.BlockCopy(cachedReplicants[i].bodyParts[j].collisionListener.isCollisions, 0, isCollisions, collisionIndex, ReplicantCollisionListener.MAX_NUM_COLLISIONS);
                     Buffer.BlockCopy(cachedReplicants[i].bodyParts[j].collisionListener.collisionIDs, 0, collisionIDs, collisionIdsOffset, NUM_BYTES_COLLISION_IDS);
-                    collisionIndex += 10;
+                    collisionIndex += ReplicantCollisionListener.MAX_NUM_COLLISIONS;
                     collisionIdsOffset += NUM_BYTES_COLLISION_IDS;
                 }
                 // Four ints per replicant: flag and id for hand 0, then flag and id for hand 1.
@@ -165,8 +166,8 @@ namespace RALSADEXInput
             heldObjects = new int[cachedReplicants.Length * 4];
 
             // Ten collision slots per non-root body part: 12 parts give 120 ints per replicant.
-            collisionIDs = new int[cachedReplicants.Length * (numBodyParts - 1) * 10];
-            isCollisions = new bool[cachedReplicants.Length * (numBodyParts - 1) * 10];
+            collisionIDs = new int[cachedReplicants.Length * (numBodyParts - 1) * ReplicantCollisionListener.MAX_NUM_COLLISIONS];
+            isCollisions = new bool[cachedReplicants.Length * (numBodyParts - 1) * ReplicantCollisionListener.MAX_NUM_COLLISIONS];
             
             statuses = new byte[cachedReplicants.Length];
             statusResets = new byte[cachedReplicants.Length];
