@@ -16,8 +16,7 @@ namespace RALSADEXInput
     public class SendOccupancyMap : SendDataCommand<SendOccupancyMap>
     {
         /// <summary>
-        /// Cell values written into map. GetOutputData assigns them as literal numbers with the
-        /// same values.
+        /// Cell values written into map.
         /// </summary>
         private const byte FREE = 0;
         private const byte OCCUPIED = 1;
@@ -91,13 +90,12 @@ namespace RALSADEXInput
             var zMax = float.NegativeInfinity;
             foreach (var envData in SimulationManager.Instance.sceneRoot.envData)
             {
-                var e = envData;
                 // Each environment is described by a center and a full size, so half the size lies
                 // on each side of the center.
-                var env_xMin = e.center.x - e.bounds.x / 2f;
-                var env_xMax = e.center.x + e.bounds.x / 2f;
-                var env_zMin = e.center.z - e.bounds.z / 2f;
-                var env_zMax = e.center.z + e.bounds.z / 2f;
+                var env_xMin = envData.center.x - envData.bounds.x / 2f;
+                var env_xMax = envData.center.x + envData.bounds.x / 2f;
+                var env_zMin = envData.center.z - envData.bounds.z / 2f;
+                var env_zMax = envData.center.z + envData.bounds.z / 2f;
                 if (env_xMin < xMin)
                     xMin = env_xMin;
                 if(env_xMax > xMax)
@@ -183,17 +181,17 @@ namespace RALSADEXInput
                 if (!Physics.Raycast(raycastPositions[i], Vector3.down, out RaycastHit hit))
                 {
                     // If nothing is below the ray, the cell is out of bounds.
-                    map[i] = 2;
+                    map[i] = OUT_OF_BOUNDS;
                     continue;
                 }
 
                 // The first hit is occupied only if it is a cached object that is not in
                 // ignore_objects. Other hits, such as the floor, go on to the capsule check.
                 if (hit.collider.GetCachedObject(out CachedObjectBase cachedObject) && !ignore_objects.Contains(cachedObject.id))
-                    map[i] = 1;
+                    map[i] = OCCUPIED;
                 else
                 {
-                    map[i] = 0;
+                    map[i] = FREE;
                     // Check for overlap.
                     var n = Physics.OverlapCapsuleNonAlloc(overlapPositions[i, 0], overlapPositions[i, 1], overlapRadius, overlapColliders);
                     for (var j = 0; j < n; j++)
@@ -204,7 +202,7 @@ namespace RALSADEXInput
                             // colliders are still checked.
                             if (ignore_objects.Contains(cachedObject.id))
                                 continue;
-                            map[i] = 1;
+                            map[i] = OCCUPIED;
                             break;
                         }
 
@@ -212,7 +210,7 @@ namespace RALSADEXInput
                         // "floor".
                         if (overlapColliders[j].tag != "floor")
                         {
-                            map[i] = 1;
+                            map[i] = OCCUPIED;
                             break;
                         }
                     }
@@ -228,7 +226,7 @@ namespace RALSADEXInput
             {
                 var n = islands[i].Count;
                 for (var j = 0; j < n; j++)
-                    map[islands[i][j]] = 3;
+                    map[islands[i][j]] = ISOLATED;
             }
             
             // Convert the list of bytes to a byte vector.
@@ -300,19 +298,19 @@ namespace RALSADEXInput
             {
                 if (traversed[i])
                     continue;
-                var stack = new Queue<int>();
-                stack.Enqueue(i);
+                var queue = new Queue<int>();
+                queue.Enqueue(i);
                 var island = new List<int>();
-                while (stack.Count > 0)
+                while (queue.Count > 0)
                 {
-                    var index = stack.Dequeue();
+                    var index = queue.Dequeue();
                     // Ignore out of bounds or occupied points.
-                    if (!IsInGrid(points[index]) || map[index] != 0 || island.Contains(index))
+                    if (!IsInGrid(points[index]) || map[index] != FREE || island.Contains(index))
                         continue;
                     // Enqueue the neighbors.
                     island.Add(index);
                     for (var j = 0; j < neighbors[index].Length; j++)
-                        stack.Enqueue(neighbors[index][j]);
+                        queue.Enqueue(neighbors[index][j]);
                 }
                 // Set the island.
                 var islandCount = island.Count;

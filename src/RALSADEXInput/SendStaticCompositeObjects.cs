@@ -15,48 +15,48 @@ namespace RALSADEXInput
         {
             // The objects are queried every call and not cached, so destroyed objects never
             // appear.
-            CachedCompositeObject[] _cachedCompositeObjects = SimulationManager.Instance.sceneRoot.GetCachedObjects().Where(c => c is CachedCompositeObject).Select(c => (CachedCompositeObject)c).ToArray();
+            CachedCompositeObject[] cachedCompositeObjects = SimulationManager.Instance.sceneRoot.GetCachedObjects().Where(c => c is CachedCompositeObject).Select(c => (CachedCompositeObject)c).ToArray();
             
-            var output = new Offset<StaticCompositeObject>[_cachedCompositeObjects.Length];
+            var output = new Offset<StaticCompositeObject>[cachedCompositeObjects.Length];
 
-            for (int j = 0; j < _cachedCompositeObjects.Length; j++)
+            for (int j = 0; j < cachedCompositeObjects.Length; j++)
             {
                 List<CachedHinge> hinges = new List<CachedHinge>();
                 List<CachedSpring> springs = new List<CachedSpring>();
                 List<CachedMotor> motors = new List<CachedMotor>();
                 List<CachedLight> lights = new List<CachedLight>();
-                List<CachedConfigureableJoint> classicJoints = new List<CachedConfigureableJoint>();
+                List<CachedConfigureableJoint> prismaticJoints = new List<CachedConfigureableJoint>();
                 List<CachedSubObject> nonHinges = new List<CachedSubObject>();
 
-                for (int i = 0; i < _cachedCompositeObjects[j].subObjects.Count; i++)
+                for (int i = 0; i < cachedCompositeObjects[j].subObjects.Count; i++)
                 {
                     // Order matters: a sub-object is placed only in the first list whose type it
                     // matches, so if CachedMotor or CachedSpring derive from CachedHinge,
                     // reordering this chain would send them as plain hinges.
-                    if (_cachedCompositeObjects[j].subObjects[i] is CachedMotor motor)
+                    if (cachedCompositeObjects[j].subObjects[i] is CachedMotor motor)
                     {
                         motors.Add(motor);
                     }
-                    else if (_cachedCompositeObjects[j].subObjects[i] is CachedSpring spring)
+                    else if (cachedCompositeObjects[j].subObjects[i] is CachedSpring spring)
                     {
                         springs.Add(spring);
                     }
-                    else if (_cachedCompositeObjects[j].subObjects[i] is CachedHinge hinge)
+                    else if (cachedCompositeObjects[j].subObjects[i] is CachedHinge hinge)
                     {
                         hinges.Add(hinge);
                     }
-                    else if (_cachedCompositeObjects[j].subObjects[i] is CachedLight light)
+                    else if (cachedCompositeObjects[j].subObjects[i] is CachedLight light)
                     {
                         lights.Add(light);
                     }
-                    else if (_cachedCompositeObjects[j].subObjects[i] is CachedConfigureableJoint machineJoint)
+                    else if (cachedCompositeObjects[j].subObjects[i] is CachedConfigureableJoint prismaticJoint)
                     {
-                        classicJoints.Add(machineJoint);
+                        prismaticJoints.Add(prismaticJoint);
                     }
                     else
                     {
                         // Anything not matched above goes here, sent as an id only.
-                        nonHinges.Add(_cachedCompositeObjects[j].subObjects[i]);
+                        nonHinges.Add(cachedCompositeObjects[j].subObjects[i]);
                     }
                 }
 
@@ -114,22 +114,22 @@ namespace RALSADEXInput
                     motorsOutput[i] = StaticMotor.EndStaticMotor(fbb);
                 }
 
-                Offset<StaticPrismaticJoint>[] classicJointsOutput = new Offset<StaticPrismaticJoint>[classicJoints.Count];
-                for (int i = 0; i < classicJoints.Count; i++)
+                Offset<StaticPrismaticJoint>[] prismaticJointsOutput = new Offset<StaticPrismaticJoint>[prismaticJoints.Count];
+                for (int i = 0; i < prismaticJoints.Count; i++)
                 {
                     // Prismatic joints send only the linear limit and axis; no min/max limits
                     // exist for them.
-                    var axis = Vector3.CreateVector3(fbb, classicJoints[i].joint.axis.x, classicJoints[i].joint.axis.y, classicJoints[i].joint.axis.z);
+                    var axis = Vector3.CreateVector3(fbb, prismaticJoints[i].joint.axis.x, prismaticJoints[i].joint.axis.y, prismaticJoints[i].joint.axis.z);
                     StaticPrismaticJoint.StartStaticPrismaticJoint(fbb);
                     StaticPrismaticJoint.AddAxis(fbb, axis);
-                    StaticPrismaticJoint.AddId(fbb, classicJoints[i].id);
-                    StaticPrismaticJoint.AddLimit(fbb, classicJoints[i].joint.linearLimit.limit);
-                    classicJointsOutput[i] = StaticPrismaticJoint.EndStaticPrismaticJoint(fbb);
+                    StaticPrismaticJoint.AddId(fbb, prismaticJoints[i].id);
+                    StaticPrismaticJoint.AddLimit(fbb, prismaticJoints[i].joint.linearLimit.limit);
+                    prismaticJointsOutput[i] = StaticPrismaticJoint.EndStaticPrismaticJoint(fbb);
                 }
 
                 // Every child vector must be finished before CreateStaticCompositeObject starts
                 // its table; the argument order takes care of that.
-                output[j] = StaticCompositeObject.CreateStaticCompositeObject(fbb, _cachedCompositeObjects[j].id, StaticCompositeObject.CreateNonMachinesVector(fbb, nonHingesOutput), StaticCompositeObject.CreateLightsVector(fbb, lightsOutput), StaticCompositeObject.CreateHingesVector(fbb, hingesOutput), StaticCompositeObject.CreateSpringsVector(fbb, springsOutput), StaticCompositeObject.CreateMotorsVector(fbb, motorsOutput), StaticCompositeObject.CreatePrismaticJointsVector(fbb, classicJointsOutput));
+                output[j] = StaticCompositeObject.CreateStaticCompositeObject(fbb, cachedCompositeObjects[j].id, StaticCompositeObject.CreateNonMachinesVector(fbb, nonHingesOutput), StaticCompositeObject.CreateLightsVector(fbb, lightsOutput), StaticCompositeObject.CreateHingesVector(fbb, hingesOutput), StaticCompositeObject.CreateSpringsVector(fbb, springsOutput), StaticCompositeObject.CreateMotorsVector(fbb, motorsOutput), StaticCompositeObject.CreatePrismaticJointsVector(fbb, prismaticJointsOutput));
             }
             var data = StaticCompositeObjects.CreateStaticCompositeObjects(fbb, StaticCompositeObjects.CreateObjectsVector(fbb, output));
             StaticCompositeObjects.FinishStaticCompositeObjectsBuffer(fbb, data);
