@@ -73,12 +73,12 @@ namespace RALSADEX
             if (hasRigidbody)
             {
                 // Collisions with bodies not registered in the scene root are dropped.
-                int ourID = SimulationManager.Instance.sceneRoot.GetObjectID(go, out bool exists);
+                int theirID = SimulationManager.Instance.sceneRoot.GetObjectID(go, out bool exists);
                 if (!exists)
                 {
                     return;
                 }
-                AddCollision(collision, ourID);
+                AddCollision(collision, theirID);
             }
             else
             {

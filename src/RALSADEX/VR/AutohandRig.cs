@@ -96,28 +96,28 @@ namespace RALSADEX.VR
         /// </summary>
         private void OnGrab(Grabbable grabbable, ref List<int> objectIDs)
         {
-            var ralsadexVROriverGraspable = grabbable.GetComponent<RalsadexVrGraspable>();
-            if (ralsadexVROriverGraspable == null)
+            var graspable = grabbable.GetComponent<RalsadexVrGraspable>();
+            if (graspable == null)
             {
                 RALSADEXInput.SendLogMessages.LogError("RalsadexVrGraspable component not found on " + grabbable.name, GetType());
                 return;
             }
             
             // No duplicate check: grabbing the same object twice adds its ID twice.
-            objectIDs.Add(ralsadexVROriverGraspable.objectID);
+            objectIDs.Add(graspable.objectID);
         }
         
         private void OnRelease(Grabbable grabbable, ref List<int> objectIDs)
         {
-            var ralsadexVROriverGraspable = grabbable.GetComponent<RalsadexVrGraspable>();
-            if (ralsadexVROriverGraspable == null)
+            var graspable = grabbable.GetComponent<RalsadexVrGraspable>();
+            if (graspable == null)
             {
                 RALSADEXInput.SendLogMessages.LogError("RalsadexVrGraspable component not found on " + grabbable.name, GetType());
                 return;
             }
             
             // Removes only one occurrence of the ID.
-            objectIDs.Remove(ralsadexVROriverGraspable.objectID);
+            objectIDs.Remove(graspable.objectID);
         }
     }
 }
