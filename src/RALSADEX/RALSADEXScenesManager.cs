@@ -98,8 +98,8 @@ namespace RALSADEX
 
             LightManager.Instance.Initialize();
             
-            // Set the lights to the default intensity.
-            LightManager.Instance.SetLights(0.582f);
+            // Set the lights to the default shadow strength.
+            LightManager.Instance.SetLights(LightManager.SHADOW_STRENGTH);
             
             roof = GameObject.FindGameObjectsWithTag("roof");
 
