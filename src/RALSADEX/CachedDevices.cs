@@ -375,8 +375,8 @@ namespace RALSADEX
         public override void EndAnimation()
         {
             base.EndAnimation();
-            // Status 2 is sent once a non-looping animation finishes.
-            SetStatus(2);
+            // The success status is sent once a non-looping animation finishes.
+            SetStatus(Status.success);
         }
 
         public override GameObject GetHead()
