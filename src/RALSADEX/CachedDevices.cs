@@ -528,10 +528,9 @@ namespace RALSADEX
             // show up on screen.
             go.GetComponentInChildren<SkinnedMeshRenderer>().forceMatrixRecalculationPerRender = true;
             lookAtIK = go.GetComponentInChildren<RootMotion.FinalIK.LookAtIK>();
-            var solver = lookAtIK.solver;
             // The look-at target is created after the solver's first update, and the handler
             // removes itself after running once.
-            solver.OnPostUpdate += InitializeLookAtTarget;
+            lookAtIK.solver.OnPostUpdate += InitializeLookAtTarget;
         }
         /// <summary>
         /// Update the IK and held objects.
@@ -607,8 +606,7 @@ namespace RALSADEX
             lookAtIK.solver.target = target;
             lookAtIK.solver.target.position = GetInitialLookAtTargetPosition(GetHead().transform);
             //Only run this once.
-            var solver = lookAtIK.solver;
-            solver.OnPostUpdate -= InitializeLookAtTarget;
+            lookAtIK.solver.OnPostUpdate -= InitializeLookAtTarget;
         }
     }
     /// <summary>
