@@ -127,9 +127,9 @@ namespace RALSADEX.Obi
             {
                 particleZWrite = fluid.particle_z_write,
                 thicknessCutoff = fluid.thickness_cutoff,
-                thicknessDownsample = (int)fluid.thickness_downsample,
+                thicknessDownsample = fluid.thickness_downsample,
                 blurRadius = fluid.blur_radius,
-                surfaceDownsample = (int)fluid.surface_downsample,
+                surfaceDownsample = fluid.surface_downsample,
                 smoothness = fluid.render_smoothness,
                 metalness = fluid.metalness,
                 ambientMultiplier = fluid.ambient_multiplier,
@@ -137,8 +137,8 @@ namespace RALSADEX.Obi
                 transparency = fluid.transparency,
                 absorption = fluid.absorption,
                 refraction = fluid.refraction,
-                refractionDownsample = (int)fluid.refraction_downsample,
-                foamDownsample = (int)fluid.foam_downsample
+                refractionDownsample = fluid.refraction_downsample,
+                foamDownsample = fluid.foam_downsample
             };
 
             // attach renderers to all cameras (in the Avatars group and the VR Rig group)
