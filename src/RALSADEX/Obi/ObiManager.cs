@@ -84,13 +84,13 @@ namespace RALSADEX.Obi
         {
             // Source colliders that already have an ObiCollider are gathered first so calling this
             // twice on one object does not add a second ObiCollider per collider.
-            List<Collider> hasChild = go.GetComponentsInChildren<ObiCollider>().Select(o => o.sourceCollider).ToList();
+            List<Collider> linkedColliders = go.GetComponentsInChildren<ObiCollider>().Select(o => o.sourceCollider).ToList();
 
             Collider[] colliders = go.GetComponentsInChildren<Collider>();
 
             foreach (Collider col in colliders)
             {
-                if (!hasChild.Contains(col))
+                if (!linkedColliders.Contains(col))
                 {
                     var obiCol = col.gameObject.AddComponent<ObiCollider>();
                     obiCol.sourceCollider = col;
