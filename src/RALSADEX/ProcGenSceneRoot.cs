@@ -394,22 +394,22 @@ namespace RALSADEX
                 this.magnebots.Remove(id);
             }
             var renderers = robot.go.GetComponentsInChildren<Renderer>();
-            foreach (var t in renderers)
+            foreach (var r in renderers)
             {
-                foreach (var t1 in t.materials)
+                foreach (var material in r.materials)
                 {
-                    Destroy(t1);
+                    Destroy(material);
                 }
             }
 
             var meshFilters = robot.go.GetComponentsInChildren<MeshFilter>();
-            foreach (var t in meshFilters)
+            foreach (var meshFilter in meshFilters)
             {
                 // Only readable meshes are destroyed; accessing mesh instantiates a per-filter
                 // copy.
-                if (t.mesh.isReadable)
+                if (meshFilter.mesh.isReadable)
                 {
-                    Destroy(t.mesh);
+                    Destroy(meshFilter.mesh);
                 }
             }
 
@@ -446,32 +446,32 @@ namespace RALSADEX
             if (cacheByID[uniqueID].go != null)
             {
                 var renderers = cacheByID[uniqueID].go.GetComponentsInChildren<Renderer>();
-                foreach (var t in renderers)
+                foreach (var r in renderers)
                 {
-                    if (t == null)
+                    if (r == null)
                     {
                         continue;
                     }
 
                     // Reading materials creates instances, which are then destroyed along with the
                     // shared copies for this renderer.
-                    foreach (var t1 in t.materials)
+                    foreach (var material in r.materials)
                     {
-                        Destroy(t1);
+                        Destroy(material);
                     }
                 }
 
                 var meshFilters = cacheByID[uniqueID].go.GetComponentsInChildren<MeshFilter>();
-                foreach (var t in meshFilters)
+                foreach (var meshFilter in meshFilters)
                 {
-                    if (t == null)
+                    if (meshFilter == null)
                     {
                         continue;
                     }
 
-                    if (t.mesh.isReadable)
+                    if (meshFilter.mesh.isReadable)
                     {
-                        Destroy(t.mesh);
+                        Destroy(meshFilter.mesh);
                     }
                 }
                 cacheByID[uniqueID].DestroyPhysicMaterials();
