@@ -559,17 +559,15 @@ namespace RALSADEX
             var j = 0;
             foreach (var cat in categoryColors.Keys)
             {
-                var _str = fbb.CreateString(cat);
+                var nameOffset = fbb.CreateString(cat);
                 FBOutput.Category.StartCategory(fbb);
-                FBOutput.Category.AddName(fbb, _str);
+                FBOutput.Category.AddName(fbb, nameOffset);
                 // Channels in 0..1 are scaled and truncated to 0..255, e.g. 0.5 gives 127.
                 FBOutput.Category.AddColor(fbb, FBOutput.Color.CreateColor(fbb, (int)(categoryColors[cat].r * 255), (int)(categoryColors[cat].g * 255), (int)(categoryColors[cat].b * 255)));
                 categories[j] = FBOutput.Category.EndCategory(fbb);
                 j++;
             }
-            var _data = FBOutput.Categories.CreateCategoryDataVector(fbb, categories);
-            var _obj = FBOutput.Categories.CreateCategories(fbb, _data);
-            FBOutput.Categories.FinishCategoriesBuffer(fbb, _obj);
+            FBOutput.Categories.FinishCategoriesBuffer(fbb, FBOutput.Categories.CreateCategories(fbb, FBOutput.Categories.CreateCategoryDataVector(fbb, categories)));
         }
         
         /// <summary>
