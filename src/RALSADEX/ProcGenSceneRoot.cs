@@ -262,8 +262,7 @@ namespace RALSADEX
         /// <param name="primitiveType">The primitive type.</param>
         public void CachePrimitive(GameObject go, int id, LoadPrimitiveFromResources.PrimitiveType primitiveType)
         {
-            var cachePrimitive = new CachedPrimitive(go, id, primitiveType);
-            CacheObject(cachePrimitive);
+            CacheObject(new CachedPrimitive(go, id, primitiveType));
         }
 
         /// <summary>
@@ -273,8 +272,7 @@ namespace RALSADEX
         /// <param name="id">The object ID.</param>
         public void CacheFluidObject(GameObject go, int id)
         {
-            var co = new CachedObject(go, id, "FLEX");
-            CacheObject(co);
+            CacheObject(new CachedObject(go, id, "FLEX"));
         }
 
         /// <summary>
