@@ -26,9 +26,9 @@ namespace RALSADEX.NonPhysics
 			// Subscribes RemoveAll only once, so this type is cleared on early scene unload.
 			if (!initialized)
 			{
-				Singleton<RALSADEXScenesManager>
+				RALSADEXScenesManager
 					.Instance
-					.onEarlyUnloadScenes += new Action(RemoveAll);
+					.onEarlyUnloadScenes += RemoveAll;
 
 				initialized = true;
 			}
@@ -83,9 +83,9 @@ namespace RALSADEX.NonPhysics
 			// subscribes again.
 			if (initialized)
 			{
-				Singleton<RALSADEXScenesManager>
+				RALSADEXScenesManager
 					.Instance
-					.onEarlyUnloadScenes -= new Action(RemoveAll);
+					.onEarlyUnloadScenes -= RemoveAll;
 
 				initialized = false;
 			}
