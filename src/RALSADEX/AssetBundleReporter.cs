@@ -51,7 +51,7 @@ namespace RALSADEX
 		/// Log maps to message and Warning to warning; Error, Assert and Exception all map to
 		/// error.
 		/// </summary>
-		private void HandleLog(string logString, string stackTree, LogType type)
+		private void HandleLog(string logString, string stackTrace, LogType type)
 		{
 			MessageType mType;
             if (type == LogType.Log)
