@@ -37,7 +37,7 @@ namespace RALSADEX
         {
             avatar = (SimpleBodyAvatar) obj;
             bodies = new Dictionary<SimpleBodyAvatar.SimpleBodyType, CachedObject>();
-            var temp = avatar.bodyType;
+            var visibleBody = avatar.bodyType;
             // Seeding with the object ID makes the per-body annotation IDs the same on every run
             // for the same avatar ID.
             var random = new System.Random(id);
@@ -52,7 +52,7 @@ namespace RALSADEX
             }
             // Restores the body that was visible before the loop, because the loop leaves the last
             // enum value active.
-            avatar.SetBody(temp);
+            avatar.SetBody(visibleBody);
         }
     }
     /// <summary>
