@@ -142,11 +142,11 @@ namespace RALSADEX.VR
                 {
                     // Only bodies found in the object cache or in a robot's articulation map
                     // count. Any other body leaves objectHits false.
-                    bool isRigidBody = false;
+                    bool isCached = false;
                     CachedObjectBase co = null;
                     if (eye_hit.collider.attachedRigidbody != null)
                     {
-                        co = SimulationManager.Instance.sceneRoot.GetCachedObject(eye_hit.collider.attachedRigidbody.gameObject, out isRigidBody);
+                        co = SimulationManager.Instance.sceneRoot.GetCachedObject(eye_hit.collider.attachedRigidbody.gameObject, out isCached);
                     }
                     else
                     {
@@ -156,15 +156,15 @@ namespace RALSADEX.VR
                             if (robot.articulationBodiesByGameObject.ContainsKey(eye_hit.collider.attachedArticulationBody.gameObject))
                             {
                                 co = robot.articulationBodiesByGameObject[eye_hit.collider.attachedArticulationBody.gameObject];
-                                isRigidBody = true;
+                                isCached = true;
                                 break;
                             }
                         }
                     }
 
-                    // GetCachedObject sets isRigidBody for rigidbody hits. co is read only when
-                    // isRigidBody is true.
-                    if (isRigidBody)
+                    // GetCachedObject sets isCached for rigidbody hits. co is read only when
+                    // isCached is true.
+                    if (isCached)
                     {
                         objectHits[index] = true;
                         objectIds[index] = co.id;
