@@ -14,7 +14,7 @@ namespace RALSADEX.Robotics
         public Transform top;
         public ArticulationBody[] wheels;
 
-        private ArticulationBody a;
+        private ArticulationBody articulationBody;
 
         /// <summary>
         /// Sets the starting joint angles, sets up both magnets and gives every child collider one
@@ -22,21 +22,21 @@ namespace RALSADEX.Robotics
         /// </summary>
         public void Init()
         {
-            a = GetComponent<ArticulationBody>();
-            a.centerOfMass = Vector3.zero;
+            articulationBody = GetComponent<ArticulationBody>();
+            articulationBody.centerOfMass = Vector3.zero;
 
-            var x = torso.jointPosition;
-            x[0] = 0.5790024f;
-            torso.jointPosition = x;
+            var jointPosition = torso.jointPosition;
+            jointPosition[0] = 0.5790024f;
+            torso.jointPosition = jointPosition;
 
-            x = elbowLeft.jointPosition;
+            jointPosition = elbowLeft.jointPosition;
             // π/2 radians, a right angle at the elbow.
-            x[0] = 1.5707964f;
-            elbowLeft.jointPosition = x;
+            jointPosition[0] = 1.5707964f;
+            elbowLeft.jointPosition = jointPosition;
 
-            x = elbowRight.jointPosition;
-            x[0] = 1.5707964f;
-            elbowRight.jointPosition = x;
+            jointPosition = elbowRight.jointPosition;
+            jointPosition[0] = 1.5707964f;
+            elbowRight.jointPosition = jointPosition;
 
             magnetLeft.Init();
             magnetRight.Init();
@@ -45,7 +45,7 @@ namespace RALSADEX.Robotics
             physicsMaterial.dynamicFriction = 0.3f;
             physicsMaterial.staticFriction = 0.3f;
             physicsMaterial.bounciness = 0.7f;
-            var colliders = a.GetComponentsInChildren<Collider>();
+            var colliders = articulationBody.GetComponentsInChildren<Collider>();
             foreach (var c in colliders)
                 c.sharedMaterial = physicsMaterial;
         }
