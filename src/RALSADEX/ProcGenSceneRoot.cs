@@ -262,8 +262,7 @@ namespace RALSADEX
         /// <param name="primitiveType">The primitive type.</param>
         public void CachePrimitive(GameObject go, int id, LoadPrimitiveFromResources.PrimitiveType primitiveType)
         {
-            var cachePrimitive = new CachedPrimitive(go, id, primitiveType);
-            CacheObject(cachePrimitive);
+            CacheObject(new CachedPrimitive(go, id, primitiveType));
         }
 
         /// <summary>
@@ -273,8 +272,7 @@ namespace RALSADEX
         /// <param name="id">The object ID.</param>
         public void CacheFluidObject(GameObject go, int id)
         {
-            var co = new CachedObject(go, id, "FLEX");
-            CacheObject(co);
+            CacheObject(new CachedObject(go, id, "FLEX"));
         }
 
         /// <summary>
@@ -394,22 +392,22 @@ namespace RALSADEX
                 this.magnebots.Remove(id);
             }
             var renderers = robot.go.GetComponentsInChildren<Renderer>();
-            foreach (var t in renderers)
+            foreach (var r in renderers)
             {
-                foreach (var t1 in t.materials)
+                foreach (var material in r.materials)
                 {
-                    Destroy(t1);
+                    Destroy(material);
                 }
             }
 
             var meshFilters = robot.go.GetComponentsInChildren<MeshFilter>();
-            foreach (var t in meshFilters)
+            foreach (var meshFilter in meshFilters)
             {
                 // Only readable meshes are destroyed; accessing mesh instantiates a per-filter
                 // copy.
-                if (t.mesh.isReadable)
+                if (meshFilter.mesh.isReadable)
                 {
-                    Destroy(t.mesh);
+                    Destroy(meshFilter.mesh);
                 }
             }
 
@@ -446,32 +444,32 @@ namespace RALSADEX
             if (cacheByID[uniqueID].go != null)
             {
                 var renderers = cacheByID[uniqueID].go.GetComponentsInChildren<Renderer>();
-                foreach (var t in renderers)
+                foreach (var r in renderers)
                 {
-                    if (t == null)
+                    if (r == null)
                     {
                         continue;
                     }
 
                     // Reading materials creates instances, which are then destroyed along with the
                     // shared copies for this renderer.
-                    foreach (var t1 in t.materials)
+                    foreach (var material in r.materials)
                     {
-                        Destroy(t1);
+                        Destroy(material);
                     }
                 }
 
                 var meshFilters = cacheByID[uniqueID].go.GetComponentsInChildren<MeshFilter>();
-                foreach (var t in meshFilters)
+                foreach (var meshFilter in meshFilters)
                 {
-                    if (t == null)
+                    if (meshFilter == null)
                     {
                         continue;
                     }
 
-                    if (t.mesh.isReadable)
+                    if (meshFilter.mesh.isReadable)
                     {
-                        Destroy(t.mesh);
+                        Destroy(meshFilter.mesh);
                     }
                 }
                 cacheByID[uniqueID].DestroyPhysicMaterials();
@@ -559,17 +557,15 @@ namespace RALSADEX
             var j = 0;
             foreach (var cat in categoryColors.Keys)
             {
-                var _str = fbb.CreateString(cat);
+                var nameOffset = fbb.CreateString(cat);
                 FBOutput.Category.StartCategory(fbb);
-                FBOutput.Category.AddName(fbb, _str);
+                FBOutput.Category.AddName(fbb, nameOffset);
                 // Channels in 0..1 are scaled and truncated to 0..255, e.g. 0.5 gives 127.
                 FBOutput.Category.AddColor(fbb, FBOutput.Color.CreateColor(fbb, (int)(categoryColors[cat].r * 255), (int)(categoryColors[cat].g * 255), (int)(categoryColors[cat].b * 255)));
                 categories[j] = FBOutput.Category.EndCategory(fbb);
                 j++;
             }
-            var _data = FBOutput.Categories.CreateCategoryDataVector(fbb, categories);
-            var _obj = FBOutput.Categories.CreateCategories(fbb, _data);
-            FBOutput.Categories.FinishCategoriesBuffer(fbb, _obj);
+            FBOutput.Categories.FinishCategoriesBuffer(fbb, FBOutput.Categories.CreateCategories(fbb, FBOutput.Categories.CreateCategoryDataVector(fbb, categories)));
         }
         
         /// <summary>

@@ -375,8 +375,8 @@ namespace RALSADEX
         public override void EndAnimation()
         {
             base.EndAnimation();
-            // Status 2 is sent once a non-looping animation finishes.
-            SetStatus(2);
+            // The success status is sent once a non-looping animation finishes.
+            SetStatus(Status.success);
         }
 
         public override GameObject GetHead()
@@ -528,10 +528,9 @@ namespace RALSADEX
             // show up on screen.
             go.GetComponentInChildren<SkinnedMeshRenderer>().forceMatrixRecalculationPerRender = true;
             lookAtIK = go.GetComponentInChildren<RootMotion.FinalIK.LookAtIK>();
-            var solver = lookAtIK.solver;
             // The look-at target is created after the solver's first update, and the handler
             // removes itself after running once.
-            solver.OnPostUpdate += InitializeLookAtTarget;
+            lookAtIK.solver.OnPostUpdate += InitializeLookAtTarget;
         }
         /// <summary>
         /// Update the IK and held objects.
@@ -607,8 +606,7 @@ namespace RALSADEX
             lookAtIK.solver.target = target;
             lookAtIK.solver.target.position = GetInitialLookAtTargetPosition(GetHead().transform);
             //Only run this once.
-            var solver = lookAtIK.solver;
-            solver.OnPostUpdate -= InitializeLookAtTarget;
+            lookAtIK.solver.OnPostUpdate -= InitializeLookAtTarget;
         }
     }
     /// <summary>
